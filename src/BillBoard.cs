@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class BillBoard : MonoBehaviour {
+
+	public Camera TargetCamera;
+	private Vector2 vRightInitial;
+	public bool FollowAxis = false;
+	
+	// Use this for initialization
+	void Start () {
+		if (TargetCamera == null)
+			TargetCamera = Camera.main;
+		
+		vRightInitial = -transform.right;
+	}
+	
+	// Update is called once per frame
+	void LateUpdate () 
+	{		
+		//look directly at the target
+		if(FollowAxis)
+		{
+			Vector3 up;
+			Vector3 dirToTarget = TargetCamera.transform.position - transform.position;
+			Vector3 vRight = vRightInitial;
+			up = -Vector3.Cross (dirToTarget, vRight).normalized;
+			dirToTarget=dirToTarget.normalized;
+			transform.rotation = Quaternion.LookRotation(dirToTarget,up);
+			return;
+		} 
+		
+		//get up vector parallel to image plane
+		Vector3 dirToTarget2 = TargetCamera.transform.position - transform.position;
+		Vector3 up2 = -Vector3.Cross (dirToTarget2, TargetCamera.transform.right).normalized;
+		
+		transform.rotation = Quaternion.LookRotation(dirToTarget2,up2);
+	}
+
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class OpenWeb : MonoBehaviour 
+{
+	public string		URL;
+
+	public void OnClick () {
+		Application.OpenURL(URL);
+	}
+}

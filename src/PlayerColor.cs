@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerColor : MonoBehaviour
+{
+    public int ColoredMaterialIdx = 0;
+}
