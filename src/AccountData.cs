@@ -12,7 +12,7 @@ public class AccountData : I2AccountData {
 		Name =  (string) Data["Name"];
 		SocialID = (string) Data["SocialID"];
 		CurrentChallengeScore = (int) Data["CurrentChallengeScore"];
-		CampaignLevelScore = (int[]) Data["CampaignLevelScore"];
+		CampaignLevelScore = JsonMapper.ToObject<int[]>(Data["CampaignLevelScore"].ToJson());
 	}
 
 	public override JsonData SerializeData() {
@@ -21,7 +21,7 @@ public class AccountData : I2AccountData {
 		Result["Name"] = new JsonData(Name);
 		Result["SocialID"] = new JsonData(SocialID);
 		Result["CurrentChallengeScore"] = new JsonData(CurrentChallengeScore);
-		Result["CampaignLevelScore"] = new JsonData(CampaignLevelScore);
+		Result["CampaignLevelScore"] = JsonMapper.ToObject(JsonMapper.ToJson(CampaignLevelScore));
 		return Result;
 	}
 

@@ -21,7 +21,7 @@ public enum eSessionType
 	CAMPAIGN,
 	BATTLE,
 	CLASHMOB,
-	CHALLENGE
+	CHALLENGE, NONE
 }
 
 public enum ePlayerSpeed
@@ -56,12 +56,13 @@ public enum ScoreType
 	HIT_PLAYER_WITH_POWERUP,
 	POWERUP_PICKED,
 	POWERUP_COMBO,
-	CHECKPOINT
+	CHECKPOINT, NONE, ELIMINATED
 }
 
 public enum SocialMsgType
 {
 	ClashMobCompleted, ClashMobFailed, Rate_5_Stars,
+	Count,
 	None
 }
 

@@ -63,7 +63,7 @@ public class ManageCampaignLevel : MonoBehaviour
             }
             else
             {
-                LevelNum = this.transform.IndexOfChild() + 1;
+                LevelNum = Tools.IndexOfChild(this.transform) + 1;
             }
         }
     }

@@ -41,7 +41,7 @@ public class MenuScreen_HUD : MonoBehaviour
 		loc.Term				= LocKey;
 		loc.OnLocalize(false);
 
-		if(cSettings.SessionType != SessionType.Normal) {
+		if(cSettings.SessionType != eSessionType.BATTLE) {
 			LocKey		= cSettings.GameType.ToString().Replace('_', ' ');
 			Object_GameTypeName.GetComponent<UILabel>().text = LocKey;
 			loc			= Object_GameTypeName.GetComponent<Localize>();

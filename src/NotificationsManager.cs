@@ -113,7 +113,7 @@ public class NotificationsManager : MonoBehaviour
 
 		int			mRandomIndex				= RandomArray[Random.Range(0,RandomArray.Count)];
         JsonData mMsg						= Msgs[mRandomIndex];
-        Msgs.DeleteElement(mRandomIndex);
+        ((System.Collections.IList)Msgs).RemoveAt(mRandomIndex);
         SaveMessagesList(Msgs);
 
         return mMsg;

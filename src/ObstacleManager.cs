@@ -74,7 +74,7 @@ public class ObstacleManager
         Stream.AppendFormat("Static={0}", StaticObstacle);
 
         if(Enemy)
-            Stream.Append(",Enemy=true");
+            Stream.Append(",Enemy=True");
 
         if(StartupDelay > 0.0f)
             Stream.AppendFormat(",Delay={0}", StartupDelay);
@@ -108,10 +108,10 @@ public class ObstacleManager
         Tools.ParseKey_Vector3(Data, "MaxRot", ref MaxRot);
 
         Vector3 PosOrRot = Vector3.zero;
-        if(Tools.ParseKey_Vector3(Data, "Pos", ref PosOrRot))
+        if(Tools.ParseKey_Vector3(Data, ",Pos", ref PosOrRot))
             MaxPos = MinPos = PosOrRot;
 
-        if(Tools.ParseKey_Vector3(Data, "Rot", ref PosOrRot))
+        if(Tools.ParseKey_Vector3(Data, ",Rot", ref PosOrRot))
             MaxRot = MinRot = PosOrRot;
     }
 }

@@ -25,7 +25,7 @@ public class ScoreList : MonoBehaviour
 			if(i < numPlayers) {
 				int NumColors		= cSettings.PlayerDescriptors[i].ColorIndex;
 				
-				colorTemp					= cPaintMap.GetColorFromIndex(NumColors);
+				colorTemp					= cPaintMap.GetColorFromIndex((byte)NumColors);
 				ScoreSpriteList[i].color		= new Color(colorTemp.r, colorTemp.g, colorTemp.b, 0.784f);
 				ScoreSpriteList[i].transform.parent.GetComponent<UISlider>().value = 1;
 				MainScoreSprites[i].color		= new Color(colorTemp.r, colorTemp.g, colorTemp.b, 255.0f/255.0f);

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum eUpgradeableItems
-{
-	LifeRegen,
-	MaxLives,
-}
-
 public class StoreItemUpgradeable : MonoBehaviour 
 {
 	public eUpgradeableItems Item;

@@ -236,7 +236,26 @@ public class Tools
     }
 
     /// <summary>
-    /// For example, "Names=(a,b)" gives {"a", "b"}. The loop stops when a read ends on ')'.
+    /// Reads three numbers after Key, as in "MinPos=(10,0,-5.5)". Value is left alone when the key
+    /// is missing.
+    /// </summary>
+    public static bool ParseKey_Vector3(string Desc, string Key, ref Vector3 Value, int iStart = 0)
+    {
+        int pos = Desc.IndexOf(Key, iStart);
+        if (pos < 0)
+            return false;
+
+        pos += Key.Length;
+        float x = ReadFloat(Desc, ref pos);
+        float y = ReadFloat(Desc, ref pos);
+        float z = ReadFloat(Desc, ref pos);
+        Value = new Vector3(x, y, z);
+
+        return true;
+    }
+
+    /// <summary>
+    /// For example, "Names=(a,b)" and "Names=('a','b')" give {"a", "b"}, "Names=()" gives none. The loop stops when a read ends on ')'.
     /// </summary>
     public static bool ParseKey_StringArray(string Desc, string Key, ref string[] Value, int iStart = 0, string Separator = "=,()'")
     {
@@ -248,6 +267,8 @@ public class Tools
         List<string> ValueList = new List<string>();
 
         int end = Desc.Length;
+        while (pos < end && "=('".IndexOf(Desc[pos]) >= 0)
+            pos++;
         while (pos < end && Desc[pos] != ')')
         {
             string Token = ReadString(Desc, ref pos, Separator);
@@ -255,6 +276,8 @@ public class Tools
                 break;
 
             ValueList.Add(Token); ;
+            while (pos < end && Desc[pos] == '\'')
+                pos++;
         }
         Value = ValueList.ToArray();
 

@@ -4,9 +4,7 @@ using System;
 public class cClashMob : I2ClashMob
 {
     public eClashMobType Type = eClashMobType.PAINT_AMOUNT;
-    public string Title = "";
     public string Description;
-    public int NumRewardCoins = 1000;
     public cClashMob()
     {
         

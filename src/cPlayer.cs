@@ -656,7 +656,7 @@ public class cPlayer : MonoBehaviour
 
     public bool IsHuman()
     {
-        return (CtrlType <= BrushCtrl.AXIS_SETUP3);
+        return (CtrlType <= BrushCtrl.HUMAN_4);
     }
 
     public virtual bool NeedsToBeRecreated()

@@ -1,0 +1,20 @@
+// Shared set-up: the game's state is static, as in the engine, so tests run one at a time, each
+// on a fresh engine and its own PlayerPrefs folder.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class TestGame
+{
+	public static string FreshPrefs()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		PlayerPrefs.Folder = dir;
+		typeof(GameState).GetField("_Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		Engine.Reset();
+		return dir;
+	}
+}
