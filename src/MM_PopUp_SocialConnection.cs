@@ -153,6 +153,8 @@ public class SocialManager : MonoBehaviour {
 		Instance.Transition_ExitProcessingFb.Execute();
 		if (Success) {
 			GameState.Data.MyData.eMail = fb.UserEmail;
+			GameState.Data.MyData.SocialID = fb.UserID;
+			GameState.Data.MyData.Name = fb.UserName;
 			RefreshListOfFriends();
 		} else {
 			CallLoginCallback(false);

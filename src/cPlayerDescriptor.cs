@@ -133,7 +133,7 @@ public class cPlayerDescriptor
 
     public void Deserialize( string sSection )
     {
-        Tools.ParseKey_String(sSection, "Name", ref Name);
+        Tools.ParseKey_String(sSection, "Name", ref Name, 0, "=,()'");
         int idx = 0;
 
         if (Tools.ParseKey_Int(sSection, "Mesh", ref idx))

@@ -36,6 +36,7 @@ public class SettingsTests
 		Assert.Equal(BrushCtrl.AI_EASY, cSettings.PlayerDescriptors[1].CtrlType);
 		Assert.Equal(3, cSettings.PlayerDescriptors[1].ColorIndex);
 		Assert.Equal(ePlayerRadius.BIG, cSettings.PlayerDescriptors[1].Radius);
+		Assert.Equal("Player", cSettings.PlayerDescriptors[1].Name);
 		Assert.Equal(2, cSettings.ObstacleManagers.Count);
 		ObstacleManager kept = cSettings.ObstacleManagers[0], placed = cSettings.ObstacleManagers[1];
 		Assert.True(kept.StaticObstacle && kept.Enemy);

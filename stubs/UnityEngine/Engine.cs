@@ -76,9 +76,12 @@ namespace UnityEngine
 				if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
 			ActiveScene = name;
 			Time.timeSinceLevelLoad = 0;
+			HashSet<GameObject> before = new HashSet<GameObject>(all);
 			quiet++;
 			try { builders[name](); }
 			finally { quiet--; }
+			foreach (GameObject go in AllObjects().Where(g => !before.Contains(g)))
+				foreach (Component c in go.components) SerializedDefaults(c);
 			foreach (GameObject go in AllObjects())
 				if (go.transform.parent == null) Refresh(go);
 		}
@@ -328,15 +331,30 @@ namespace UnityEngine
 			return go;
 		}
 
-		static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+		// As a loaded scene holds them: the serialized arrays, lists and strings of scripts are never null.
+		static void SerializedDefaults(Component c)
+		{
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
+			{
+				if (f.GetValue(c) != null) continue;
+				if (f.FieldType == typeof(string)) f.SetValue(c, "");
+				else if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				else if (f.FieldType.IsGenericType && typeof(IList).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+			}
+		}
+
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				{
-					if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
-					if (typeof(Delegate).IsAssignableFrom(f.FieldType) || (f.FieldType.IsGenericType && !(f.GetValue(from) is IList))) continue;
-					f.SetValue(to, CopyValue(f.GetValue(from), map));
-				}
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+						&& !typeof(Delegate).IsAssignableFrom(f.FieldType)) yield return f;
+		}
+
+		static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+		{
+			foreach (FieldInfo f in SerializedFields(type))
+				if (!f.FieldType.IsGenericType || f.GetValue(from) is IList) f.SetValue(to, CopyValue(f.GetValue(from), map));
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map)
