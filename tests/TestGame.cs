@@ -2,6 +2,8 @@
 // on a fresh engine and its own PlayerPrefs folder.
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -16,5 +18,16 @@ static class TestGame
 		typeof(GameState).GetField("_Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Engine.Reset();
 		return dir;
+	}
+
+	public static GameServer StartServer()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		GameServer server = GameServer.Start(port);
+		I2Service.ApiURL = server.Url;
+		return server;
 	}
 }

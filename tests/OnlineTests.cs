@@ -1,0 +1,187 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+public class OnlineTests
+{
+	// The sign-in is static (FB, SocialManager.fb): sign the stand-in out (a missing user file) and start a new session.
+	static void SignedOut(string userFile = null)
+	{
+		FB.UserFile = Path.Combine(Path.GetTempPath(), "no-such-fb-user.json");
+		FB.LogInWithReadPermissions();
+		FB.UserFile = userFile;
+		SocialManager.fb = new SocialFacebookSDK();
+	}
+
+	static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
+
+	static string[] Rows(Transform grid)
+	{
+		return grid.Cast<Transform>().OrderBy(t => t.name).Where(t => t.Find("Name") != null)
+			.Select(t => t.Find("Name").GetComponent<UILabel>().text + " " + t.Find("score").GetComponent<UILabel>().text).ToArray();
+	}
+
+	static GameObject Any(string name) { return Engine.AllObjects().First(g => g.name == name); }
+
+	static string Text(string name) { return Program.Find(name).GetComponent<UILabel>().text; }
+
+	// M8: without the user file the sign-in fails and the login screen stays; with it the friends screen
+	// lists the service's friend accounts by challenge score, and "invite friends" asks all of them.
+	[Fact]
+	public void SignInShowsFriendsRankedAndInvites()
+	{
+		TestGame.FreshPrefs();
+		GameServer server = TestGame.StartServer();
+		List<string> log = new List<string>();
+		Debug.Output = log.Add;
+		try
+		{
+			SignedOut(Path.Combine(Path.GetTempPath(), "missing-fb-user.json"));
+			Program.Start(server.Url);
+			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 0.5");
+			Assert.True(Program.Find("Login").activeSelf);
+			Assert.False(GameState.Data.HasAccount());
+			Assert.False(Any("Friends").activeSelf);
+
+			FB.UserFile = null;
+			Run("click Login/btLogin", "wait 1.5");
+			Assert.False(Any("Login").activeSelf);
+			Assert.Equal("1000", GameState.Data.MyData.SocialID);
+			Assert.Equal("Local Player", GameState.Data.MyData.Name);
+			ScrFriends f = Program.Find("Friends").GetComponent<ScrFriends>();
+			Assert.Equal(new[] { "Ana Brush 8400", "Chloe Canvas 7300", "Ben Palette 6100", "YOU 0" }, Rows(f.PlayersRoot));
+			Assert.Equal(f.PlayersRoot, f.InviteFriends.parent);
+			f.InviteFriends.gameObject.SendMessage("OnClick");
+			Assert.Contains(log, l => l.StartsWith("FB app request") && l.EndsWith("[\"1001\",\"1002\",\"1003\"]"));
+		}
+		finally { server.Stop(); Debug.Output = System.Console.WriteLine; SignedOut(); }
+	}
+
+	// G2: once signed in, saving sends the account to the service; a later run signed in as a friend sees it.
+	[Fact]
+	public void SavedAccountReachesTheServiceForAnotherRun()
+	{
+		TestGame.FreshPrefs();
+		GameServer server = TestGame.StartServer();
+		string ana = Path.Combine(Path.GetTempPath(), "fb-user-ana.json");
+		File.WriteAllText(ana, "{ \"id\": \"1001\", \"name\": \"Ana Brush\", \"email\": \"ana@example.com\", \"friends\": [ { \"id\": \"1000\", \"name\": \"Local Player\" } ] }");
+		try
+		{
+			SignedOut();
+			Program.Start(server.Url);
+			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
+			GameState.Data.MyData.CurrentChallengeScore = 397;
+			GameState.Save();
+			Engine.Run(0.5f);
+
+			TestGame.FreshPrefs();
+			SignedOut(ana);
+			Program.Start(server.Url);
+			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
+			Assert.Equal(new[] { "Local Player 397", "YOU 0" }, Rows(Program.Find("Friends").GetComponent<ScrFriends>().PlayersRoot));
+		}
+		finally { server.Stop(); SignedOut(); File.Delete(ana); }
+	}
+
+	// M9: the friends screen's challenge starts the four-player challenge battle on the notebook.
+	[Fact]
+	public void ChallengeStartsTheFourPlayerBattle()
+	{
+		TestGame.FreshPrefs();
+		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Challenges;
+		try
+		{
+			Program.Start("http://127.0.0.1:9/");
+			Run("click Friends/btChallenge", "wait 1");
+			Assert.Equal("US_Notebook", Engine.ActiveScene);
+			Assert.Equal(eSessionType.CHALLENGE, cSettings.SessionType);
+			Assert.Equal(4, cGame.Players.Count);
+			Assert.Equal("CHALLENGE", cSettings.LevelName);
+		}
+		finally { cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default; }
+	}
+
+	// M10: the map asks the service for its mobs and shows the running one's progress and time left;
+	// its screen shows the mob; Play takes its battle to the versus screen and Start opens it.
+	[Fact]
+	public void MapShowsRunningMobAndStartsItsBattle()
+	{
+		TestGame.FreshPrefs();
+		GameServer server = TestGame.StartServer();
+		GameState.LastTimeFriendsDataWasRequested = float.MinValue;
+		try
+		{
+			Program.Start(server.Url);
+			Run("click MainMenu/btCampaign", "wait 0.5");
+			Assert.Equal(0.25f, Program.Find("paint_week/Enabled/Slider").GetComponent<UISlider>().value);
+			Assert.Equal("2 days", Text("paint_week/Enabled/LabelTime"));
+			Run("click ClashMobs/paint_week", "wait 0.5");
+			Assert.Equal("Paint the Notebook", Text("ClashMob/Title"));
+			Assert.Equal("12,500  [A0A0ff]/[-]  50,000", Text("ClashMob/Progress"));
+			Assert.Equal("1500", Text("ClashMob/Reward"));
+			Assert.Equal("PAINT:", Text("ClashMob/ActionType"));
+			Run("click ClashMob/btPlay", "wait 0.5", "click Versus/btStart", "wait 0.5");
+			Assert.Equal("US_Notebook", Engine.ActiveScene);
+			Assert.Equal(eSessionType.CLASHMOB, cSettings.SessionType);
+			Assert.Equal(2, cSettings.PlayerDescriptors.Count);
+		}
+		finally { server.Stop(); }
+	}
+
+	static int SeedWhere(bool below20)
+	{
+		for (int s = 0; ; s++)
+		{
+			Random.InitState(s);
+			if (Random.value < 0.2f == below20) { Random.InitState(s); return s; }
+		}
+	}
+
+	// M11: ended mobs that were played become messages at the menu's start: the completed one gives
+	// its reward, the failed one shows next time; after two battles the rate message opens the store page.
+	[Fact]
+	public void EndedMobsBecomeMessagesAndRateAfterTwoBattles()
+	{
+		TestGame.FreshPrefs();
+		GameServer server = TestGame.StartServer();
+		List<string> log = new List<string>();
+		try
+		{
+			GameState.Data.PlayedClashMobs.AddRange(new[] { 2, 3 });
+			GameState.Data.NumCoins = 100;
+			Random.InitState(1);
+			Program.Start(server.Url);
+			Engine.Run(1.2f);
+			Assert.Empty(GameState.Data.PlayedClashMobs);
+			Assert.Equal("Power-up Hunt", Text("ClashMobCompleted/Message/Bottom/Title"));
+			Assert.Equal("1000", Text("ClashMobCompleted/Message/Bottom/btOne/Coins/Label Coins"));
+			Run("click ClashMobCompleted/Message/Bottom/btOne");
+			Assert.Equal(1100, GameState.Data.NumCoins);
+
+			Engine.LoadScene("Level_Menu");
+			Engine.Run(1.2f);
+			Assert.Equal("Bamboo Victories", Text("ClashMobFailed/Message/Bottom/Title"));
+			Run("click ClashMobFailed/Message/Bottom/btOne");
+			Assert.False(Any("ClashMobFailed").activeSelf);
+
+			NotificationsManager.HasShown5StarRateToday = false;
+			Debug.Output = log.Add;
+			foreach (int battles in new[] { 1, 2 })
+			{
+				cSettings.NumPlayedBattlesToday = battles;
+				Engine.LoadScene("Level_Menu");
+				Engine.Run(0.9f);
+				SeedWhere(true);
+				Engine.Run(0.3f);
+				Assert.Equal(battles == 2, Any("Rate5Stars").activeSelf);
+			}
+			Run("click Rate5Stars/Message/Bottom/btRate");
+			Assert.Contains("OpenURL: market://details?id=com.ZenneZa.BrushMaster", log);
+			Assert.True(GameState.Data.HasAchievedToken("5_STAR_RATE"));
+		}
+		finally { server.Stop(); Debug.Output = System.Console.WriteLine; cSettings.NumPlayedBattlesToday = 0; }
+	}
+}
