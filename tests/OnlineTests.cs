@@ -184,4 +184,122 @@ public class OnlineTests
 		}
 		finally { server.Stop(); Debug.Output = System.Console.WriteLine; cSettings.NumPlayedBattlesToday = 0; }
 	}
+
+	static AccountData Friend(string name, int challenge, params int[] levels)
+	{
+		return new AccountData { Name = name, CurrentChallengeScore = challenge, CampaignLevelScore = levels };
+	}
+
+	// Friends are listed by challenge score (or by a level's score), friends without a score are left out,
+	// "YOU" goes before the first friend with a lower score (after equal ones), and the invite row comes last.
+	[Fact]
+	public void FriendsOrderAndYouPlacement()
+	{
+		TestGame.FreshPrefs();
+		Program.Start("http://127.0.0.1:9/");
+		ScrFriends f = Any("Friends").GetComponent<ScrFriends>();
+		GameState.Data.Friends.AddRange(new[] { Friend("Dan", 200, 0), Friend("Ana", 500, 100, 800), Friend("Cid", 0, 5), Friend("Ben", 300, 900, 50) });
+		GameState.Data.MyData.CurrentChallengeScore = 300;
+		GameState.Data.MyData.SetLevelScore(2, 900);
+
+		ScrFriends.ShowFriends(f.transform, f.PersonSelf, f.InviteFriends, f.PlayersRoot, f.PrefabPersonFriend);
+		Assert.Equal(new[] { "Ana 500", "Ben 300", "YOU 300", "Dan 200" }, Rows(f.PlayersRoot));
+		Assert.Equal(f.InviteFriends, f.PlayersRoot.Cast<Transform>().OrderBy(t => t.name).Last());
+
+		ScrFriends.ShowFriends(f.transform, f.PersonSelf, f.InviteFriends, f.PlayersRoot, f.PrefabPersonFriend, 2);
+		Assert.Equal(new[] { "YOU 900", "Ana 800", "Ben 50" }, Rows(f.PlayersRoot));
+		Assert.Equal(f.InviteFriends, f.PlayersRoot.Cast<Transform>().OrderBy(t => t.name).Last());
+	}
+
+	// The service's entries: fields by key, the texts, an unknown type as paint, a missing reward as 1000,
+	// the battle settings with their brackets; a mob ends at TimeLeft 0. The map shows the time left
+	// (at least a minute) and the progress, and a mob the service doesn't know as disabled.
+	[Fact]
+	public void ClashMobEntriesParseAndShowTimeLeft()
+	{
+		TestGame.FreshPrefs();
+		Program.Start("http://127.0.0.1:9/");
+		List<I2ClashMob> mobs = null;
+		I2Service.OnClashMobDataReceived(true, "paint_week:ID=7,Target=200,Current=250,TimeLeft=7200,Type=BATTLES,Title='Week',Description='Paint it',Descriptor=(Length=30,PowerUps=('Bomb'),Player=(Color=1))"
+			+ "|power_hunt:ID=8,Target=100,Current=10,TimeLeft=0,Reward=300,Type=ODD,Title='Hunt',Description='Pick',Descriptor=(Length=60)", null, (I2Service.CallBackClashMobData)((ok, list) => mobs = list));
+		Assert.Equal(2, mobs.Count);
+		cClashMob week = (cClashMob)mobs[0], hunt = (cClashMob)mobs[1];
+		Assert.Equal(new object[] { "paint_week", 7, 200, 250, "Week", "Paint it", 1000, eClashMobType.BATTLES, "Length=30,PowerUps=('Bomb'),Player=(Color=1)" },
+			new object[] { week.NameID, week.ID, week.ScoreTarget, week.ScoreCurrent, week.Title, week.Description, week.NumRewardCoins, week.Type, week.Descriptor });
+		Assert.Equal(Time.realtimeSinceStartup + 7200, week.EndTime);
+		Assert.Equal(new object[] { 8, 0f, 300, eClashMobType.PAINT_AMOUNT, "Length=60" }, new object[] { hunt.ID, hunt.EndTime, hunt.NumRewardCoins, hunt.Type, hunt.Descriptor });
+		I2Service.OnClashMobDataReceived(true, "false", null, (I2Service.CallBackClashMobData)((ok, list) => mobs = list));
+		Assert.Empty(mobs);
+
+		cSettings.ClashMobs = new List<I2ClashMob> { week, hunt };
+		foreach (var c in new[] { (90, "1 min"), (7200, "2 hours"), (200000, "2 days") })
+		{
+			week.EndTime = Time.realtimeSinceStartup + c.Item1;
+			foreach (ManageClashMob m in Any("ClashMobs").GetComponentsInChildren<ManageClashMob>(true)) m.Setup();
+			Assert.Equal(c.Item2, Any("paint_week").transform.Find("Enabled/LabelTime").GetComponent<UILabel>().text);
+		}
+		Assert.Equal(1f, Any("paint_week").transform.Find("Enabled/Slider").GetComponent<UISlider>().value);
+		Assert.Equal("1 min", Any("power_hunt").transform.Find("Enabled/LabelTime").GetComponent<UILabel>().text);
+		Assert.Equal(0.1f, Any("power_hunt").transform.Find("Enabled/Slider").GetComponent<UISlider>().value, 3);
+		Assert.True(Any("bamboo_wins").transform.Find("Disabled").gameObject.activeSelf);
+		Assert.False(Any("bamboo_wins").transform.Find("Enabled").gameObject.activeSelf);
+		cSettings.ClashMobs = new List<I2ClashMob>();
+	}
+
+	// Played mobs that have ended become messages: completed when the target is reached (with the reward),
+	// failed otherwise; a running mob stays in the played list for later.
+	[Fact]
+	public void FinishedMobsBecomeMessages()
+	{
+		TestGame.FreshPrefs();
+		Program.Start("http://127.0.0.1:9/");
+		GameState.Data.PlayedClashMobs.AddRange(new[] { 1, 2, 3 });
+		I2Service.OnClashMobDataReceived(true, "a:ID=1,Target=100,Current=150,TimeLeft=-5,Reward=700,Type=BATTLES,Title='Done',Descriptor=()"
+			+ "|b:ID=2,Target=100,Current=99,TimeLeft=0,Type=BATTLES,Title='Short',Descriptor=()|c:ID=3,Target=100,Current=100,TimeLeft=60,Type=BATTLES,Title='Running',Descriptor=()",
+			null, (I2Service.CallBackClashMobData)NotificationsManager.OnClashMobResultsReceived);
+		Assert.Equal("[{\"Type\":\"ClashMobCompleted\",\"Priority\":10,\"Title\":\"Done\",\"Reward\":700},{\"Type\":\"ClashMobFailed\",\"Priority\":10,\"Title\":\"Short\"}]",
+			PlayerPrefs.GetString("MsgList", ""));
+		Assert.Equal(new[] { 3 }, GameState.Data.PlayedClashMobs);
+		Assert.Contains("\"PlayedClashMobs\":[3]", PlayerPrefs.GetString("GameState", ""));
+	}
+
+	// Clash-mob results (priority 10) win over the rate message (priority 1), which is picked only one time
+	// in five; it shows once a day after two battles, and never again once rated.
+	[Fact]
+	public void MessagePriorities()
+	{
+		TestGame.FreshPrefs();
+		Program.Start("http://127.0.0.1:9/");
+		NotificationsManager nm = NotificationsManager.Instance;
+		NotificationsManager.HasShown5StarRateToday = false;
+		cSettings.NumPlayedBattlesToday = 2;
+		try
+		{
+			SeedWhere(false);
+			nm.SendMessage("ShowMessage");
+			Assert.Equal("[{\"Type\":\"Rate_5_Stars\",\"Priority\":1}]", PlayerPrefs.GetString("MsgList", ""));
+			Assert.False(nm.MsgRate_5_Stars.activeSelf);
+
+			nm.AddMsg_ClashMobFailed("Short");
+			SeedWhere(false);
+			nm.SendMessage("ShowMessage");
+			Assert.True(nm.MsgClashMobFailed.activeSelf);
+			Assert.False(nm.MsgRate_5_Stars.activeSelf);
+
+			SeedWhere(true);
+			nm.SendMessage("ShowMessage");
+			Assert.True(nm.MsgRate_5_Stars.activeSelf);
+			Assert.Equal("[]", PlayerPrefs.GetString("MsgList", ""));
+
+			nm.MsgRate_5_Stars.SetActive(false);
+			SeedWhere(true);
+			nm.SendMessage("ShowMessage");
+			Assert.False(nm.MsgRate_5_Stars.activeSelf);
+			nm.Execute_Rate_5_Stars();
+			SeedWhere(false);
+			nm.SendMessage("ShowMessage");
+			Assert.Equal("[]", PlayerPrefs.GetString("MsgList", ""));
+		}
+		finally { cSettings.NumPlayedBattlesToday = 0; }
+	}
 }
