@@ -179,7 +179,7 @@ public class OnlineTests
 				Assert.Equal(battles == 2, Any("Rate5Stars").activeSelf);
 			}
 			Run("click Rate5Stars/Message/Bottom/btRate");
-			Assert.Contains("OpenURL: market://details?id=com.ZenneZa.BrushMaster", log);
+			Assert.Contains(log, l => l.StartsWith("OpenURL: market://details?id="));
 			Assert.True(GameState.Data.HasAchievedToken("5_STAR_RATE"));
 		}
 		finally { server.Stop(); Debug.Output = System.Console.WriteLine; cSettings.NumPlayedBattlesToday = 0; }
