@@ -280,7 +280,7 @@ static partial class MenuScene
 			StoreItemEquipableCombo item = c.gameObject.AddComponent<StoreItemEquipableCombo>();
 			item.ComboNumber = i;
 			item.Price = 1000 * (i + 1);
-			item.Button_Buy = Btn("btBuy", c, item.OnBuy).gameObject;
+			item.Button_Buy = Btn("btBuy", c, item.OnBuy, s.UpdateCoins).gameObject;
 			item.lPrice = Kit.Label("Price", item.Button_Buy.transform);
 			item.Button_Equip = Btn("btEquip", c, item.OnEquip).gameObject;
 			item.Button_Equipped = Kit.Sprite("Equipped", c, "Equipped").gameObject;
@@ -294,7 +294,7 @@ static partial class MenuScene
 		StoreItemUnlockable u = ch.gameObject.AddComponent<StoreItemUnlockable>();
 		u.ItemName = "PACK_CH";
 		u.Price = 20000;
-		u.Button_Buy = Btn("btBuy", ch, u.BuyItem).gameObject;
+		u.Button_Buy = Btn("btBuy", ch, u.BuyItem, s.UpdateCoins).gameObject;
 		u.lPrice = Kit.Label("Price", u.Button_Buy.transform);
 		u.Button_Bought = Kit.Sprite("Bought", ch, "Bought").gameObject;
 		u.ThisPage = s.Section_Characters;

@@ -1,20 +1,86 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests
 {
+	static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
+	static bool Active(string name) { return Program.Find("UI Root").transform.Find(name).gameObject.activeSelf; }
+
+	// M1: after a load the menu opens the screen asked for, shows an ad once level 3 has a score, and
+	// the battle button loads the saved settings (campaign off) and opens the local battle screen.
+	[Fact]
+	public void MenuStartOpensAskedScreenAdAndSavedSettings()
+	{
+		TestGame.FreshPrefs();
+		List<string> log = new List<string>();
+		Debug.Output = log.Add;
+		GameState.Data.MyData.SetLevelScore(3, 500);
+		PlayerPrefs.SetString("BattleSettings", "Length=45,Modality=INK_SURVIVAL,Level=US_LCD" + ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='P')");
+		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Campaign_Map;
+		try { Program.Start(); }
+		finally { cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default; Debug.Output = System.Console.WriteLine; }
+		Assert.True(Active("Campaign"));
+		Assert.False(Active("MainMenu"));
+		Assert.Contains("Ad shown", log);
+
+		TestGame.FreshPrefs();
+		Program.Start();
+		Assert.True(Active("MainMenu"));
+		PlayerPrefs.SetString("BattleSettings", "Length=45,Modality=INK_SURVIVAL,Level=US_LCD");
+		cSettings.SessionType = eSessionType.CAMPAIGN;
+		Run("click MainMenu/btBattle");
+		Assert.Equal(eSessionType.BATTLE, cSettings.SessionType);
+		Assert.Equal(45f, cSettings.BattleLength);
+		Assert.True(Active("BattleSetup"));
+		Assert.False(Active("MainMenu"));
+	}
+
+	// M2: camera-type label toggles, suggestions open a mail, signed out the social button opens
+	// the login screen, Escape there goes back, and Escape on the main menu quits.
+	[Fact]
+	public void MainMenuCameraSuggestionsSocialAndQuit()
+	{
+		TestGame.FreshPrefs();
+		cSettings.CameraType = cCamera.eCameraType.TYPE_3D;
+		Program.Start();
+		List<string> log = new List<string>();
+		Debug.Output = log.Add;
+		bool quit = false;
+		System.Action onQuit = () => quit = true;
+		Application.Quitting += onQuit;
+		try
+		{
+			Run("click btCamera");
+			Assert.Equal("2D", Program.Find("btCamera/Label").GetComponent<UILabel>().text);
+			Assert.Equal(cCamera.eCameraType.TYPE_2D, cSettings.CameraType);
+			Run("click btCamera");
+			Assert.Equal("3D", Program.Find("btCamera/Label").GetComponent<UILabel>().text);
+			Run("click btSuggestions");
+			Assert.Contains(log, l => l.Contains("mailto:"));
+			Run("click MainMenu/btSocial", "wait 1");
+			Assert.True(Active("Login"));
+			Assert.False(Active("Friends"));
+			Run("key Escape", "wait 1");
+			Assert.True(Active("MainMenu"));
+			Assert.False(quit);
+			Run("key Escape");
+			Assert.True(quit);
+		}
+		finally { Application.Quitting -= onQuit; Debug.Output = System.Console.WriteLine; }
+	}
+
 	// M3: the battle setup's Start saves the chosen players, modality and level and opens that level.
 	[Fact]
 	public void BattleSetupStartOpensTheChosenLevel()
 	{
 		TestGame.FreshPrefs();
 		Program.Start();
-		foreach (string line in new[] { "click MainMenu/btBattle", "wait 1",
+		Run("click MainMenu/btBattle", "wait 1",
 			"click Players/Player2", "click Players/Player2", "wait 1",		// activate slot 2, open its setup
 			"click PlayerSetup/btDifficulty", "click PlayerSetup/Colors/Color3", "click PlayerSetup/btOK", "wait 1",
 			"click BattleSetup/btLevel", "wait 1", "click LevelSetup/US_Levels/US_Palete", "wait 1",
-			"click BattleSetup/Modality/btRight", "click BattleSetup/btStart" })
-			Program.Run(line);
+			"click BattleSetup/Modality/btRight", "click BattleSetup/btStart");
 
 		Assert.Equal("US_Palete", Engine.ActiveScene);
 		cSettings.DeSerialize(PlayerPrefs.GetString("BattleSettings", ""));
@@ -24,5 +90,64 @@ public class MenuTests
 		Assert.Equal(BrushCtrl.HUMAN_1, cSettings.PlayerDescriptors[0].CtrlType);
 		Assert.Equal(BrushCtrl.AI_HARD, cSettings.PlayerDescriptors[1].CtrlType);
 		Assert.Equal(3, cSettings.PlayerDescriptors[1].ColorIndex);
+	}
+
+	// InitializeBattleSetup keeps local humans in the slot of their control and fills the rest in
+	// list order with eight entries; a preset with an empty value loads the last saved setup.
+	[Fact]
+	public void BattleSetupKeepsSlotOrderAndEmptyPresetLoadsLast()
+	{
+		TestGame.FreshPrefs();
+		Random.InitState(1);
+		Program.Start();
+		Run("click MainMenu/btBattle", "wait 1");
+		PlayerPrefs.SetString("BattleSettings", "Length=60,Modality=INK_SURVIVAL,Level=US_LCD"
+			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=4, AI=AI_EASY, Mesh=0, Name='A')"
+			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=2, AI=HUMAN_3, Mesh=0, Name='H3')"
+			+ ",Player=(Radius=BIG, Speed=USE_RADIUS, Color=6, AI=AI_NORMAL, Mesh=0, Name='B')");
+		Run("click Presets/Last");
+		List<cPlayerDescriptor> p = cSettings.PlayerDescriptors;
+		Assert.Equal(8, p.Count);
+		Assert.Equal(BrushCtrl.AI_EASY, p[0].CtrlType);
+		Assert.Equal(BrushCtrl.AI_NORMAL, p[1].CtrlType);
+		Assert.Equal(BrushCtrl.HUMAN_3, p[2].CtrlType);
+		Assert.Equal(6, p[1].ColorIndex);
+		Assert.False(p[3].bActive);
+		Assert.Equal(eGameModality.INK_SURVIVAL, cSettings.GameType);
+		Assert.Equal("US_LCD", Program.Find("BattleSetup/btLevel").GetComponent<UISprite>().spriteName);
+
+		// Clicking past the last modality keeps the last one, its arrow dimmed.
+		Run("click Modality/btRight", "click Modality/btRight", "click Modality/btRight");
+		Assert.Equal(eGameModality.INK_SURVIVAL, cSettings.GameType);
+		Assert.Equal("INK SURVIVAL", Program.Find("Modality/List/Root").GetComponentInChildren<UILabel>().text);
+		Assert.Equal(0.5f, Program.Find("Modality/btRight").GetComponent<UISprite>().color.a);
+		Run("click Modality/btLeft");
+		Assert.Equal(eGameModality.FIRST_COVER_PERCENT, cSettings.GameType);
+	}
+
+	// The difficulty button swaps human and computer by slot (slots 5-8 stay computer); colour and
+	// size choices go to the slot's player and its preview.
+	[Fact]
+	public void PlayerSetupDifficultyColourAndSize()
+	{
+		TestGame.FreshPrefs();
+		Program.Start();
+		Run("click MainMenu/btBattle", "wait 1", "click Players/Player3", "click Players/Player3", "wait 1");
+		cPlayerDescriptor p = cSettings.PlayerDescriptors[2];
+		UILabel label = Program.Find("PlayerSetup/btDifficulty/Label").GetComponent<UILabel>();
+		Assert.Equal("HUMAN", label.text);
+		Run("click PlayerSetup/btDifficulty");
+		Assert.Equal(BrushCtrl.AI_HARD, p.CtrlType);
+		Assert.Equal("AI", label.text);
+		Run("click PlayerSetup/btDifficulty");
+		Assert.Equal(BrushCtrl.HUMAN_3, p.CtrlType);
+		Run("click PlayerSetup/Colors/Color7", "click PlayerSetup/SizeSmall");
+		Assert.Equal(7, p.ColorIndex);
+		Assert.Equal(ePlayerRadius.SMALL, p.Radius);
+		Assert.Equal("Color7", Program.Find("SelectionMarker").transform.parent.name);
+		Assert.Equal((Color)cPaintMap.GetColorFromIndex(7), Program.Find("SizeSmall/Mesh").GetComponent<UISprite>().color);
+		Assert.NotEqual((Color)cPaintMap.GetColorFromIndex(7), Program.Find("SizeBig/Mesh").GetComponent<UISprite>().color);
+		Run("click PlayerSetup/btOK", "wait 1", "click Players/Player6", "click Players/Player6", "wait 1", "click PlayerSetup/btDifficulty");
+		Assert.Equal(BrushCtrl.AI_HARD, cSettings.PlayerDescriptors[5].CtrlType);
 	}
 }
