@@ -147,6 +147,17 @@ public class MenuTests
 		Assert.Equal("Color7", Program.Find("SelectionMarker").transform.parent.name);
 		Assert.Equal((Color)cPaintMap.GetColorFromIndex(7), Program.Find("SizeSmall/Mesh").GetComponent<UISprite>().color);
 		Assert.NotEqual((Color)cPaintMap.GetColorFromIndex(7), Program.Find("SizeBig/Mesh").GetComponent<UISprite>().color);
+
+		// The CH brushes stay locked after an unpaid purchase; coins earned unlock them in the store.
+		Run("click PlayerSetup/btBrush", "wait 1", "click BrushSetup/CH_Locked/btBuyPack");
+		Assert.True(Active("BrushSetup/CH_Locked"));
+		Assert.False(Active("BrushSetup/CH_Brushes"));
+		GameState.Data.AddAchievedToken("PACK_CH");
+		Run("click BrushSetup/btBack", "wait 1", "click PlayerSetup/btBrush", "wait 1", "click CH_Brushes/CH_Panda", "wait 1");
+		Assert.Equal(ePlayerMesh.CH_Panda, p.MeshType);
+		Assert.True(Active("PlayerSetup"));
+		Assert.Equal("Player_CH_Panda", Program.Find("SizeSmall/Mesh").GetComponent<UISprite>().spriteName);
+
 		Run("click PlayerSetup/btOK", "wait 1", "click Players/Player6", "click Players/Player6", "wait 1", "click PlayerSetup/btDifficulty");
 		Assert.Equal(BrushCtrl.AI_HARD, cSettings.PlayerDescriptors[5].CtrlType);
 	}
