@@ -36,8 +36,8 @@ public class MenuTests
 		Assert.False(Active("MainMenu"));
 	}
 
-	// M2: camera-type label toggles, suggestions open a mail, signed out the social button opens
-	// the login screen, Escape there goes back, and Escape on the main menu quits.
+	// M2: camera-type label toggles, suggestions open a mail, the social button opens the login screen
+	// signed out and the friends once signed in, Escape goes back, and Escape on the main menu quits.
 	[Fact]
 	public void MainMenuCameraSuggestionsSocialAndQuit()
 	{
@@ -61,13 +61,25 @@ public class MenuTests
 			Run("click MainMenu/btSocial", "wait 1");
 			Assert.True(Active("Login"));
 			Assert.False(Active("Friends"));
+			Run("click Login/btLogin", "wait 2", "key Escape", "wait 1");		// signed in: social opens the friends
+			Assert.True(Active("MainMenu"));
+			Run("click MainMenu/btSocial", "wait 1");
+			Assert.True(Active("Friends"));
+			Assert.False(Active("Login"));
 			Run("key Escape", "wait 1");
 			Assert.True(Active("MainMenu"));
 			Assert.False(quit);
 			Run("key Escape");
 			Assert.True(quit);
 		}
-		finally { Application.Quitting -= onQuit; Debug.Output = System.Console.WriteLine; }
+		finally
+		{
+			Application.Quitting -= onQuit;
+			Debug.Output = System.Console.WriteLine;
+			Facebook.Unity.FB.UserFile = "none";	// a failed sign-in leaves the next tests signed out
+			Facebook.Unity.FB.LogInWithReadPermissions();
+			Facebook.Unity.FB.UserFile = null;
+		}
 	}
 
 	// M3: the battle setup's Start saves the chosen players, modality and level and opens that level.
