@@ -34,6 +34,9 @@ public class MenuTests
 		Assert.Equal(45f, cSettings.BattleLength);
 		Assert.True(Active("BattleSetup"));
 		Assert.False(Active("MainMenu"));
+		Run("click BattleSetup/btBack", "wait 1", "click MainMenu/btBattle", "wait 1");
+		Assert.True(Active("BattleSetup"));
+		Assert.Equal(1f, Program.Find("BattleSetup").GetComponent<UIPanel>().alpha);	// seen again, not left faded out
 	}
 
 	// M2: camera-type label toggles, suggestions open a mail, the social button opens the login screen

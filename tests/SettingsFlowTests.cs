@@ -53,7 +53,8 @@ public class SettingsFlowTests
 	}
 
 	// M13: screens change by transitions with their presets (cross-fade, fade to black, none); the
-	// presentation's delayed message moves on once; dialog box; the banners never show UnlockGame.
+	// presentation's delayed message moves on once; the banners never show UnlockGame; the web
+	// button opens its address; dialog box.
 	[Fact]
 	public void ScreenFlowTransitionsDelayedMessageAndDialog()
 	{
@@ -72,6 +73,11 @@ public class SettingsFlowTests
 		Assert.False(Active("Presentation"));
 		Assert.True(Active("MainMenu"));
 		Assert.False(Active("MainMenu/Banners/UnlockGame"));
+		List<string> log = new List<string>();
+		Debug.Output = log.Add;
+		Run("click btWeb");
+		Debug.Output = System.Console.WriteLine;
+		Assert.Equal(new[] { "OpenURL: http://www.studio.example" }, log);
 
 		// Cross-fade (the default): the store comes in at once while the menu fades out.
 		Run("click MainMenu/btStore");
