@@ -169,12 +169,15 @@ static partial class MenuScene
 		foreach (GameObject popup in new[] { payWall, payWallFull }) PopIn(popup);
 	}
 
-	// Pop-ups grow in each time they open.
+	// Pop-ups grow and fade in each time they open (their exit transitions fade them out).
 	static void PopIn(GameObject popup)
 	{
 		TweenScale grow = popup.AddComponent<TweenScale>();
 		grow.from = new Vector3(0.8f, 0.8f, 1f);
 		grow.duration = 0.3f;
+		TweenAlpha fade = popup.AddComponent<TweenAlpha>();
+		fade.from = 0f;
+		fade.duration = 0.3f;
 		popup.AddComponent<ResetTweenOnEnable>();
 	}
 

@@ -76,7 +76,9 @@ public class StoreTests
 		Assert.False(GameState.Data.HasAchievedToken("LEVEL5_UNLOCKED"));
 
 		GameState.Data.NumCoins = 6000;
-		Run("click Store/btBack", "wait 1", "click MainMenu/btCampaign", "wait 1", "click Level5/Button", "wait 1", "click PayWall/btUnlockCoins", "wait 1");
+		Run("click Store/btBack", "wait 1", "click MainMenu/btCampaign", "wait 1", "click Level5/Button", "wait 1");
+		Assert.Equal(1f, Program.Find("PayWall").GetComponent<UIPanel>().alpha);	// seen again after its exit faded it out
+		Run("click PayWall/btUnlockCoins", "wait 1");
 		Assert.True(GameState.Data.HasAchievedToken("LEVEL5_UNLOCKED"));
 		Assert.Equal(1000, GameState.Data.NumCoins);
 		Assert.False(On("PayWall"));
