@@ -16,16 +16,19 @@ public class MenuTests
 		List<string> log = new List<string>();
 		Debug.Output = log.Add;
 		GameState.Data.MyData.SetLevelScore(3, 500);
-		PlayerPrefs.SetString("BattleSettings", "Length=45,Modality=INK_SURVIVAL,Level=US_LCD" + ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='P')");
 		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Campaign_Map;
 		try { Program.Start(); }
 		finally { cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default; Debug.Output = System.Console.WriteLine; }
 		Assert.True(Active("Campaign"));
 		Assert.False(Active("MainMenu"));
-		Assert.Contains("Ad shown", log);
+		Assert.Single(log, "Ad shown");
 
-		TestGame.FreshPrefs();
-		Program.Start();
+		TestGame.FreshPrefs();		// level 3 not played: no ad
+		log.Clear();
+		Debug.Output = log.Add;
+		try { Program.Start(); }
+		finally { Debug.Output = System.Console.WriteLine; }
+		Assert.DoesNotContain("Ad shown", log);
 		Assert.True(Active("MainMenu"));
 		PlayerPrefs.SetString("BattleSettings", "Length=45,Modality=INK_SURVIVAL,Level=US_LCD");
 		cSettings.SessionType = eSessionType.CAMPAIGN;
