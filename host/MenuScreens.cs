@@ -182,10 +182,11 @@ static partial class MenuScene
 			list.ModalitiesGO[i].AddComponent<I2.Loc.Localize>().Term = names[i];
 		}
 
+		// A preset also sets the modality list to the preset's modality.
 		Transform presets = Kit.Obj("Presets", t).transform;
-		Btn("Last", presets, ms.ApplyPreset).gameObject.AddComponent<Note>().Value = "";
-		Btn("Duel", presets, ms.ApplyPreset).gameObject.AddComponent<Note>().Value = "Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Player(1, "HUMAN_1", 0, "Player") + Player(5, "AI_NORMAL", 1, "CPU");
-		Btn("Teams", presets, ms.ApplyPreset).gameObject.AddComponent<Note>().Value = "Length=90,Modality=FIRST_COVER_PERCENT,Level=US_Palete" + Player(1, "HUMAN_1", 0, "Player") + Player(1, "AI_NORMAL", 2, "Mate") + Player(3, "AI_HARD", 3, "CPU") + Player(3, "AI_NORMAL", 4, "CPU");
+		Btn("Last", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "";
+		Btn("Duel", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Player(1, "HUMAN_1", 0, "Player") + Player(5, "AI_NORMAL", 1, "CPU");
+		Btn("Teams", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=90,Modality=FIRST_COVER_PERCENT,Level=US_Palete" + Player(1, "HUMAN_1", 0, "Player") + Player(1, "AI_NORMAL", 2, "Mate") + Player(3, "AI_HARD", 3, "CPU") + Player(3, "AI_NORMAL", 4, "CPU");
 		Btn("btStart", t, ms.StartBattle);
 		// The main menu opens this screen with UIButtonActivateEx (no fade in), so it leaves through black, not by fading out.
 		Back(t, battleSetup, mainMenu).Preset = ScreenTransitionManager.TransitionPreset.FadeBlack;

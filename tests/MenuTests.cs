@@ -133,11 +133,11 @@ public class MenuTests
 		Assert.False(p[3].bActive);
 		Assert.Equal(eGameModality.INK_SURVIVAL, cSettings.GameType);
 		Assert.Equal("US_LCD", Program.Find("BattleSetup/btLevel").GetComponent<UISprite>().spriteName);
+		Assert.Equal("INK SURVIVAL", Program.Find("Modality/List/Root").GetComponentInChildren<UILabel>().text);
 
 		// Clicking past the last modality keeps the last one, its arrow dimmed.
-		Run("click Modality/btRight", "click Modality/btRight", "click Modality/btRight");
+		Run("click Modality/btRight");
 		Assert.Equal(eGameModality.INK_SURVIVAL, cSettings.GameType);
-		Assert.Equal("INK SURVIVAL", Program.Find("Modality/List/Root").GetComponentInChildren<UILabel>().text);
 		Assert.Equal(0.5f, Program.Find("Modality/btRight").GetComponent<UISprite>().color.a);
 		Run("click Modality/btLeft");
 		Assert.Equal(eGameModality.FIRST_COVER_PERCENT, cSettings.GameType);
