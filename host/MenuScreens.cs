@@ -182,12 +182,14 @@ static partial class MenuScene
 			list.ModalitiesGO[i].AddComponent<I2.Loc.Localize>().Term = names[i];
 		}
 
+		// A preset also sets the modality list to the preset's modality.
 		Transform presets = Kit.Obj("Presets", t).transform;
-		Btn("Last", presets, ms.ApplyPreset).gameObject.AddComponent<Note>().Value = "";
-		Btn("Duel", presets, ms.ApplyPreset).gameObject.AddComponent<Note>().Value = "Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Player(1, "HUMAN_1", 0, "Player") + Player(5, "AI_NORMAL", 1, "CPU");
-		Btn("Teams", presets, ms.ApplyPreset).gameObject.AddComponent<Note>().Value = "Length=90,Modality=FIRST_COVER_PERCENT,Level=US_Palete" + Player(1, "HUMAN_1", 0, "Player") + Player(1, "AI_NORMAL", 2, "Mate") + Player(3, "AI_HARD", 3, "CPU") + Player(3, "AI_NORMAL", 4, "CPU");
+		Btn("Last", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "";
+		Btn("Duel", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Player(1, "HUMAN_1", 0, "Player") + Player(5, "AI_NORMAL", 1, "CPU");
+		Btn("Teams", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=90,Modality=FIRST_COVER_PERCENT,Level=US_Palete" + Player(1, "HUMAN_1", 0, "Player") + Player(1, "AI_NORMAL", 2, "Mate") + Player(3, "AI_HARD", 3, "CPU") + Player(3, "AI_NORMAL", 4, "CPU");
 		Btn("btStart", t, ms.StartBattle);
-		Back(t, battleSetup, mainMenu);
+		// The main menu opens this screen with UIButtonActivateEx (no fade in), so it leaves through black, not by fading out.
+		Back(t, battleSetup, mainMenu).Preset = ScreenTransitionManager.TransitionPreset.FadeBlack;
 
 		// One player's setup: control (human / computer), colour, size and brush.
 		t = playerSetup.transform;
@@ -280,7 +282,7 @@ static partial class MenuScene
 			StoreItemEquipableCombo item = c.gameObject.AddComponent<StoreItemEquipableCombo>();
 			item.ComboNumber = i;
 			item.Price = 1000 * (i + 1);
-			item.Button_Buy = Btn("btBuy", c, item.OnBuy).gameObject;
+			item.Button_Buy = Btn("btBuy", c, item.OnBuy, s.UpdateCoins).gameObject;
 			item.lPrice = Kit.Label("Price", item.Button_Buy.transform);
 			item.Button_Equip = Btn("btEquip", c, item.OnEquip).gameObject;
 			item.Button_Equipped = Kit.Sprite("Equipped", c, "Equipped").gameObject;
@@ -294,7 +296,7 @@ static partial class MenuScene
 		StoreItemUnlockable u = ch.gameObject.AddComponent<StoreItemUnlockable>();
 		u.ItemName = "PACK_CH";
 		u.Price = 20000;
-		u.Button_Buy = Btn("btBuy", ch, u.BuyItem).gameObject;
+		u.Button_Buy = Btn("btBuy", ch, u.BuyItem, s.UpdateCoins).gameObject;
 		u.lPrice = Kit.Label("Price", u.Button_Buy.transform);
 		u.Button_Bought = Kit.Sprite("Bought", ch, "Bought").gameObject;
 		u.ThisPage = s.Section_Characters;
