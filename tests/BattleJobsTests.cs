@@ -9,13 +9,14 @@ public class BattleJobsTests
 	static string Cpu(int color, string ai = "AI_HARD", string radius = "NORMAL") { return ",Player=(Radius=" + radius + ", Speed=USE_RADIUS, Color=" + color + ", AI=" + ai + ", Mesh=1, Name='CPU" + color + "')"; }
 
 	// Loads the battle scene for the descriptor and runs until the countdown has handed over to the HUD.
-	public static void Battle(string desc, string scene = "US_Notebook", eSessionType session = eSessionType.BATTLE)
+	public static void Battle(string desc, string scene = "US_Notebook", eSessionType session = eSessionType.BATTLE, System.Action setup = null)
 	{
 		TestGame.FreshPrefs();
 		Random.InitState(1);
 		Program.Start();
 		cSettings.DeSerialize(desc);
 		cSettings.SessionType = session;
+		if (setup != null) setup();
 		Engine.LoadScene(scene);
 		Engine.Run(4.6f);
 		Assert.True(cGame.GameType.IsPlaying);
@@ -48,5 +49,67 @@ public class BattleJobsTests
 		int covered = cGame.PaintMap.aColorCoverage[1];
 		Engine.Run(2f);
 		Assert.Equal(covered, cGame.PaintMap.aColorCoverage[1]);
+	}
+
+	[Fact]
+	public void HudShowsCoverageScoreProgressAndMessages()
+	{
+		Battle("Length=20,Modality=MORE_COVER_IN_TIME,Level=US_IPAD" + Cpu(3, "AI_NORMAL") + Human, "US_IPAD");
+		Input.SetAxis("Horizontal", 1f);
+		Engine.Run(5f);		// past the first checkpoint at 4.5 s
+		MenuScreen_HUD hud = MenuScreen_HUD.HUD;
+		for (int i = 0; i < 2; i++)
+			Assert.Equal((int)(0.3f * Screen.width * cGame.PaintMap.GetColorCoveragePct(P(i).ColorIndex) + 53), Program.Find("ColorBars/Bar" + (i + 1) + "/ColorBar").GetComponent<UIWidget>().width);
+		Assert.True(P(1).Score > 0);
+		Assert.Equal(P(1).Score.ToString(), hud.Object_Score.text);
+		Assert.Equal("CHECKPOINT", hud.Label_NewScore.text);
+		Assert.Equal(cGame.GameType.CurrentTime / 20f, hud.Object_LevelProgressBar.value, 2);
+
+		P(1).SpawnPowerUp(PowerUp("Extra Ink"));
+		Assert.Equal("EXTRA INK", Program.Find("PowerUpPickedMessage/Label").GetComponent<UILabel>().text);
+		Assert.Equal((Color)P(1).MyColor, hud.Object_PowerUpPickedMessage.GetComponent<UISprite>().color);
+		hud.ShowImpactEffect(new Vector3(50, 10, 50));
+		Assert.Contains(Program.Find("Impact_Effect(Clone)/Label").GetComponent<UILabel>().text, new[] { "BAM!", "BANG!", "POW!", "POOF!", "ZAP!", "SPLAT!" });
+		Engine.Run(2.5f);
+		Assert.False(hud.Object_PowerUpPickedMessage.activeSelf);
+	}
+
+	[Fact]
+	public void HumanSteersByKeyboardAndMouseAndThrowsItsCombo()
+	{
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME,Level=CH_Bamboo" + Human + Cpu(7, "AI_EASY", "SMALL"), "CH_Bamboo", setup: () => GameState.Data.CurrentCombo = 0);	// Bomb, Spray
+		Assert.Equal(new[] { PowerUp("Bomb"), PowerUp("Spray") }, P(0).PowerUpSlots);
+		Assert.Equal("Bomb", MenuScreen_HUD.HUD.PowerUp_HumanSlot.spriteName);
+		float yaw = P(0).mTransform.eulerAngles.y;
+		Program.Run("axis Horizontal 1");
+		Engine.Run(0.5f);
+		Assert.InRange(Mathf.DeltaAngle(yaw, P(0).mTransform.eulerAngles.y), 30f, 180f);
+		Program.Run("axis Horizontal 0");
+
+		// Mouse: the brush heads for the point under the pointer.
+		Vector3 target = new Vector3(80, 0, 80);
+		Vector3 screen = Camera.main.WorldToScreenPoint(target);
+		Program.Run("mouse " + screen.x + " " + screen.y + " down");
+		Assert.True(Vector3.Distance(target, P(0).mTransform.GetChild(0).Find("Direction/Target").position) < 15f);	// the camera follows the brushes
+		float far = Vector3.Distance(target, P(0).mTransform.position);
+		Engine.Run(1.5f);
+		Assert.True(Vector3.Distance(target, P(0).mTransform.position) < far - 10f);
+		Program.Run("mouse 0 0 up");
+
+		Program.Run("button Jump");
+		Engine.Run(0.3f);
+		Assert.Equal(new[] { -1, PowerUp("Spray") }, P(0).PowerUpSlots);
+		Assert.True(Program.Find("Pool_PowerUps/Bomb(Clone)").activeSelf);
+		Assert.Equal("Spray", MenuScreen_HUD.HUD.PowerUp_HumanSlot.spriteName);
+		Program.Run("click HumanSlot");
+		Engine.Run(0.3f);
+		Assert.Equal(new[] { -1, -1 }, P(0).PowerUpSlots);
+
+		// A slot name no pool holds stays empty and is skipped.
+		((cPlayerHuman)P(0)).SetPowerUpSlots(new[] { "Paint Gun", "Speed" });
+		Program.Run("button Jump");
+		Engine.Run(0.3f);
+		Assert.Equal(new[] { -1, -1 }, P(0).PowerUpSlots);
+		Assert.Equal(2f, P(0).SpeedScale);
 	}
 }
