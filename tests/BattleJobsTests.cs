@@ -9,7 +9,7 @@ public class BattleJobsTests
 	static string Cpu(int color, string ai = "AI_HARD", string radius = "NORMAL") { return ",Player=(Radius=" + radius + ", Speed=USE_RADIUS, Color=" + color + ", AI=" + ai + ", Mesh=1, Name='CPU" + color + "')"; }
 
 	// Loads the battle scene for the descriptor and runs until the countdown has handed over to the HUD.
-	public static void Battle(string desc, string scene = "US_Notebook", eSessionType session = eSessionType.BATTLE, System.Action setup = null)
+	public static void Battle(string desc, string scene = "US_Notebook", eSessionType session = eSessionType.BATTLE, System.Action setup = null, float run = 4.6f)
 	{
 		TestGame.FreshPrefs();
 		Random.InitState(1);
@@ -18,8 +18,8 @@ public class BattleJobsTests
 		cSettings.SessionType = session;
 		if (setup != null) setup();
 		Engine.LoadScene(scene);
-		Engine.Run(4.6f);
-		Assert.True(cGame.GameType.IsPlaying);
+		Engine.Run(run);
+		Assert.True(cGame.GameType.IsPlaying || run < 4.5f);
 	}
 
 	static cPlayer P(int i) { return cGame.Players[i]; }
@@ -111,5 +111,54 @@ public class BattleJobsTests
 		Engine.Run(0.3f);
 		Assert.Equal(new[] { -1, -1 }, P(0).PowerUpSlots);
 		Assert.Equal(2f, P(0).SpeedScale);
+	}
+
+	[Fact]
+	public void ComputerPlayersWanderSeekPowerUpsAndThrowTheirSlots()
+	{
+		Battle("Length=30,Modality=MORE_COVER_IN_TIME,Level=CH_Lake" + Cpu(2, "AI_EASY") + Cpu(3, "AI_NORMAL", "SMALL") + Cpu(4, "AI_HARD", "BIG"), "CH_Lake", run: 2f);
+		P(2).PowerUpSlots = new[] { PowerUp("Speed") };
+		Engine.Run(2.6f);
+		Vector3[] start = cGame.Players.Select(p => p.mTransform.position).ToArray();
+		for (int f = 0; f < 450; f++)
+		{
+			Engine.Frame();
+			foreach (cPlayer p in cGame.Players)	// never inside the walls at x 15 and 85 (z 37..63, radius 2)
+				Assert.False(Mathf.Min(Mathf.Abs(p.mTransform.position.x - 15), Mathf.Abs(p.mTransform.position.x - 85)) < 2f + p.Radius - 0.1f && Mathf.Abs(p.mTransform.position.z - 50) < 13);
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			Assert.True(Vector3.Distance(start[i], P(i).mTransform.position) > 1f);
+			Assert.True(cGame.PaintMap.GetColorCoveragePct(P(i).ColorIndex) > 0.01f);
+		}
+		Assert.True(cGame.GameType.NumPickedPowerUps > 0);
+		Assert.Equal(new[] { -1 }, P(2).PowerUpSlots);	// thrown in the battle's first half
+	}
+
+	[Fact]
+	public void PowerUpSpawnerAppearsAndIsPickedByTheFirstPlayerInRange()
+	{
+		Battle("Length=75,Modality=MORE_COVER_IN_TIME,Level=CH_Parchment" + Human + Cpu(8, "AI_EASY"), "CH_Parchment");
+		Engine.Run(4.5f);
+		Assert.Empty(cGame.GameType.PowerUpSpawners);
+		Engine.Run(0.6f);
+		cPowerUpSpawner spawner = Assert.Single(cGame.GameType.PowerUpSpawners);
+		Assert.InRange(spawner.mTransform.position.x, 10f, 90f);
+		Assert.Equal("PowerUp " + spawner.GetPowerUpName(), Program.Find("MenuScreen_HUD/PowerUpImage").GetComponent<UISprite>().spriteName);
+		Assert.False(spawner.CanBePicked);
+		Engine.Run(2.1f);	// the HUD's circle fills (1.5 s), then the spawner appears (0.5 s)
+		Assert.True(spawner.CanBePicked);
+		Assert.False(MenuScreen_HUD.HUD.PowerUp_Image.gameObject.activeSelf);
+
+		P(0).mTransform.position = spawner.mTransform.position;
+		int score = P(0).Score;
+		Engine.Frame();
+		Assert.True(spawner.GetComponent<Animation>().IsPlaying("Picked"));
+		Engine.Run(0.4f);
+		Assert.Equal(score + 200, P(0).Score);
+		Assert.Equal(ScoreType.POWERUP_PICKED, P(0).LastScoreType);
+		Assert.Equal(1, cGame.GameType.NumPickedPowerUps);
+		Assert.False(spawner.gameObject.activeSelf);
+		Assert.Empty(cGame.GameType.PowerUpSpawners);
 	}
 }
