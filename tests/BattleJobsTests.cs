@@ -161,4 +161,57 @@ public class BattleJobsTests
 		Assert.False(spawner.gameObject.activeSelf);
 		Assert.Empty(cGame.GameType.PowerUpSpawners);
 	}
+
+	[Fact]
+	public void TheEightPowerUpsTakeEffect()
+	{
+		Battle("Length=120,Modality=MORE_COVER_IN_TIME,Level=CH_Temple" + Human + Cpu(5) + Cpu(6, "AI_NORMAL"), "CH_Temple");
+		System.Action<string> use = n => { P(0).SpawnPowerUp(PowerUp(n)); Engine.Frame(); };
+		System.Func<byte, float, int> paints = (c, t) => { int before = cGame.PaintMap.aColorCoverage[c]; Engine.Run(t); return cGame.PaintMap.aColorCoverage[c] - before; };
+		Input.SetAxis("Horizontal", 1f);
+
+		use("Time");	// stops the others for 4 s
+		Assert.Equal(new[] { 1f, 0f, 0f }, cGame.Players.Select(p => p.SpeedScale));
+		Engine.Run(4.4f);
+		Assert.Equal(0f, P(1).SpeedScale);
+		Engine.Run(0.5f);
+		Assert.Equal(new[] { 1f, 1f, 1f }, cGame.Players.Select(p => p.SpeedScale));
+		P(1).SpeedScale = P(2).SpeedScale = 0;	// the others stand still from here on
+
+		float ink = P(0).InkAvailableTime;
+		use("Extra Ink");
+		Assert.Equal(ink + 3f, P(0).InkAvailableTime);
+
+		int narrow = paints(1, 1f);
+		use("Double Size");
+		Assert.Equal(2f, P(0).RadiusScale);
+		Assert.True(paints(1, 1f) > narrow * 2);
+
+		use("Ink Thief");	// the others' ink flies to the thief and comes back 7 s later
+		Assert.False(P(1).HasInk() || P(2).HasInk());
+		Assert.True(Program.Find("Pool_Misc/DropFollowPlayer(Clone)").activeSelf);
+		Engine.Run(7.5f);
+		Assert.False(P(1).HasInk());
+		Engine.Run(1.5f);
+		Assert.True(P(1).HasInk() && P(2).HasInk());
+		Assert.Equal(1f, P(0).RadiusScale);
+
+		float speed = P(0).GetCurrentSpeed();
+		use("Speed");
+		Assert.Equal(speed * 2, P(0).GetCurrentSpeed());
+		Engine.Run(10.2f);
+		Assert.Equal(speed, P(0).GetCurrentSpeed());
+
+		P(0).SpeedScale = 0;	// nobody paints but the drops
+		foreach (string drops in new[] { "Bomb", "Spray" })
+		{
+			use(drops);
+			Assert.True(paints(1, 2f) > 10000);
+		}
+
+		use("Air Strike");	// its bombs knock the others, never the thrower
+		Engine.Run(2.8f);
+		Assert.True(P(1).RecoveryTimeLefting > 0 || P(2).RecoveryTimeLefting > 0);
+		Assert.Equal(0f, P(0).RecoveryTimeLefting);
+	}
 }
