@@ -214,4 +214,31 @@ public class BattleJobsTests
 		Assert.True(P(1).RecoveryTimeLefting > 0 || P(2).RecoveryTimeLefting > 0);
 		Assert.Equal(0f, P(0).RecoveryTimeLefting);
 	}
+
+	[Fact]
+	public void CollisionsKnockPlayersAndObstaclesSpawnMoveAndDamage()
+	{
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Cpu(2, "AI_EASY", "BIG") + Cpu(3, "AI_EASY", "SMALL") + ",Obstacle=(Static=False,Enemy=True)");
+		CapsuleCollider obstacle = Assert.Single(cGame.PaintMap.Obstacles, c => c.CompareTag("EnemyObstacle"));
+		Vector3 at = obstacle.transform.position;
+
+		// The bigger brush knocks the smaller one into the air and scores.
+		P(0).mTransform.position = new Vector3(30, 0, 80);
+		P(1).mTransform.position = new Vector3(31, 0, 80);
+		int score = P(0).Score;
+		Engine.Frame();
+		Assert.Equal(score + 100, P(0).Score);
+		Assert.True(P(1).IsOnAir() && P(1).RecoveryTimeLefting > 0);
+		Assert.Equal(0f, P(0).RecoveryTimeLefting);
+
+		Engine.Run(2f);	// its 6 s entrance clip ends: it comes back somewhere else
+		obstacle = Assert.Single(cGame.PaintMap.Obstacles, c => c.CompareTag("EnemyObstacle"));
+		Assert.NotEqual(at, at = obstacle.transform.position);
+
+		// Driving into the enemy obstacle damages and stops at its side.
+		P(0).mTransform.position = at;
+		Engine.Frame();
+		Assert.True(P(0).RecoveryTimeLefting > 0);
+		Assert.True(Vector3.Distance(at, new Vector3(P(0).mTransform.position.x, at.y, P(0).mTransform.position.z)) >= obstacle.radius);
+	}
 }
