@@ -241,4 +241,31 @@ public class BattleJobsTests
 		Assert.True(P(0).RecoveryTimeLefting > 0);
 		Assert.True(Vector3.Distance(at, new Vector3(P(0).mTransform.position.x, at.y, P(0).mTransform.position.z)) >= obstacle.radius);
 	}
+
+	[Fact]
+	public void CameraSweepsInFollowsInThreeDAndTogglesToTwoD()
+	{
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Palete" + Human + Cpu(2, "AI_NORMAL"), "US_Palete", run: 1.5f);
+		Transform cam = Camera.main.transform;
+		Assert.True(Vector3.Distance(cam.position, new Vector3(50, 160, -40)) < 10f);	// the sweep starts at CameraStartup
+		Engine.Run(4f);
+		Assert.Equal(1f, cGame.pCamera.StartupPct);
+		P(0).SpeedScale = P(1).SpeedScale = 0;	// held still, the view settles on them
+		Engine.Run(4f);
+		Vector3 mid = (P(0).mTransform.position + P(1).mTransform.position) * 0.5f;
+		Assert.True(Mathf.Abs(cGame.pCamera.CurrentTarget.x - mid.x) < 1f);
+		Assert.InRange(cam.eulerAngles.x, 30f, 70f);
+
+		Program.Run("click BtnPause");
+		Program.Run("click BtnCamera");
+		Assert.Equal("2D", Program.Find("BtnCamera/Label").GetComponent<UILabel>().text);
+		Program.Run("click BtnResume");
+		Vector3 view2D = new Vector3(50, 88.63f, 32.37f);
+		Assert.True(Vector3.Distance(cam.position, view2D) < 0.1f && Mathf.Abs(cam.eulerAngles.x - 80f) < 0.1f);
+		cGame.pCamera.ApplyShake(3f, 1f);
+		Engine.Frame();
+		Assert.True(Vector3.Distance(cam.position, view2D) > 0.1f);
+		Engine.Run(1.1f);
+		Assert.True(Vector3.Distance(cam.position, view2D) < 0.1f);
+	}
 }
