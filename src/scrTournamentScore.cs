@@ -879,7 +879,8 @@ public class scrTournamentScore : MonoBehaviour
 
 		// A) Get max power up count across the humans
 		
-		int MaxPowerUps = 0;
+		// The humans' slots were emptied at game over; they get their equipped combo again when the battle starts.
+		int MaxPowerUps = GameState.Data.CurrentCombo > -1 ? cSettings.Combos[GameState.Data.CurrentCombo].Length : 0;
 		for ( int i=0; i<numPlayers; i++ )
 			if ( cGame.Players[i].IsHuman() && cGame.Players[i].Desc.bActive && cGame.Players[i].PowerUpSlots != null )
 				MaxPowerUps = Mathf.Max(MaxPowerUps, cGame.Players[i].PowerUpSlots.Length);

@@ -268,4 +268,52 @@ public class BattleJobsTests
 		Engine.Run(1.1f);
 		Assert.True(Vector3.Distance(cam.position, view2D) < 0.1f);
 	}
+
+	[Fact]
+	public void PauseStopsTimePlayersAndPowerUpsUntilResumed()
+	{
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Human + Cpu(2, "AI_NORMAL"));
+		P(0).SpawnPowerUp(PowerUp("Speed"));
+		Engine.Run(1f);
+		Program.Run("click BtnPause");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(cGame.IsPaused() && !cGame.Game.scr_HUD.activeSelf && cGame.Game.scr_Pause.activeSelf);
+		Assert.Equal("PLAYER1", Program.Find("Scores/Score1/Name").GetComponent<UILabel>().text);
+		Vector3[] at = cGame.Players.Select(p => p.mTransform.position).ToArray();
+		float time = cGame.GameType.CurrentTime;
+		Engine.Run(12f);
+		Assert.Equal(at, cGame.Players.Select(p => p.mTransform.position));
+		Assert.Equal(time, cGame.GameType.CurrentTime);
+		Assert.Equal(2f, P(0).SpeedScale);	// Speed's 10 s wait too
+
+		Program.Run("click BtnResume");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(!cGame.IsPaused() && cGame.Game.scr_HUD.activeSelf && !cGame.Game.scr_Pause.activeSelf);
+		Engine.Run(1f);
+		Assert.NotEqual(at[1], P(1).mTransform.position);
+		Assert.True(cGame.GameType.CurrentTime > time + 0.9f);
+		Engine.Run(9f);
+		Assert.Equal(1f, P(0).SpeedScale);
+	}
+
+	[Fact]
+	public void TournamentScoresTeamsAndStartsTheNextBattle()
+	{
+		Battle("Length=8,Modality=MORE_COVER_IN_TIME,Level=US_LCD" + Human + Cpu(3, "AI_NORMAL") + Cpu(3, "AI_NORMAL") + Cpu(6, "AI_HARD"), "US_LCD", setup: () => GameState.Data.CurrentCombo = 0);
+		Input.SetAxis("Horizontal", 1f);
+		Engine.Run(9f);
+		Assert.True(cGame.Game.scr_TournamentScore.activeSelf);
+		byte[] order = new byte[] { 1, 3, 6 }.OrderByDescending(c => cGame.PaintMap.GetColorCoverage(c)).ToArray();
+		Assert.Equal(new[] { 3, 1, 0 }, order.Select(c => (int)scrTournamentScore.Instance.ColorPositionInTournament[c]));
+		Assert.Equal((System.Array.IndexOf(order, (byte)1) + 1).ToString(), Program.Find("Players/Bar1/Toogleable/Lane/LabelScore/Label").GetComponent<UILabel>().text);
+		Assert.Equal("BOMB, SPRAY", Program.Find("Combos/Combo1").GetComponent<UILabel>().text);
+
+		Program.Run("click BtnPlay");
+		Engine.Run(1f);
+		Assert.Equal(new[] { 2, 2, 2 }, cGame.Players.Skip(1).Select(p => p.PowerUpSlots.Length));	// as many as the human's combo, at most 2
+		Engine.Run(5f);
+		Assert.False(cGame.Game.scr_TournamentScore.activeSelf);
+		Assert.True(cGame.GameType.IsPlaying);
+		Assert.Equal(2, P(0).PowerUpSlots.Length);
+	}
 }
