@@ -251,6 +251,7 @@ public class MenuScreen_HUD : MonoBehaviour
 
 	void UpdateScore () {
 		if(HumanPlayerIndex < 0) HumanPlayerIndex = cPaintMap.GetIndexOfHuman(0);
+		if(HumanPlayerIndex < 0) return;	// computers only: no score to show
 
 		int             CurrentScore    = cGame.Players[HumanPlayerIndex].Score;
 	    if (LastHumanScore != CurrentScore) {

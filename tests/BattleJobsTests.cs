@@ -133,6 +133,7 @@ public class BattleJobsTests
 		}
 		Assert.True(cGame.GameType.NumPickedPowerUps > 0);
 		Assert.Equal(new[] { -1 }, P(2).PowerUpSlots);	// thrown in the battle's first half
+		Assert.Equal(cGame.GameType.CurrentTime / 30f, MenuScreen_HUD.HUD.Object_LevelProgressBar.value, 2);	// a HUD without a human
 	}
 
 	[Fact]

@@ -1,0 +1,140 @@
+// The rules the battle jobs rest on: winner, checkpoints, the 25% end, ink, pick-up score and combo,
+// who knocks whom, tournament points and the 9-point win, pause.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleRulesTests
+{
+	const string Human = ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='PLAYER1')";
+	static string Cpu(int color, string radius = "NORMAL") { return ",Player=(Radius=" + radius + ", Speed=USE_RADIUS, Color=" + color + ", AI=AI_NORMAL, Mesh=1, Name='CPU" + color + "')"; }
+	static cPlayer P(int i) { return cGame.Players[i]; }
+	static void Freeze() { foreach (cPlayer p in cGame.Players) p.SpeedScale = 0; }	// nobody moves or paints
+	static void Cover(int color, int pixels) { cGame.PaintMap.aColorCoverage[color] = pixels; }
+
+	[Fact]
+	public void TheGreatestCoverWinsAndCampaignOpensWinOrLose()
+	{
+		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5) + Cpu(3), session: eSessionType.CAMPAIGN);
+		Freeze();
+		Cover(1, 1000); Cover(5, 2000); Cover(3, 1999);
+		cGame.GameType.GameOver();
+		Assert.Equal(5, cGame.GameType.LastWinnerColor);
+		Assert.True(cGame.Game.scr_Campaign_Loose.activeSelf && !cGame.Game.scr_Campaign_Win.activeSelf && !cGame.Game.scr_HUD.activeSelf);
+		Assert.All(cGame.Players, p => Assert.Empty(p.PowerUpSlots));
+
+		cGame.Game.scr_Campaign_Loose.SetActive(false);
+		cGame.Game.StartBattle();
+		Engine.Run(4.6f);
+		Freeze();
+		Cover(1, 3000); Cover(5, 3000);	// a tie goes to the lower colour
+		cGame.GameType.GameOver();
+		Assert.Equal(1, cGame.GameType.LastWinnerColor);
+		Assert.True(cGame.Game.scr_Campaign_Win.activeSelf);
+	}
+
+	[Fact]
+	public void CheckpointsAddRankPointsEveryQuarter()
+	{
+		BattleJobsTests.Battle("Length=10,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
+		Freeze();
+		Cover(1, 262144 / 4); Cover(5, 262144 / 2);
+		int[] scores = new int[2];
+		for (int f = 0; f < 330 && cGame.GameType.IsPlaying; f++)
+		{
+			Engine.Frame();
+			if (P(0).Score != scores[0]) Assert.Equal(ScoreType.CHECKPOINT, P(0).LastScoreType);
+			scores = cGame.Players.Select(p => p.Score).ToArray();
+		}
+		Assert.False(cGame.GameType.IsPlaying);
+		Assert.Equal(new[] { 4 * 375, 4 * 750 }, scores);	// (int)(1500 * coverage) at 2, 4, 6 and 8 s
+	}
+
+	[Fact]
+	public void FirstCoverPercentEndsAtTwentyFivePercent()
+	{
+		BattleJobsTests.Battle("Length=10,Modality=FIRST_COVER_PERCENT" + Human + Cpu(5));
+		Freeze();
+		Cover(5, 65535);
+		Engine.Frame();
+		Assert.True(cGame.GameType.IsPlaying);
+		Assert.Equal(0.5f, cGame.GameType.GetTimeLefting());
+		Engine.Run(10f);	// no time limit
+		Assert.True(cGame.GameType.IsPlaying);
+		Cover(5, 65536);
+		Engine.Frame();
+		Assert.False(cGame.GameType.IsPlaying);
+		Assert.Equal(5, cGame.GameType.LastWinnerColor);
+	}
+
+	[Fact]
+	public void InkDrainsOnTheGroundInInkSurvivalOnly()
+	{
+		BattleJobsTests.Battle("Length=60,Modality=INK_SURVIVAL" + Human + Cpu(5) + Cpu(3));
+		Freeze();
+		P(1).mTransform.position += Vector3.up * 5;	// in the air
+		float air = P(1).InkAvailableTime;
+		Engine.Run(1f);
+		Assert.InRange(P(0).InkAvailableTime, 3.9f, 4.1f);
+		Assert.Equal(air, P(1).InkAvailableTime);
+		Engine.Run(4.5f);
+		Assert.Equal(0f, P(0).InkAvailableTime);
+		Assert.False(P(0).HasInk());
+
+		// A crash hands the fuller tank's ink to both.
+		P(0).SpeedScale = 1;
+		P(0).mTransform.position = new Vector3(50, 0, 50);
+		P(1).mTransform.position = new Vector3(50, 0, 51);
+		Engine.Frame();
+		Assert.Equal(air, P(0).InkAvailableTime);
+
+		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
+		Engine.Run(6f);
+		Assert.All(cGame.Players, p => Assert.True(p.InkAvailableTime >= 5f));
+	}
+
+	[Fact]
+	public void PickingScoresTwoHundredAndThreeHundredForACombo()
+	{
+		// A power-up name no spawner has is left out of a campaign battle's spawners.
+		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME,PowerUps=('Bomb','Paint Gun')" + Human + Cpu(5), session: eSessionType.CAMPAIGN);
+		Freeze();
+		Engine.Run(5.2f);
+		Assert.Equal("Bomb", Assert.Single(cGame.GameType.PowerUpSpawners).GetPowerUpName());
+		cGame.GameType.DestroyAllPowerUpSpawners();
+
+		int[] expected = { 0, 0 };
+		foreach (var pick in new[] { new[] { 0, 200 }, new[] { 0, 300 }, new[] { 1, 200 }, new[] { 0, 200 }, new[] { 0, 300 } })
+		{
+			cPowerUpSpawner s = cGameType.SpawnPowerUpSpawner(BattleScene.PowerUps.Length - 1, new Vector3(20, 0, 20)).GetComponent<cPowerUpSpawner>();
+			Engine.Frame();
+			s.OnPicked(P(pick[0]));
+			expected[pick[0]] += pick[1];
+			Assert.Equal(expected, cGame.Players.Select(p => p.Score));
+			Assert.Equal(pick[1] == 300 ? ScoreType.POWERUP_COMBO : ScoreType.POWERUP_PICKED, P(pick[0]).LastScoreType);
+		}
+		Assert.Equal(5, cGame.GameType.NumPickedPowerUps);
+	}
+
+	[Fact]
+	public void TheBiggerKnocksTheSmallerEqualsKnockEachOtherSameColourPushesApart()
+	{
+		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Cpu(1, "BIG") + Cpu(2, "SMALL") + Cpu(3) + Cpu(4) + Cpu(5) + Cpu(5));
+		Freeze();
+		float[,] at = { { 20, 20 }, { 21, 20 }, { 50, 80 }, { 51, 80 }, { 80, 20 }, { 81, 20 } };
+		for (int i = 0; i < 6; i++) { P(i).SpeedScale = 1; P(i).mTransform.position = new Vector3(at[i, 0], 0, at[i, 1]); }
+		Engine.Frame();
+		Assert.Equal(new[] { 100, 0, 0, 0, 0, 0 }, cGame.Players.Select(p => p.Score));
+		Assert.Equal(new[] { false, true, true, true, false, false }, cGame.Players.Select(p => p.RecoveryTimeLefting > 0));
+		Assert.True(Vector3.Distance(P(4).mTransform.position, P(5).mTransform.position) > 1.5f);
+
+		// While a third colour holds a power-up, both of an even crash score for hitting.
+		Freeze();
+		P(4).SpawnPowerUp(System.Array.IndexOf(BattleScene.PowerUps, "Double Size"));
+		Engine.Frame();
+		for (int i = 2; i < 4; i++) { P(i).SpeedScale = 1; P(i).VerticalVelocity = 0; P(i).mTransform.position = new Vector3(at[i, 0], 0, at[i, 1]); }
+		Engine.Frame();
+		Assert.Equal(new[] { 100, 100 }, new[] { P(2).Score, P(3).Score });
+		Assert.Equal(ScoreType.HIT_PLAYER_WITH_POWERUP, P(2).LastScoreType);
+	}
+}
