@@ -137,4 +137,55 @@ public class BattleRulesTests
 		Assert.Equal(new[] { 100, 100 }, new[] { P(2).Score, P(3).Score });
 		Assert.Equal(ScoreType.HIT_PLAYER_WITH_POWERUP, P(2).LastScoreType);
 	}
+
+	[Fact]
+	public void TournamentPointsByPositionAndNinePointsWin()
+	{
+		BattleJobsTests.Battle("Length=4,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
+		Freeze();
+		Cover(1, 100); Cover(5, 200);
+		Engine.Run(4f);
+		byte[] total = scrTournamentScore.Instance.ColorPositionInTournament;
+		Assert.Equal(new[] { 0, 3 }, new[] { total[1], total[5] }.Select(b => (int)b));	// two teams: 3 and 0
+
+		BattleJobsTests.Battle("Length=4,Modality=MORE_COVER_IN_TIME" + Cpu(1) + Cpu(2) + Cpu(3) + Cpu(4) + Cpu(5));
+		Freeze();
+		for (int c = 1; c <= 5; c++) Cover(c, 1000 * c);
+		Engine.Run(4f);
+		total = scrTournamentScore.Instance.ColorPositionInTournament;
+		Assert.Equal(new[] { 0, 0, 1, 2, 3 }, total.Skip(1).Take(5).Select(b => (int)b));	// 3, 2, 1, 0, then -1 but never below 0
+		Assert.False(scrTournamentScore.Instance.WinnerLabel.gameObject.activeSelf);
+
+		total[5] = 7;
+		cGame.Game.StartTournamentScreen();
+		Assert.Equal("YELLOW WON", Program.Find("Toogleable/WinnerLabel").GetComponent<UILabel>().text);	// moved onto the winner's bar
+		Assert.All(total, b => Assert.Equal(0, b));	// the tournament starts over
+		Assert.True(Program.Find("BtnMainMenu_Winner").activeSelf);
+		Assert.False(scrTournamentScore.Instance.BtnMainMenu_Normal.activeSelf);
+	}
+
+	[Fact]
+	public void PauseHoldsTheClockPowerUpAndRestartPlaysAgain()
+	{
+		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
+		P(0).SpawnPowerUp(System.Array.IndexOf(BattleScene.PowerUps, "Time"));
+		Engine.Run(2f);
+		Program.Run("click BtnPause");
+		Engine.Run(5f);
+		Program.Run("click BtnResume");
+		Engine.Run(1.5f);
+		Assert.Equal(0f, P(1).SpeedScale);	// 4 s of the clock's time have not passed while paused
+		Engine.Run(1.5f);
+		Assert.Equal(1f, P(1).SpeedScale);
+
+		Program.Run("click BtnPause");
+		Program.Run("click BtnRestart");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(cGame.GameType.IsPlaying);
+		Assert.True(cGame.Game.scr_CountDown.activeSelf && !cGame.Game.scr_Pause.activeSelf);
+		Assert.All(cGame.Players, p => Assert.Equal(0, p.Score));
+		Assert.Equal(0, cGame.PaintMap.GetColorCoverage(1));
+		Engine.Run(4.6f);
+		Assert.True(cGame.GameType.IsPlaying && cGame.Game.scr_HUD.activeSelf);
+	}
 }
