@@ -7,6 +7,7 @@ public class cGameType_FirstCoverPercenct : cGameType
 
 	public override void Initialize()
 	{
+		base.Initialize();
 		Name = "FIRST COVER PERCENT";
 		CurrentTime = 0;
 		TotalTime = cSettings.BattleLength;

@@ -54,6 +54,13 @@ public class BattleRulesTests
 	public void FirstCoverPercentEndsAtTwentyFivePercent()
 	{
 		BattleJobsTests.Battle("Length=10,Modality=FIRST_COVER_PERCENT" + Human + Cpu(5));
+		Engine.Run(5f);
+		Assert.Single(cGame.GameType.PowerUpSpawners);
+		Program.Run("click BtnPause");
+		Program.Run("click BtnRestart");	// a restart waits for the countdown, without the old spawner
+		Assert.False(cGame.GameType.IsPlaying);
+		Assert.Empty(cGame.GameType.PowerUpSpawners);
+		Engine.Run(4.6f);
 		Freeze();
 		Cover(5, 65535);
 		Engine.Frame();
