@@ -111,6 +111,24 @@ public class BattleJobsTests
 		Engine.Run(0.3f);
 		Assert.Equal(new[] { -1, -1 }, P(0).PowerUpSlots);
 		Assert.Equal(2f, P(0).SpeedScale);
+
+		// Two humans: each has a fire button and, on touch, a joystick on its half of the screen.
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + ",Player=(Radius=BIG, Speed=USE_RADIUS, Color=2, AI=HUMAN_2, Mesh=2, Name='PLAYER2')", setup: () => GameState.Data.CurrentCombo = 1);
+		Program.Run("button BM_Fire1");
+		Engine.Run(0.3f);
+		Assert.Equal(-1, P(0).PowerUpSlots[0]);
+		Assert.Equal(PowerUp("Spray"), P(1).PowerUpSlots[0]);
+		Assert.Equal("Spray", Program.Find("Joystick2/ThrowPowerUp/PowerUp").GetComponent<UISprite>().spriteName);
+		Program.Run("click Joystick2/ThrowPowerUp");
+		Engine.Run(0.3f);
+		Assert.Equal(-1, P(1).PowerUpSlots[0]);
+		for (int f = 0; f < 40; f++)
+		{
+			Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(900 + f * 8, 360), phase = f == 0 ? TouchPhase.Began : TouchPhase.Moved } };
+			Engine.Frame();
+		}
+		Assert.True(Program.Find("Joystick1/Thumb").activeSelf);
+		Assert.True(P(0).mTransform.forward.x > 0.9f);	// the finger moved right
 	}
 
 	[Fact]
