@@ -84,7 +84,7 @@ public class ManageCampaignLevel : MonoBehaviour
         IsBoundary = GetIsBoundary(BestScore);
         bool bDidPlayThisLevel = BestScore >= 0 || (IsBoundary > 0);
 
-        if (cSettings.CampaignBattleResult == eCampaignBattleResult.CANCEL && IsBoundary == 1 && IsConnectedToLevel(GameState.Data.LastPlayedCampaignLevel))
+        if (cSettings.CampaignBattleResult == eCampaignBattleResult.UNLOCK_LEVEL && IsBoundary == 1 && IsConnectedToLevel(GameState.Data.LastPlayedCampaignLevel))
         {
             bDidPlayThisLevel = false;
         }

@@ -47,7 +47,7 @@ public class scrMap : MonoBehaviour
 
         CenterMapOnObject(Brush);
 
-        if (cSettings.CampaignBattleResult == eCampaignBattleResult.WON || cSettings.CampaignBattleResult == eCampaignBattleResult.CANCEL)
+        if (cSettings.CampaignBattleResult == eCampaignBattleResult.WON || cSettings.CampaignBattleResult == eCampaignBattleResult.UNLOCK_LEVEL)
         {
             StartCoroutine(PlayEffect_LevelsUnlocked());
         }
@@ -109,7 +109,7 @@ public class scrMap : MonoBehaviour
         {  
             // If in first level there is no more connections
             // Show reward
-            if (LevelManager.RewardScreen && cSettings.CampaignBattleResult == eCampaignBattleResult.CANCEL)
+            if (LevelManager.RewardScreen && cSettings.CampaignBattleResult == eCampaignBattleResult.UNLOCK_LEVEL)
             {
                 LevelManager.RewardScreen.SetActive(true);
             }
@@ -138,7 +138,7 @@ public class scrMap : MonoBehaviour
 
         bool bShowReward = false;
 
-        if (cSettings.CampaignBattleResult == eCampaignBattleResult.CANCEL)
+        if (cSettings.CampaignBattleResult == eCampaignBattleResult.UNLOCK_LEVEL)
         {
             cSettings.CurrentCampaignLevelIsInSwamp = false;
             cSettings.CampaignBattleResult = eCampaignBattleResult.CANCEL;

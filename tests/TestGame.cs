@@ -17,4 +17,16 @@ static class TestGame
 		Engine.Reset();
 		return dir;
 	}
+
+	// The game service stand-in on a free port, with I2Service pointed at it; Stop() it at the end.
+	public static GameServer StartServer()
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer server = GameServer.Start(port);
+		I2Service.ApiURL = server.Url;
+		return server;
+	}
 }
