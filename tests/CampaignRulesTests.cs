@@ -70,6 +70,7 @@ public class CampaignRulesTests
 	{
 		Start(3000, 3000, 5000);
 		PlayLevel(4, false);
+		Assert.Equal("US_IPAD", Engine.ActiveScene);
 		Assert.True(Program.Find("SwampFailed").activeInHierarchy);
 		Run("click ButtonMenu", "wait 4");
 		Assert.Equal(new[] { 3000, 3000, -1, -1 }, Enumerable.Range(1, 4).Select(GameState.Data.MyData.GetLevelScore));
