@@ -20,6 +20,7 @@ static class TestGame
 		return dir;
 	}
 
+	// The game service stand-in on a free port, with I2Service pointed at it; Stop() it at the end.
 	public static GameServer StartServer()
 	{
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
