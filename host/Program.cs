@@ -53,8 +53,9 @@ static class Program
 				Input.SetMouse(new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0),
 					w.Length > 3 ? w[3] == "down" : (bool?)null);
 				break;
+			case "slider": Find(w[1]).GetComponent<UIProgressBar>().value = float.Parse(w[2], CultureInfo.InvariantCulture); break;
 			case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return;
-			default: Console.WriteLine("? commands: show [name], click <name>, key <KeyCode>, button <name>, axis <name> <value>, mouse <x> <y> [down|up], wait <seconds>, quit"); return;
+			default: Console.WriteLine("? commands: show [name], click <name>, key <KeyCode>, button <name>, axis <name> <value>, mouse <x> <y> [down|up], slider <name> <value>, wait <seconds>, quit"); return;
 		}
 		Engine.Frame();
 	}
