@@ -39,7 +39,7 @@ static partial class MenuScene
 		// Six levels (each with cheat slots for a retry): level 3 has an obstacle and a treasure, levels 3 and 4 are in the swamp, level 5 is behind the pay wall.
 		string you = ",CheatSlots=('Bomb','Spray','Bomb')" + Player(1, "HUMAN_1", 0, "YOU");
 		levels.Clear();
-		Level(map, "Length=60,StarsScore=(1000,3000,6000),StarCoins=500,Modality=MORE_COVER_IN_TIME,Level=US_Notebook,NoAITeams=0,PowerUps=('Bomb','Spray')" + you + Player(5, "AI_EASY", 1, "CPU"));
+		Level(map, "Length=60,StarsScore=(1000,3000,6000),StarCoins=500,Modality=MORE_COVER_IN_TIME,Level=US_Notebook,NoAITeams=0,PowerUps=('Bomb','Spray')" + you + Player(5, "AI_EASY", 1, "CPU", "SMALL"));
 		Level(map, "Length=60,StarsScore=(1500,3500,7000),StarCoins=500,Modality=FIRST_COVER_PERCENT,Level=US_Palete,NoAITeams=0,PowerUps=('Speed','Time','Double Size')" + you + Player(2, "AI_NORMAL", 2, "CPU") + Player(3, "AI_EASY", 3, "CPU"));
 		Level(map, "Length=75,StarsScore=(2000,4000,8000),StarCoins=600,Modality=INK_SURVIVAL,Level=US_LCD,NoAITeams=0,PowerUps=('Extra Ink','Ink Thief')" + you + Player(4, "AI_NORMAL", 4, "CPU", "BIG") + ",Obstacle=(Static=True,Pos=(50,0,50))").IsSwamp = true;
 		Level(map, "Length=60,StarsScore=(2500,5000,9000),StarCoins=700,Modality=MORE_COVER_IN_TIME,Level=US_iPad,NoAITeams=0,PowerUps=('Bomb','Air Strike','Spray')" + you + Player(6, "AI_HARD", 2, "CPU", "SMALL")).IsSwamp = true;
