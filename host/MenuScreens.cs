@@ -70,7 +70,7 @@ static partial class MenuScene
 		l.ConnectedFrom = num > 1 ? new[] { levels[num - 2] } : new ManageCampaignLevel[0];
 		l.EnabledUI = Kit.Obj("Enabled", go.transform).transform;
 		l.StarsRoot = Kit.Obj("Stars", l.EnabledUI).transform;
-		for (int i = 1; i <= 3; i++) Kit.Sprite("Star" + i, l.StarsRoot, "Star");
+		for (int i = 3; i >= 1; i--) Kit.Sprite("Star" + i, l.StarsRoot, "Star");	// the level lights them from its last child
 		l.Label_LevelNum = Kit.Label("Label", l.EnabledUI, l.VisualLevelNum);
 		l.DisabledUI = Kit.Obj("Disabled", go.transform).transform;
 		l.Clouds = Kit.Sprite("CloudsG", l.DisabledUI, "Clouds").transform;
