@@ -17,6 +17,9 @@ static class TestGame
 		PlayerPrefs.Folder = dir;
 		typeof(GameState).GetField("_Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Engine.Reset();
+		UnityEngine.Random.InitState(1);
+		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default;
+		cSettings.CampaignBattleResult = eCampaignBattleResult.CANCEL;
 		return dir;
 	}
 
