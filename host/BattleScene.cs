@@ -111,8 +111,14 @@ static partial class BattleScene
 		go.AddComponent<cPowerUpSpawner>().PickedAnimation = "Picked";
 		Kit.Audio(go, 1f);
 		Kit.Animation(go, Kit.Clip("Appear", 0.5f), Kit.Clip("Picked", 0.3f));
-		Kit.Sprite("Icon", go.transform, "PowerUp " + name);
-		Kit.Audio(Kit.Sprite("Glow", go.transform, "Glow").gameObject, 1f);
+		go.AddComponent<ConstraintToFloor>();
+		UISprite icon = Kit.Sprite("Icon", go.transform, "PowerUp " + name);
+		icon.gameObject.AddComponent<BillBoard>();
+		icon.transform.localPosition = new Vector3(0, 2, 0);
+		Kit.Sprite("Shadow", go.transform, "Shadow").gameObject.AddComponent<BobShadow>();
+		GameObject glow = Kit.Sprite("Glow", go.transform, "Glow").gameObject;
+		glow.AddComponent<Spin>();
+		Kit.Audio(glow, 1f);
 		return go.transform;
 	}
 

@@ -155,7 +155,7 @@ public class SettingsFlowTests
 			Run("wait 4");
 			Assert.True(cursor.localPosition.x > 50000f && layer.GetChild(19).localPosition.x > 50000f);
 
-			cSettings.DeSerialize("Length=30,Modality=MORE_COVER_IN_TIME,Level=US_Notebook"
+			cSettings.DeSerialize("Length=30,Modality=MORE_COVER_IN_TIME,Level=US_Notebook,PowerUps=('Bomb')"
 				+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='P')"
 				+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_NORMAL, Mesh=1, Name='CPU')");
 			cSettings.SessionType = eSessionType.BATTLE;
@@ -170,24 +170,26 @@ public class SettingsFlowTests
 				Assert.Equal(c, arrow.color);
 			}
 
-			GameObject board = Kit.Obj("Board");
-			board.transform.position = new Vector3(10, 0, 10);
-			board.AddComponent<BillBoard>();
-			GameObject ball = Kit.Obj("Ball");
-			ball.transform.position = new Vector3(0, 0.5f, 0);
-			ball.AddComponent<Spin>();
-			ball.AddComponent<ConstraintToFloor>().FloorHeight = 2f;
-			UISprite shadow = Kit.Sprite("Shadow", ball.transform, "Shadow");
-			shadow.gameObject.AddComponent<BobShadow>();
-			UISprite circle = Kit.Sprite("Circle", board.transform, "Circle");
+			GameObject spawned = null;
+			while (spawned == null || !spawned.transform.Find("Glow").gameObject.activeSelf)	// the spawner shows its children once the HUD's circle is full
+			{
+				Engine.Frame();
+				spawned = Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name.StartsWith("PowerUpSpawner_"));
+			}
+			Transform spawner = spawned.transform, board = spawner.Find("Icon"), glow = spawner.Find("Glow");
+			UISprite shadow = spawner.Find("Shadow").GetComponent<UISprite>();
+			spawner.position += Vector3.up;									// ConstraintToFloor puts it back
+			float turned = glow.localEulerAngles.y;
+			Engine.Run(0.1f);
+			Vector3 toCamera = (Camera.main.transform.position - board.position).normalized;
+			Assert.True(Vector3.Dot(board.forward, toCamera) > 0.99f);
+			Assert.Equal(3.6f, Mathf.DeltaAngle(turned, glow.localEulerAngles.y), 1);
+			Assert.Equal(0f, spawner.position.y, 3);
+			Assert.Equal(0.008f, shadow.transform.position.y, 3);
+			Assert.Equal(0.5f, shadow.color.a, 3);		// the spawner stands on the floor
+			UISprite circle = Kit.Sprite("Circle", null, "Circle");
 			TweenSpriteFillAmount.Begin(circle.gameObject, 0.5f, 0.25f);
 			Engine.Run(1f);
-			Vector3 toCamera = (Camera.main.transform.position - board.transform.position).normalized;
-			Assert.True(Vector3.Dot(board.transform.forward, toCamera) > 0.99f);
-			Assert.Equal(36f, ball.transform.eulerAngles.y, 0);
-			Assert.Equal(2f, ball.transform.position.y, 3);
-			Assert.Equal(0.008f, shadow.transform.position.y, 3);
-			Assert.Equal(0f, shadow.color.a, 3);		// the ball is above MaxHeight
 			Assert.Equal(0.25f, circle.fillAmount, 3);
 			TweenSpriteFillAmount.Begin(circle.gameObject, 0f, 0.75f);
 			Assert.Equal(0.75f, circle.fillAmount, 3);
