@@ -265,6 +265,9 @@ static partial class MenuScene
 	{
 		Transform t = store.transform;
 		ScrStore s = store.AddComponent<ScrStore>();
+		GameObject back = Kit.Sprite("StoreBackground", ui, "StoreBackground").gameObject;
+		back.SetActive(false);
+		store.AddComponent<ObjectProxy>().Proxy = back;		// shown while the store is
 		s.Coins = Kit.Label("Coins", t);
 		s.SelectionGO = Kit.Sprite("Selection", t, "Selection").gameObject;
 		Btn("btCombos", t, s.ShowSection_Combos);

@@ -81,7 +81,7 @@ public class SettingsFlowTests
 
 		// Cross-fade (the default): the store comes in at once while the menu fades out.
 		Run("click MainMenu/btStore");
-		Assert.True(Active("Store") && Active("MainMenu"));
+		Assert.True(Active("Store") && Active("MainMenu") && Active("StoreBackground"));	// ObjectProxy follows the store
 		Run("wait 1");
 		Assert.False(Active("MainMenu"));
 		Assert.Equal(1f, Program.Find("Store").GetComponent<UIPanel>().alpha);
@@ -92,7 +92,7 @@ public class SettingsFlowTests
 		Assert.True(Active("FadeBlack"));
 		Assert.False(Active("MainMenu"));
 		Run("wait 1");
-		Assert.False(Active("FadeBlack") || Active("Store"));
+		Assert.False(Active("FadeBlack") || Active("Store") || Active("StoreBackground"));
 		Assert.True(Active("MainMenu"));
 
 		// None: both change in the click's frame.
