@@ -94,7 +94,6 @@ static class Program
 			if (c is UIWidget && !((UIWidget)c).color.Equals(Color.white)) state.Add("color=" + ((UIWidget)c).color);
 			if (c is UIWidget && ((UIWidget)c).width != 100) state.Add("width=" + ((UIWidget)c).width);
 			if (c is UIProgressBar) state.Add((c is UISlider ? "slider " : "progress ") + ((UIProgressBar)c).value.ToString("0.00"));
-			if (c is UIToggle) state.Add("toggle " + ((UIToggle)c).value);
 			if (c is UIButton) state.Add("[button]");
 		}
 		if (state.Count > 0) sb.Append(Path(t)).Append("  ").Append(string.Join(" ", state)).Append('\n');

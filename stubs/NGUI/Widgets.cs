@@ -72,27 +72,7 @@ public class UIProgressBar : MonoBehaviour
 
 public class UISlider : UIProgressBar { }
 
-public class UIToggle : MonoBehaviour
-{
-	public static UIToggle current;
-
-	public List<EventDelegate> onChange = new List<EventDelegate>();
-	[SerializeField] bool mValue;
-
-	public bool value
-	{
-		get { return mValue; }
-		set
-		{
-			if (value == mValue) return;
-			mValue = value;
-			UIToggle prev = current;
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = prev;
-		}
-	}
-}
+public class UIToggle : MonoBehaviour { }
 
 public class UIButton : MonoBehaviour
 {

@@ -8,10 +8,8 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
-		public bool orthographic;
+		public float fieldOfView = 60f;
 		public int eventMask = -1;
-		public Color backgroundColor = Color.black;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
 
@@ -62,7 +60,6 @@ namespace UnityEngine
 		}
 		IEnumerable<AnimationClip> Clips() { return clip == null ? clips : new[] { clip }.Concat(clips); }
 		public IEnumerator GetEnumerator() { return Clips().Distinct().Select(c => this[c.name]).GetEnumerator(); }
-		public void AddClip(AnimationClip c, string name) { c.name = name; clips.Add(c); }
 		public bool Play() { return Play(clip != null ? clip.name : null); }
 		public bool Play(string name)
 		{
@@ -96,9 +93,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing && pausedAt < 0 && clip != null && (loop || time < clip.length); } }
 		public void Play() { playing = true; pausedAt = -1f; startedAt = Time.realtimeSinceStartup; }
 		public void Pause() { if (playing && pausedAt < 0) pausedAt = Time.realtimeSinceStartup; }
-		public void UnPause() { if (pausedAt >= 0) { startedAt += Time.realtimeSinceStartup - pausedAt; pausedAt = -1f; } }
 		public void Stop() { playing = false; pausedAt = -1f; }
-		public void PlayOneShot(AudioClip c, float scale = 1f) { }
 		void Awake() { if (playOnAwake) Play(); }
 	}
 
@@ -117,10 +112,6 @@ namespace UnityEngine
 		}
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { colors.CopyTo(pixels, 0); }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-		public Color[] GetPixels() { return pixels.Select(p => (Color)p).ToArray(); }
-		public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length; i++) pixels[i] = colors[i]; }
 		public void Apply(bool updateMipmaps = true) { }
 	}
 
@@ -138,10 +129,8 @@ namespace UnityEngine
 		}
 		public Material(Shader shader) { this.shader = shader; }
 		public void SetTexture(string property, Texture t) { if (property == "_MainTex") mainTexture = t; else properties[property] = t; }
-		public Texture GetTexture(string property) { object t; return property == "_MainTex" ? mainTexture : properties.TryGetValue(property, out t) ? (Texture)t : null; }
 		public void SetFloat(string property, float value) { properties[property] = value; }
 		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
-		public void SetColor(string property, Color value) { if (property == "_Color") color = value; else properties[property] = value; }
 	}
 
 	// Unity hands each renderer its own copies of the shared materials the first time they are asked for.
@@ -171,23 +160,18 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
-	public class Collider : Component { public bool enabled = true, isTrigger; }
+	public class Collider : Component { public bool enabled = true; }
 	public class CapsuleCollider : Collider
 	{
 		public Vector3 center;
 		public float radius = 0.5f, height = 2f;
 		public int direction = 1;
 	}
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 	public class Rigidbody : Component
 	{
-		public bool isKinematic, useGravity = true;
-		public Vector3 velocity, angularVelocity;
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MoveRotation(Quaternion rot) { transform.rotation = rot; }
-		public void MovePosition(Vector3 pos) { transform.position = pos; }
 	}
 }

@@ -9,7 +9,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public class YieldInstruction { }
-	public class WaitForEndOfFrame : YieldInstruction { }
 	public class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public static float deltaTime, time, unscaledDeltaTime, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
 		public static float timeScale = 1f, fixedDeltaTime = Engine.FrameTime;
 		public static int frameCount;
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		internal static void Advance()
 		{
 			frameCount++;
@@ -49,7 +47,7 @@ namespace UnityEngine
 		static List<GameObject> all = new List<GameObject>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-		class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time, Repeat; }
+		class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; }
 		static List<InvokeEntry> invokes = new List<InvokeEntry>();
 		static Dictionary<string, Action> builders = new Dictionary<string, Action>();
 		static Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
@@ -110,7 +108,7 @@ namespace UnityEngine
 			foreach (InvokeEntry e in invokes.ToArray())
 			{
 				if (e.Time > Time.time || !invokes.Contains(e)) continue;
-				if (e.Repeat > 0) e.Time += e.Repeat; else invokes.Remove(e);
+				invokes.Remove(e);
 				if (e.Owner) Call(e.Owner, e.Method, null);
 			}
 			foreach (Coroutine c in coroutines.ToArray()) if (c.frame != Time.frameCount) Step(c);
@@ -282,12 +280,11 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.Where(which).ToArray()) Finish(c);
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+		internal static void Invoke(MonoBehaviour owner, string method, float time)
 		{
-			invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time, Repeat = repeat });
+			invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(e => e.Owner == owner && (method == null || e.Method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(e => e.Owner == owner && e.Method == method); }
 
 		// Copies a whole hierarchy: fields that Unity serializes, with references inside it pointing at the copies.
 		internal static Object Instantiate(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Escape, Menu, Space, Return, Backspace, Tab, LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum KeyCode { None, Escape, Menu }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 		public static bool GetMouseButton(int button) { return mouseButtons[button]; }
 
 		// Set by the host: axes hold their value, buttons and keys are down for one frame.
@@ -92,9 +91,6 @@ namespace UnityEngine
 		}
 		static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 		static void Set(string key, string value) { Values[key] = value; Save(); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { int v; return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { float v; return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Get(key) ?? defaultValue; }
