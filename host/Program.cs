@@ -9,7 +9,7 @@ using UnityEngine;
 
 static class Program
 {
-	public static readonly string[] BattleScenes = { "US_Notebook", "US_Palete", "US_LCD", "US_IPAD", "US_iPad", "CH_Bamboo", "CH_Lake", "CH_Parchment", "CH_Temple" };
+	public static readonly string[] BattleScenes = { "US_Notebook", "US_Palete", "US_LCD", "US_IPAD", "CH_Bamboo", "CH_Lake", "CH_Parchment", "CH_Temple" };
 
 	// Settings: GAME_API_URL (the game service), UNITY_PREFS_DIR (saved data), FB_USER_FILE (the signed-in user).
 	public static void Start(string apiUrl = null)
