@@ -119,7 +119,7 @@ static partial class BattleScene
 		GameObject go = Screen(ui, "MenuScreen_CountDown");
 		MenuScreen_CountDown c = go.AddComponent<MenuScreen_CountDown>();
 		c.Object_CountDownSequence = Kit.Obj("Sequence", go);
-		foreach (var m in new[] { new[] { "FCP_mode", "FIRST COVER PERCENT", "25 PERCENT" }, new[] { "MCT_mode", "MORE COVER IN TIME", "" }, new[] { "IS_mode", "INK SURVIVAL", "LAST ONE PAINTING" } })
+		foreach (var m in new[] { new[] { "FCP_mode", "FIRST COVER PERCENT", "25 PERCENT" }, new[] { "MCT_mode", "MORE COVER IN TIME", "" }, new[] { "IS_mode", "INK SURVIVAL", "MOST COVER WINS" } })
 		{
 			Transform mode = Kit.Obj(m[0], c.Object_CountDownSequence, false).transform;
 			Loc(Label(mode, "Text1", m[1]), m[1]);

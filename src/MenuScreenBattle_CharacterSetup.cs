@@ -54,6 +54,7 @@ public class MenuScreenBattle_CharacterSetup : MonoBehaviour
         if  ( Succesful)
         {
             GameState.Data.AddAchievedToken("PACK_CH");
+            GameState.Save();
             SetupPacks();
         }
     }

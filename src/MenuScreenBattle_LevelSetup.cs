@@ -43,6 +43,7 @@ public class MenuScreenBattle_LevelSetup : MonoBehaviour
         if  ( Succesful)
         {
             GameState.Data.AddAchievedToken("PACK_CH");
+            GameState.Save();
             SetupPacks();
         }
     }

@@ -32,7 +32,7 @@ public class NetworkManager : MonoBehaviour
         string source = "ABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 
         for (int i = 0; i < chars.Length; ++i)
-            chars[i] = source[UnityEngine.Random.Range(0, source.Length - 1)];
+            chars[i] = source[UnityEngine.Random.Range(0, source.Length)];
 
         return new string(chars);
     }

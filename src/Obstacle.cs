@@ -17,10 +17,10 @@ public class Obstacle: MonoBehaviour {
         string AnimName = string.Empty;
         // Names listed on the manager take priority over this obstacle's own entrance clips.
         if (Manager.Animations == null || Manager.Animations.Length <= 0)
-            AnimName = AnimsEntrance[(UnityEngine.Random.Range(0, AnimsEntrance.Length - 1))].name;
+            AnimName = AnimsEntrance[(UnityEngine.Random.Range(0, AnimsEntrance.Length))].name;
         else
         {
-            int RandomIndex = UnityEngine.Random.Range(0, Manager.Animations.Length - 1);
+            int RandomIndex = UnityEngine.Random.Range(0, Manager.Animations.Length);
             if (RandomIndex >= 0)
                 AnimName = Manager.Animations[RandomIndex];
         }

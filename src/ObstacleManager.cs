@@ -56,7 +56,7 @@ public class ObstacleManager
     {
         DestroyObstacle();
 
-        int PrefabIndex = UnityEngine.Random.Range(0, cGame.Game.Pool_Obstacles._prefabPools.Count - 1);
+        int PrefabIndex = UnityEngine.Random.Range(0, cGame.Game.Pool_Obstacles._prefabPools.Count);
         Vector3 Position = new Vector3(UnityEngine.Random.Range(MinPos.x, MaxPos.x), UnityEngine.Random.Range(MinPos.y, MaxPos.y), UnityEngine.Random.Range(MinPos.z, MaxPos.z));
         Quaternion Orientation = Quaternion.Euler(UnityEngine.Random.Range(MinRot.x, MaxRot.x), UnityEngine.Random.Range(MinRot.y, MaxRot.y), UnityEngine.Random.Range(MinRot.z, MaxRot.z));
 

@@ -143,12 +143,15 @@ public class PlayerSelectionButton : UnityEngine.MonoBehaviour
     {
         cPlayerDescriptor PlayerDescriptor = cSettings.PlayerDescriptors[PlayerIndex];
 
+        Transform Mesh = transform.FindChild("PlayerMesh");
+        Transform Stars = transform.FindChild("Controls/Stars");
         UIWidget[] Widgets = transform.GetComponentsInChildren<UIWidget>(true);
         for (int i = 0, iMax = Widgets.Length; i < iMax; i++)
         {
-            // This multiplies instead of setting, so repeated calls on an inactive slot compound.
-            // Two calls give 0.15 × 0.15 = 0.0225 on widgets whose alpha isn't reset in between.
-            Widgets[i].alpha *= (PlayerDescriptor.bActive ? 1f : 0.15f);
+            // The mesh and star sprites keep the alpha of the colour UpdatePlayer gave them; the rest are drawn in full.
+            Transform Parent = Widgets[i].transform.parent;
+            float BaseAlpha = (Parent == Mesh || Parent == Stars) ? Widgets[i].alpha : 1f;
+            Widgets[i].alpha = BaseAlpha * (PlayerDescriptor.bActive ? 1f : 0.15f);
         }
     }
 

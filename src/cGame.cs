@@ -116,7 +116,6 @@ public class cGame : MonoBehaviour
 
 		NetworkManager.StartSendingReceiving();
 		
-		ReadyLevelForBattle();
 		StartBattle();
 	}
 

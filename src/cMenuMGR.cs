@@ -85,7 +85,7 @@ public class cMenuMGR : MonoBehaviour
 	{
 		cSettings.SessionType	= eSessionType.BATTLE;	
 		string DEFAULT_GAME_SETTINGS = "Modality=MORE_COVER_IN_TIME,Level=NOTEBOOK,Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='Player'),Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_HARD, Mesh=1, Name='Player')";
-		string settings	= PlayerPrefs.GetString("BattleSettings", DEFAULT_GAME_SETTINGS);
+		string settings	= PlayerPrefs.GetString("MultiplayerData", DEFAULT_GAME_SETTINGS);
 		cSettings.DeSerialize(settings);
 	}
 	

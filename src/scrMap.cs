@@ -227,6 +227,7 @@ public class scrMap : MonoBehaviour
 
         cSettings.CurrentCampaignLevelIsInSwamp = false;
         cSettings.CampaignBattleResult = eCampaignBattleResult.CANCEL;
+        GameState.Save();
 
         yield return new WaitForSeconds(0.1f);
 

@@ -638,6 +638,7 @@ public class scrTournamentScore : MonoBehaviour
 
 	public void ShowWaitingSign( int PlayerIndex )
 	{
+		Color PlayerColor = cGame.Players[PlayerIndex].MyColor;
 		//now player index comes indexes , so we need to translate it to local position 
 		for ( int i=0; i<PlayerIndices.Length; i++ )
 		{
@@ -657,7 +658,6 @@ public class scrTournamentScore : MonoBehaviour
 			WaitingSign.gameObject.SetActive(true);
 		}
 		
-		Color PlayerColor = cGame.Players[PlayerIndex].MyColor;
 		var sprites = WaitingSign.GetComponentsInChildren<UISprite>();
 		foreach ( UISprite sprite in sprites )
 		{
@@ -908,7 +908,7 @@ public class scrTournamentScore : MonoBehaviour
 	{
 		int count = cGame.Game.Pool_PowerUps._prefabPools.Count;
 		if ( ! UseOnlyAvailablePowerUps )
-			return UnityEngine.Random.Range ( 0, count-1 );
+			return UnityEngine.Random.Range ( 0, count );
 		
 		// Get a list of the power ups that are available in the server
 		List<int> List = new List<int>(count);
@@ -920,7 +920,7 @@ public class scrTournamentScore : MonoBehaviour
 			if ( ! powerup.OwnerPack || ! powerup.OwnerPack.IsLocked )
 				List.Add(i);
 		}
-		return List [ UnityEngine.Random.Range ( 0, List.Count-1 ) ];
+		return List [ UnityEngine.Random.Range ( 0, List.Count ) ];
 	}
 	
 	#endregion

@@ -252,6 +252,7 @@ public class BattleJobsTests
 
 		Engine.Run(2f);	// its 6 s entrance clip ends: it comes back somewhere else
 		obstacle = Assert.Single(cGame.PaintMap.Obstacles, c => c.CompareTag("EnemyObstacle"));
+		Assert.Equal("Obstacle_Ruler(Clone)", obstacle.transform.parent.name);	// the last kind comes up too
 		Assert.NotEqual(at, at = obstacle.transform.position);
 
 		// Driving into the enemy obstacle damages and stops at its side.
@@ -318,7 +319,7 @@ public class BattleJobsTests
 	[Fact]
 	public void TournamentScoresTeamsAndStartsTheNextBattle()
 	{
-		Battle("Length=8,Modality=MORE_COVER_IN_TIME,Level=US_LCD" + Human + Cpu(3, "AI_NORMAL") + Cpu(3, "AI_NORMAL") + Cpu(6, "AI_HARD"), "US_LCD", setup: () => GameState.Data.CurrentCombo = 0);
+		Battle("Length=8,Modality=MORE_COVER_IN_TIME,Level=US_LCD" + Cpu(3, "AI_NORMAL") + Cpu(3, "AI_NORMAL") + Human + Cpu(6, "AI_HARD"), "US_LCD", setup: () => GameState.Data.CurrentCombo = 0);
 		Input.SetAxis("Horizontal", 1f);
 		Engine.Run(9f);
 		Assert.True(cGame.Game.scr_TournamentScore.activeSelf);
@@ -326,13 +327,15 @@ public class BattleJobsTests
 		Assert.Equal(new[] { 3, 1, 0 }, order.Select(c => (int)scrTournamentScore.Instance.ColorPositionInTournament[c]));
 		Assert.Equal((System.Array.IndexOf(order, (byte)1) + 1).ToString(), Program.Find("Players/Bar1/Toogleable/Lane/LabelScore/Label").GetComponent<UILabel>().text);
 		Assert.Equal("BOMB, SPRAY", Program.Find("Combos/Combo1").GetComponent<UILabel>().text);
+		Assert.Equal((Color)P(2).MyColor, scrTournamentScore.Instance.PlayersMainRoot.Find("Bar1/Toogleable/PlayerIco/PlayerButton/WaitingSign/Dots").GetComponent<UISprite>().color);	// the human waits
 
 		Program.Run("click BtnPlay");
 		Engine.Run(1f);
-		Assert.Equal(new[] { 2, 2, 2 }, cGame.Players.Skip(1).Select(p => p.PowerUpSlots.Length));	// as many as the human's combo, at most 2
+		Assert.Equal(new[] { 2, 2, 2 }, cGame.Players.Where(p => p.Desc.IsAI()).Select(p => p.PowerUpSlots.Length));	// as many as the human's combo, at most 2
+		Assert.Contains(PowerUp("Spray"), cGame.Players.Where(p => p.Desc.IsAI()).SelectMany(p => p.PowerUpSlots));	// the last power-up comes up too
 		Engine.Run(5f);
 		Assert.False(cGame.Game.scr_TournamentScore.activeSelf);
 		Assert.True(cGame.GameType.IsPlaying);
-		Assert.Equal(2, P(0).PowerUpSlots.Length);
+		Assert.Equal(2, P(2).PowerUpSlots.Length);
 	}
 }

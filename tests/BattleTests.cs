@@ -14,8 +14,10 @@ public class BattleTests
 			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='PLAYER1')"
 			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_NORMAL, Mesh=1, Name='CPU')");
 		cSettings.SessionType = eSessionType.BATTLE;
+		cSettings.NumPlayedBattlesToday = 0;
 		Engine.LoadScene("US_Notebook");
 		Engine.Run(2f);
+		Assert.Equal(1, cSettings.NumPlayedBattlesToday);	// one battle started, counted once
 		Assert.Equal("75 SECONDS", Program.Find("MCT_mode/Text2/Label").GetComponent<UILabel>().text);
 
 		// The countdown ends at about 4.5 s; the keyboard human then steers in circles.

@@ -73,6 +73,7 @@ public class CampaignRulesTests
 		Assert.Equal("US_IPAD", Engine.ActiveScene);
 		Assert.True(Program.Find("SwampFailed").activeInHierarchy);
 		Run("click ButtonMenu", "wait 4");
+		TestGame.ReloadSavedGame();		// saved, as after a new start
 		Assert.Equal(new[] { 3000, 3000, -1, -1 }, Enumerable.Range(1, 4).Select(GameState.Data.MyData.GetLevelScore));
 		Assert.Equal(3, GameState.Data.LastPlayedCampaignLevel);
 		Assert.Contains("Level3/Shine", Program.Show(Program.Find("Levels")));

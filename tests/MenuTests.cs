@@ -8,7 +8,7 @@ public class MenuTests
 	static bool Active(string name) { return Program.Find("UI Root").transform.Find(name).gameObject.activeSelf; }
 
 	// M1: after a load the menu opens the screen asked for, shows an ad once level 3 has a score, and
-	// the battle button loads the saved settings (campaign off) and opens the local battle screen.
+	// the battle button sets a battle session on the default set-up (campaign off) and opens the local battle screen.
 	[Fact]
 	public void MenuStartOpensAskedScreenAdAndSavedSettings()
 	{
@@ -30,11 +30,13 @@ public class MenuTests
 		finally { Debug.Output = System.Console.WriteLine; }
 		Assert.DoesNotContain("Ad shown", log);
 		Assert.True(Active("MainMenu"));
-		PlayerPrefs.SetString("BattleSettings", "Length=45,Modality=INK_SURVIVAL,Level=US_LCD");
+		PlayerPrefs.SetString("BattleSettings", "Length=45,Modality=INK_SURVIVAL,Level=US_LCD");	// the saved battle is Presets/Last's
 		cSettings.SessionType = eSessionType.CAMPAIGN;
+		cSettings.BattleLength = 75f;
 		Run("click MainMenu/btBattle");
 		Assert.Equal(eSessionType.BATTLE, cSettings.SessionType);
-		Assert.Equal(45f, cSettings.BattleLength);
+		Assert.Equal(75f, cSettings.BattleLength);
+		Assert.Equal(eSceneName.US_Notebook, cSettings.Scene);
 		Assert.True(Active("BattleSetup"));
 		Assert.False(Active("MainMenu"));
 		Run("click BattleSetup/btBack", "wait 1", "click MainMenu/btBattle", "wait 1");
@@ -96,8 +98,11 @@ public class MenuTests
 		Program.Start();
 		Run("click MainMenu/btBattle", "wait 1",
 			"click Players/Player2", "click Players/Player2", "wait 1",		// activate slot 2, open its setup
-			"click PlayerSetup/btDifficulty", "click PlayerSetup/Colors/Color3", "click PlayerSetup/btOK", "wait 1",
-			"click BattleSetup/btLevel", "wait 1", "click LevelSetup/US_Levels/US_Palete", "wait 1",
+			"click PlayerSetup/btDifficulty", "click PlayerSetup/Colors/Color3", "click PlayerSetup/btOK", "wait 1");
+		Assert.Equal(1f, Program.Find("Players/Player2").GetComponent<UISprite>().alpha);				// active: full
+		Assert.Equal(35 / 255f, Program.Find("Players/Player2/PlayerMesh/Small").GetComponent<UISprite>().alpha, 3);	// its empty sizes keep their colour
+		Assert.Equal(0.15f, Program.Find("Players/Player3").GetComponent<UISprite>().alpha, 3);			// inactive: dim
+		Run("click BattleSetup/btLevel", "wait 1", "click LevelSetup/US_Levels/US_Palete", "wait 1",
 			"click BattleSetup/Modality/btRight", "click BattleSetup/btStart");
 
 		Assert.Equal("US_Palete", Engine.ActiveScene);
@@ -166,11 +171,15 @@ public class MenuTests
 		Assert.Equal((Color)cPaintMap.GetColorFromIndex(7), Program.Find("SizeSmall/Mesh").GetComponent<UISprite>().color);
 		Assert.NotEqual((Color)cPaintMap.GetColorFromIndex(7), Program.Find("SizeBig/Mesh").GetComponent<UISprite>().color);
 
-		// The CH brushes stay locked after an unpaid purchase; coins earned unlock them in the store.
+		// The CH brushes stay locked after an unpaid purchase; a paid one unlocks them and is saved.
 		Run("click PlayerSetup/btBrush", "wait 1", "click BrushSetup/CH_Locked/btBuyPack");
 		Assert.True(Active("BrushSetup/CH_Locked"));
 		Assert.False(Active("BrushSetup/CH_Brushes"));
-		GameState.Data.AddAchievedToken("PACK_CH");
+		UnityEngine.Purchasing.UnityPurchasing.TestPaid = true;
+		try { Run("click BrushSetup/CH_Locked/btBuyPack"); }
+		finally { UnityEngine.Purchasing.UnityPurchasing.TestPaid = false; }
+		TestGame.ReloadSavedGame();
+		Assert.True(GameState.Data.HasAchievedToken("PACK_CH"));
 		Run("click BrushSetup/btBack", "wait 1", "click PlayerSetup/btBrush", "wait 1", "click CH_Brushes/CH_Panda", "wait 1");
 		Assert.Equal(ePlayerMesh.CH_Panda, p.MeshType);
 		Assert.True(Active("PlayerSetup"));

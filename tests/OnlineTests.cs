@@ -104,7 +104,7 @@ public class OnlineTests
 		finally { cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default; }
 	}
 
-	// M10: the map asks the service for its mobs and shows the running one's progress and time left;
+	// M10: the map asks the service for its mobs and shows the running one's progress and time left (an ended one disabled);
 	// its screen shows the mob; Play takes its battle to the versus screen and Start opens it.
 	[Fact]
 	public void MapShowsRunningMobAndStartsItsBattle()
@@ -118,6 +118,7 @@ public class OnlineTests
 			Run("click MainMenu/btCampaign", "wait 0.5");
 			Assert.Equal(0.25f, Program.Find("paint_week/Enabled/Slider").GetComponent<UISlider>().value);
 			Assert.Equal("2 days", Text("paint_week/Enabled/LabelTime"));
+			Assert.True(Any("power_hunt").transform.Find("Disabled").gameObject.activeSelf);	// ended: not listed
 			Run("click ClashMobs/paint_week", "wait 0.5");
 			Assert.Equal("Paint the Notebook", Text("ClashMob/Title"));
 			Assert.Equal("12,500  [A0A0ff]/[-]  50,000", Text("ClashMob/Progress"));

@@ -15,12 +15,18 @@ static class TestGame
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		PlayerPrefs.Folder = dir;
-		typeof(GameState).GetField("_Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		ReloadSavedGame();
 		Engine.Reset();
 		UnityEngine.Random.InitState(1);
 		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default;
 		cSettings.CampaignBattleResult = eCampaignBattleResult.CANCEL;
 		return dir;
+	}
+
+	// As after quitting and starting again: the saved game is read anew on first use.
+	public static void ReloadSavedGame()
+	{
+		typeof(GameState).GetField("_Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	// The game service stand-in on a free port, with I2Service pointed at it; Stop() it at the end.

@@ -136,7 +136,8 @@ public class GameServer
 			{
 				string[] keys = data.Split(',');
 				bool byId = args.TryGetValue("by", out string by) && by == "id";
-				return Join(mobs.Where(m => keys.Contains(byId ? m.ID.ToString() : m.Name)).Select(Entry));
+				// By name (the map) only running mobs; by id (the played ones) all of them.
+				return Join(mobs.Where(m => byId ? keys.Contains(m.ID.ToString()) : keys.Contains(m.Name) && m.EndUtc > DateTime.UtcNow).Select(Entry));
 			}
 		}
 		return "false";
