@@ -55,9 +55,11 @@ namespace UnityEngine
 		static string pendingScene;
 		public static string ActiveScene = string.Empty;
 
-		// Clears every object, coroutine and timer: a fresh start for tests.
+		// Clears every object, coroutine and timer: a fresh start for tests. The objects count as
+		// destroyed, so references that scripts keep in statics compare equal to null.
 		public static void Reset()
 		{
+			foreach (GameObject go in all) foreach (Component c in go.components) c.destroyed = go.destroyed = true;
 			all.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
 			pendingScene = null; quiet = 0; ActiveScene = string.Empty;
 			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0;
