@@ -1,11 +1,10 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): the signed-in user comes from a JSON file
 // (FB.UserFile, else env FB_USER_FILE, else stubs/Facebook/user.json found upward from the program);
-// no file means the sign-in fails. FB.API answers "me" queries from it in the Graph API's shape.
+// no file means the sign-in fails. FB.API answers the game's one "me" query from it in the Graph API's shape.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using LitJson;
 using UnityEngine;
 
@@ -63,20 +62,25 @@ namespace Facebook.Unity
 			if (callback != null) callback(r);
 		}
 
-		// Only "me" is known: "/me?fields=id,name,email,friends.limit(400).fields(id,name)".
+		// The game sends one query, once signed in: "/me?fields=id,name,email,friends.limit(400).fields(id,name)".
+		// The friends come as an edge: { "data": [first 400, id and name], "summary": { "total_count": n } }.
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
 		{
-			Result r = new Result();
-			string q = query.TrimStart('/');
-			int qm = q.IndexOf('?');
-			string fields = "id,name";
-			if (qm >= 0)
-				foreach (string p in q.Substring(qm + 1).Split('&'))
-					if (p.StartsWith("fields=")) fields = Uri.UnescapeDataString(p.Substring(7));
-			if (user == null) r.Error = "Not logged in";
-			else if ((qm < 0 ? q : q.Substring(0, qm)) != "me") r.Error = "Unsupported graph path: " + query;
-			else r.RawResult = Select(user, fields).ToJson();
-			if (callback != null) callback(r);
+			JsonData me = new JsonData(), friends = user["friends"], data = new JsonData(), summary = new JsonData();
+			foreach (string f in new[] { "id", "name", "email" }) me[f] = user[f];
+			data.SetJsonType(JsonType.Array);
+			for (int i = 0; i < Math.Min(400, friends.Count); i++)
+			{
+				JsonData friend = new JsonData();
+				friend["id"] = friends[i]["id"];
+				friend["name"] = friends[i]["name"];
+				data.Add(friend);
+			}
+			summary["total_count"] = friends.Count;
+			me["friends"] = new JsonData();
+			me["friends"]["data"] = data;
+			me["friends"]["summary"] = summary;
+			if (callback != null) callback(new Result { RawResult = me.ToJson() });
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
@@ -107,47 +111,6 @@ namespace Facebook.Unity
 				if (File.Exists(p)) return p;
 			}
 			return null;
-		}
-
-		// The named fields of obj; a list (friends) becomes an edge: { "data": [...], "summary": {...} },
-		// honouring ".limit(n)" and ".fields(a,b)".
-		static JsonData Select(JsonData obj, string fields)
-		{
-			JsonData r = new JsonData();
-			r.SetJsonType(JsonType.Object);
-			foreach (string f in SplitTop(fields))
-			{
-				string name = Regex.Match(f, @"^\w+").Value;
-				if (!obj.ContainsKey(name)) continue;
-				JsonData v = obj[name];
-				if (v.IsArray)
-				{
-					Match lim = Regex.Match(f, @"\.limit\((\d+)\)"), sub = Regex.Match(f, @"\.fields\(([^()]*)\)");
-					int n = lim.Success ? Math.Min(int.Parse(lim.Groups[1].Value), v.Count) : v.Count;
-					JsonData list = new JsonData();
-					list.SetJsonType(JsonType.Array);
-					for (int i = 0; i < n; i++) list.Add(Select(v[i], sub.Success ? sub.Groups[1].Value : "id,name"));
-					JsonData summary = new JsonData();
-					summary["total_count"] = v.Count;
-					v = new JsonData();
-					v["data"] = list;
-					v["summary"] = summary;
-				}
-				r[name] = v;
-			}
-			return r;
-		}
-
-		// Splits "a,b.fields(c,d)" at the commas outside brackets.
-		static IEnumerable<string> SplitTop(string s)
-		{
-			int depth = 0, start = 0;
-			for (int i = 0; i <= s.Length; i++)
-			{
-				if (i == s.Length || (s[i] == ',' && depth == 0)) { yield return s.Substring(start, i - start).Trim(); start = i + 1; }
-				else if (s[i] == '(') depth++;
-				else if (s[i] == ')') depth--;
-			}
 		}
 	}
 }

@@ -1,25 +1,18 @@
 // Stand-in for the NGUI UI library's tweens (UITweener, TweenPosition, TweenScale, TweenAlpha) and
 // SpringPanel. They run on unscaled time.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
+	public enum Method { Linear, EaseInOut, BounceIn }
 
 	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	[SerializeField] float mFactor;
-	[SerializeField] float mDir = 1f;
 	bool mStarted;
 	float mWait;
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	// Protected so the engine finds it on the subclasses.
 	protected void Update ()
@@ -34,21 +27,12 @@ public abstract class UITweener : MonoBehaviour
 			mWait = 0f;
 		}
 
-		mFactor += (duration > 0f ? dt / duration : 1f) * mDir;
-		if (style == Style.Loop && (mFactor > 1f || mFactor < 0f))
-			mFactor -= Mathf.Floor(mFactor);
-		else if (style == Style.PingPong && (mFactor > 1f || mFactor < 0f))
+		mFactor += duration > 0f ? dt / duration : 1f;
+		if (duration <= 0f || mFactor >= 1f)
 		{
-			mFactor = mFactor > 1f ? 2f - mFactor : -mFactor;
-			mDir = -mDir;
-		}
-
-		if (style == Style.Once && (duration <= 0f || (mDir > 0f ? mFactor >= 1f : mFactor <= 0f)))
-		{
-			mFactor = mDir > 0f ? 1f : 0f;
+			mFactor = 1f;
 			Sample(mFactor, true);
 			enabled = false;
-			EventDelegate.Execute(onFinished);
 		}
 		else Sample(mFactor, false);
 	}
@@ -58,11 +42,8 @@ public abstract class UITweener : MonoBehaviour
 		float f = Mathf.Clamp01(factor);
 		switch (method)
 		{
-			case Method.EaseIn: f = 1f - Mathf.Cos(f * Mathf.PI * 0.5f); break;
-			case Method.EaseOut: f = Mathf.Sin(f * Mathf.PI * 0.5f); break;
 			case Method.EaseInOut: f = (1f - Mathf.Cos(f * Mathf.PI)) * 0.5f; break;
 			case Method.BounceIn: f = 1f - Bounce(1f - f); break;
-			case Method.BounceOut: f = Bounce(f); break;
 		}
 		OnUpdate(f, isFinished);
 	}
@@ -82,18 +63,14 @@ public abstract class UITweener : MonoBehaviour
 	public void ResetToBeginning ()
 	{
 		mStarted = false;
-		mFactor = mDir < 0f ? 1f : 0f;
+		mFactor = 0f;
 		Sample(mFactor, false);
 	}
 
 	public void PlayForward () { Play(true); }
-	public void PlayReverse () { Play(false); }
 
-	public void Play (bool forward)
-	{
-		mDir = forward ? 1f : -1f;
-		enabled = true;
-	}
+	// Only forward play is asked for.
+	public void Play (bool forward) { enabled = true; }
 
 	// Gets or adds the tween on the object and starts it from the beginning, once.
 	public static T Begin<T> (GameObject go, float duration) where T : UITweener
@@ -102,9 +79,7 @@ public abstract class UITweener : MonoBehaviour
 		if (comp == null) comp = go.AddComponent<T>();
 		comp.mStarted = false;
 		comp.mFactor = 0f;
-		comp.mDir = 1f;
 		comp.duration = duration;
-		comp.style = Style.Once;
 		comp.enabled = true;
 		return comp;
 	}

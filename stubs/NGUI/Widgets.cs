@@ -96,7 +96,6 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement { Horizontal, Vertical }
 
 	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine;		// 0: one line
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 
@@ -113,9 +112,8 @@ public class UIGrid : MonoBehaviour
 
 		for (int i = 0; i < list.Count; i++)
 		{
-			int line = maxPerLine > 0 ? i / maxPerLine : 0;
-			int cell = maxPerLine > 0 ? i % maxPerLine : i;
-			if (arrangement == Arrangement.Vertical) { int s = line; line = cell; cell = s; }
+			int line = 0, cell = i;
+			if (arrangement == Arrangement.Vertical) { line = i; cell = 0; }
 			Vector3 p = list[i].localPosition;
 			p.x = cell * cellWidth;
 			p.y = -line * cellHeight;

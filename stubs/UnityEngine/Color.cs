@@ -14,11 +14,6 @@ namespace UnityEngine
 		public static Color green => new Color(0, 1, 0);
 		public static Color magenta => new Color(1, 0, 1);
 		public static Color cyan => new Color(0, 1, 1);
-		public static Color Lerp(Color x, Color y, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-		}
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 

@@ -41,7 +41,6 @@ namespace UnityEngine
 	{
 		public AnimationClip clip;
 		public string name;
-		public float speed = 1f, time;
 		public float length { get { return clip.length; } }
 	}
 
@@ -69,7 +68,6 @@ namespace UnityEngine
 			startedAt = Time.time;
 			return true;
 		}
-		public void Stop() { playing = null; }
 		public void Rewind() { startedAt = Time.time; }
 		public bool isPlaying { get { return playing != null && Time.time - startedAt < playing.length; } }
 		public bool IsPlaying(string name) { return isPlaying && playing.name == name; }
@@ -77,7 +75,7 @@ namespace UnityEngine
 	}
 
 	public class AudioClip : Object { public float length = 1f; }
-	public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
+	public class AudioListener : Behaviour { public static float volume = 1f; }
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -103,15 +101,12 @@ namespace UnityEngine
 	public enum TextureFormat { Alpha8, ARGB4444, RGB24, RGBA32, ARGB32 }
 	public class Texture2D : Texture
 	{
-		Color32[] pixels;
 		public Texture2D(int width, int height, TextureFormat format = TextureFormat.RGBA32, bool mipmap = true)
 		{
 			this.width = width;
 			this.height = height;
-			pixels = new Color32[width * height];
 		}
-		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-		public void SetPixels32(Color32[] colors) { colors.CopyTo(pixels, 0); }
+		public void SetPixels32(Color32[] colors) { }
 		public void Apply(bool updateMipmaps = true) { }
 	}
 
@@ -121,16 +116,10 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Shader shader;
-		Dictionary<string, object> properties = new Dictionary<string, object>();
-		public Material(Material source)
-		{
-			name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader;
-			properties = new Dictionary<string, object>(source.properties);
-		}
+		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
 		public Material(Shader shader) { this.shader = shader; }
-		public void SetTexture(string property, Texture t) { if (property == "_MainTex") mainTexture = t; else properties[property] = t; }
-		public void SetFloat(string property, float value) { properties[property] = value; }
-		public float GetFloat(string property) { object v; return properties.TryGetValue(property, out v) ? (float)v : 0f; }
+		public void SetTexture(string property, Texture t) { if (property == "_MainTex") mainTexture = t; }
+		public void SetFloat(string property, float value) { }
 	}
 
 	// Unity hands each renderer its own copies of the shared materials the first time they are asked for.

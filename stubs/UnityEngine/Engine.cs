@@ -27,7 +27,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime, time, unscaledDeltaTime, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
-		public static float timeScale = 1f, fixedDeltaTime = Engine.FrameTime;
+		public static float timeScale = 1f;
 		public static int frameCount;
 		internal static void Advance()
 		{
@@ -284,10 +284,9 @@ namespace UnityEngine
 		{
 			invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + time });
 		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(e => e.Owner == owner && (method == null || e.Method == method)); }
 
 		// Copies a whole hierarchy: fields that Unity serializes, with references inside it pointing at the copies.
-		internal static Object Instantiate(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
+		internal static Object Instantiate(Object original)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -299,9 +298,8 @@ namespace UnityEngine
 				foreach (KeyValuePair<Object, Object> pair in map.ToArray())
 					if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
 				copy.name = src.name + "(Clone)";
-				copy.transform.localPosition = position ?? src.transform.position;
-				copy.transform.localRotation = rotation ?? src.transform.rotation;
-				if (parent != null) copy.transform.SetParent(parent, false);
+				copy.transform.localPosition = src.transform.position;
+				copy.transform.localRotation = src.transform.rotation;
 			}
 			finally { quiet--; }
 			Refresh(copy);

@@ -58,7 +58,6 @@ namespace UnityEngine
 	{
 		public static Action<string> Output = Console.WriteLine;
 		public static void Log(object message) { Output(Convert.ToString(message, CultureInfo.InvariantCulture)); }
-		public static void LogWarning(object message) { Output("Warning: " + message); }
 		public static void LogError(object message) { Output("Error: " + message); }
 		public static void LogException(Exception e) { Output("Exception: " + e); }
 	}
@@ -145,5 +144,3 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
 	}
 }
-
-namespace UnityEngine.Networking { }
