@@ -4,14 +4,10 @@ using System;
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
-using Object = UnityEngine.Object;
 using Trigger = DelayedAction.ActivationTrigger;
 
 static partial class BattleScene
 {
-	// Both pools list them in this order: cPlayerAI and MenuScreen_HUD index one pool with the other's indices.
-	public static readonly string[] PowerUps = { "Air Strike", "Bomb", "Time", "Double Size", "Extra Ink", "Ink Thief", "Speed", "Spray" };
-
 	public static void Build()
 	{
 		Transform startup = Kit.Obj("CameraStartup").transform;
@@ -28,11 +24,11 @@ static partial class BattleScene
 		g.ParentPlayersObject = Kit.Obj("Players", root).transform;
 		g.MockingSounds = Enumerable.Range(1, 3).Select(i => Kit.Audio(Kit.Obj("MockingSound" + i, g.gameObject), 1.5f)).ToArray();
 		Transform pools = Kit.Obj("Pools", root).transform;
-		g.Pool_PowerUps = Kit.Pool("Pool_PowerUps", pools, PowerUps.Select(PowerUpPrefab).ToArray());
-		g.Pool_Spawners = Kit.Pool("Pool_Spawners", pools, PowerUps.Select(SpawnerPrefab).ToArray());
+		g.Pool_PowerUps = Kit.Pool("Pool_PowerUps", pools, Kit.PowerUps.Select(PowerUpPrefab).ToArray());
+		g.Pool_Spawners = Kit.Pool("Pool_Spawners", pools, Kit.PowerUps.Select(SpawnerPrefab).ToArray());
 		g.Pool_Misc = Kit.Pool("Pool_Misc", pools, Beam(), Gota(), AirStrikeBomb(), DropFollowPlayer(), ImpactEffect());
 		g.Pool_Obstacles = Kit.Pool("Pool_Obstacles", pools, ObstaclePrefab("Obstacle_Eraser"), ObstaclePrefab("Obstacle_Ruler"));
-		g.Prefab_PowerUp_ExtraInk = g.Pool_PowerUps._prefabPools[Array.IndexOf(PowerUps, "Extra Ink")].prefab.gameObject;
+		g.Prefab_PowerUp_ExtraInk = g.Pool_PowerUps._prefabPools[Array.IndexOf(Kit.PowerUps, "Extra Ink")].prefab.gameObject;
 		g.Prefab_PlayerHuman = PlayerPrefab<cPlayerHuman>("PlayerHuman");
 		g.Prefab_PlayerAI = PlayerPrefab<cPlayerAI>("PlayerAI");
 		g.Prefab_PlayerRemote = PlayerPrefab<cPlayerRemote>("PlayerRemote");
@@ -141,7 +137,7 @@ static partial class BattleScene
 	static Transform AirStrikeBomb()
 	{
 		GameObject go = Kit.Prefab("AirStrikeBomb");
-		Act<AreaDamage>(go, Trigger.OnEnable, 0.6f).IgnoreTimeScale = false;
+		Kit.Act<AreaDamage>(go, Trigger.OnEnable, 0.6f).IgnoreTimeScale = false;
 		DeSpawnAfter(go, 1.5f);
 		Kit.Sprite("ExpansionWave", go.transform, "Wave");
 		Mesh(Kit.Obj("Mesh", go), Color.white);
@@ -199,28 +195,11 @@ static partial class BattleScene
 		return r;
 	}
 
-	static T Act<T>(GameObject go, Trigger trigger = Trigger.OnClick, float delay = 0f) where T : DelayedAction
-	{
-		T a = go.AddComponent<T>();
-		a.Trigger = trigger;
-		a.Delay = delay;
-		return a;
-	}
-
 	// Pool copies despawn themselves from their parent pool.
 	static void DeSpawnAfter(GameObject go, float seconds)
 	{
-		DelayedDeSpawn d = Act<DelayedDeSpawn>(go, Trigger.OnEnable, seconds);
+		DelayedDeSpawn d = Kit.Act<DelayedDeSpawn>(go, Trigger.OnEnable, seconds);
 		d.IgnoreTimeScale = false;
 		d.ObjectsToDeSpawn = new Transform[0];
-	}
-
-	static UIButtonActivateEx Switch(GameObject go, Trigger trigger, float delay, Object[] activate, Object[] deactivate = null)
-	{
-		UIButtonActivateEx a = Act<UIButtonActivateEx>(go, trigger, delay);
-		a.Activate = activate ?? new Object[0];
-		a.DeActivate = deactivate ?? new Object[0];
-		a.Toogle = new Object[0];
-		return a;
 	}
 }

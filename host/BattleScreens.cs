@@ -26,15 +26,14 @@ static partial class BattleScene
 		g.scr_CountDown = CountDown(ui);
 		g.scr_Pause = Pause(ui, g);
 		g.scr_TournamentScore = Tournament(ui, g);
-		GameObject friend = Kit.Prefab("PersonFriend");
-		Row(friend.transform);
+		GameObject friend = Kit.Person(Kit.Prefab("PersonFriend"), "0");
 		g.scr_Campaign_Win = CampaignWin(ui, g, friend);
 		g.scr_Campaign_Loose = CampaignLose(ui, g);
 		g.scr_ClashMobResult = ClashMobResult(ui);
 		g.scr_ChallengeResultWin = ChallengeWin(ui, g, friend);
 		g.scr_ChallengeResultLoose = ChallengeLose(ui, g);
-		g.scr_PowerUpSlots = Screen(ui, "MenuScreen_PowerUpSlots");
-		Label(g.scr_PowerUpSlots.transform, "Title", "POWER-UP SLOTS");
+		g.scr_PowerUpSlots = Kit.Screen("MenuScreen_PowerUpSlots", ui);
+		Kit.Label("Title", g.scr_PowerUpSlots.transform, "POWER-UP SLOTS");
 	}
 
 	static InputBar InputBar(Transform parent, int i)
@@ -53,16 +52,16 @@ static partial class BattleScene
 
 	static GameObject Hud(Transform ui, cGame g)
 	{
-		GameObject go = Screen(ui, "MenuScreen_HUD");
+		GameObject go = Kit.Screen("MenuScreen_HUD", ui);
 		MenuScreen_HUD hud = go.AddComponent<MenuScreen_HUD>();
 		Transform t = go.transform;
-		hud.Object_LevelName = Label(t, "LevelName");
+		hud.Object_LevelName = Kit.Label("LevelName", t);
 		Loc(hud.Object_LevelName);
-		hud.Object_GameTypeName = Label(t, "GameTypeName");
+		hud.Object_GameTypeName = Kit.Label("GameTypeName", t);
 		Loc(hud.Object_GameTypeName);
-		hud.Object_Score = Label(t, "Score", "0");
+		hud.Object_Score = Kit.Label("Score", t, "0");
 		Tween<TweenScale>(hud.Object_Score.gameObject, 0.3f).from = new Vector3(1.5f, 1.5f, 1);
-		hud.Label_NewScore = Label(t, "NewScore");
+		hud.Label_NewScore = Kit.Label("NewScore", t);
 		hud.Label_NewScore.enabled = false;
 		Localize loc = Loc(hud.Label_NewScore);
 		loc.LocalizeCallBack.Target = hud;
@@ -74,28 +73,28 @@ static partial class BattleScene
 		{
 			Transform bar = Kit.Obj("Bar" + i, hud.Object_ColorBarsTable).transform;
 			bar.localPosition = new Vector3(0, -40 * i, 0);
-			Sprite(bar, "ColorBar", "Bar");
-			Sprite(bar, "Player");
-			for (int s = 1; s <= 5; s++) Sprite(bar, "Powers/Slot" + s);
+			Kit.Sprite("ColorBar", bar, "Bar");
+			Kit.Sprite("Player", bar);
+			for (int s = 1; s <= 5; s++) Kit.Sprite("Powers/Slot" + s, bar);
 		}
-		hud.Object_ColorPctRegion = Sprite(t, "ColorPctRegion", "Region");
+		hud.Object_ColorPctRegion = Kit.Sprite("ColorPctRegion", t, "Region");
 		hud.Object_LevelProgressBar = Kit.Obj("LevelProgress", go).AddComponent<UISlider>();
 		Kit.Audio(hud.Object_LevelProgressBar.gameObject, 1f).loop = true;
-		Sprite(hud.Object_LevelProgressBar.transform, "Clock", "Clock");
+		Kit.Sprite("Clock", hud.Object_LevelProgressBar.transform, "Clock");
 
-		UISprite message = Sprite(t, "PowerUpPickedMessage", "MessageBack");
-		Loc(Label(message.transform, "Label"));
+		UISprite message = Kit.Sprite("PowerUpPickedMessage", t, "MessageBack");
+		Loc(Kit.Label("Label", message.transform));
 		hud.Object_PowerUpPickedMessage = message.gameObject;
-		Switch(message.gameObject, Trigger.OnEnable, 2f, null, new Object[] { message.gameObject });
+		Kit.Switch(message.gameObject, Trigger.OnEnable, 2f, null, new Object[] { message.gameObject });
 		message.gameObject.SetActive(false);
-		hud.PowerUp_Image = Sprite(t, "PowerUpImage");
+		hud.PowerUp_Image = Kit.Sprite("PowerUpImage", t);
 		hud.PowerUp_Image.gameObject.SetActive(false);
-		hud.PowerUp_ProgressCircle = Sprite(t, "PowerUpProgress", "Circle");
+		hud.PowerUp_ProgressCircle = Kit.Sprite("PowerUpProgress", t, "Circle");
 		TweenSpriteFillAmount fill = Tween<TweenSpriteFillAmount>(hud.PowerUp_ProgressCircle.gameObject, 1.5f);
 		fill.from = 0;
 		hud.PowerUp_ProgressCircle.gameObject.SetActive(false);
 		UIButton slot = Kit.Button("HumanSlot", Kit.Obj("HumanSlotRoot", go).transform, hud.SpawnNextPowerUpSlot);
-		hud.PowerUp_HumanSlot = Sprite(slot.transform, "PowerUp");
+		hud.PowerUp_HumanSlot = Kit.Sprite("PowerUp", slot.transform);
 
 		Transform joysticks = Kit.Obj("Joysticks", go).transform;
 		g.Joysticks = Enumerable.Range(0, 4).Select(i => Joystick(joysticks, i)).ToArray();
@@ -107,23 +106,23 @@ static partial class BattleScene
 		GameObject go = Kit.Obj("Joystick" + (i + 1), parent);
 		InputJoystick j = go.AddComponent<InputJoystick>();
 		j.Widget = go.AddComponent<UISprite>();
-		j.Thumb = Sprite(go.transform, "Thumb", "Thumb").transform;
-		j.Line = Sprite(go.transform, "Line", "Line");
-		j.SpriteThrowPowerUp = Sprite(Kit.Button("ThrowPowerUp", go.transform, j.ThrowPowerUp).transform, "PowerUp");
+		j.Thumb = Kit.Sprite("Thumb", go.transform, "Thumb").transform;
+		j.Line = Kit.Sprite("Line", go.transform, "Line");
+		j.SpriteThrowPowerUp = Kit.Sprite("PowerUp", Kit.Button("ThrowPowerUp", go.transform, j.ThrowPowerUp).transform);
 		j.PlayerControl = (BrushCtrl)i;
 		return j;
 	}
 
 	static GameObject CountDown(Transform ui)
 	{
-		GameObject go = Screen(ui, "MenuScreen_CountDown");
+		GameObject go = Kit.Screen("MenuScreen_CountDown", ui);
 		MenuScreen_CountDown c = go.AddComponent<MenuScreen_CountDown>();
 		c.Object_CountDownSequence = Kit.Obj("Sequence", go);
 		foreach (var m in new[] { new[] { "FCP_mode", "FIRST COVER PERCENT", "25 PERCENT" }, new[] { "MCT_mode", "MORE COVER IN TIME", "" }, new[] { "IS_mode", "INK SURVIVAL", "MOST COVER WINS" } })
 		{
 			Transform mode = Kit.Obj(m[0], c.Object_CountDownSequence, false).transform;
-			Loc(Label(mode, "Text1", m[1]), m[1]);
-			Label(mode, "Text2/Label", m[2]);
+			Loc(Kit.Label("Text1", mode, m[1]), m[1]);
+			Kit.Label("Text2/Label", mode, m[2]);
 		}
 		return go;
 	}
@@ -131,20 +130,20 @@ static partial class BattleScene
 	// Pausing switches off the game and the HUD and opens this screen; resuming undoes it.
 	static GameObject Pause(Transform ui, cGame g)
 	{
-		GameObject go = Screen(ui, "MenuScreen_Pause");
+		GameObject go = Kit.Screen("MenuScreen_Pause", ui);
 		ScoreList list = go.AddComponent<ScoreList>();
 		list.ScoreSpriteList = new UISprite[8];
 		list.ScoreLabelList = new UILabel[8];
 		list.MainScoreSprites = new UISprite[8];
 		for (int i = 0; i < 8; i++)
 		{
-			Transform row = At(go.transform, "Scores/Score" + (i + 1));
+			Transform row = Kit.At(go.transform, "Scores/Score" + (i + 1));
 			row.gameObject.AddComponent<UISlider>();
-			list.ScoreSpriteList[i] = Sprite(row, "Fill", "Bar");
-			list.ScoreLabelList[i] = Label(row, "Name");
-			list.MainScoreSprites[i] = Sprite(row, "Player");
+			list.ScoreSpriteList[i] = Kit.Sprite("Fill", row, "Bar");
+			list.ScoreLabelList[i] = Kit.Label("Name", row);
+			list.MainScoreSprites[i] = Kit.Sprite("Player", row);
 		}
-		list.LabelCameraType = Label(Kit.Button("BtnCamera", go.transform, list.ToogleCameraMode).transform, "Label");
+		list.LabelCameraType = Kit.Label("Label", Kit.Button("BtnCamera", go.transform, list.ToogleCameraMode).transform);
 		GameObject[] paused = { g.gameObject, g.scr_HUD };
 		PauseButton(g.scr_HUD.transform, "BtnPause", true, paused, go);
 		PauseButton(go.transform, "BtnResume", false, paused, go);
@@ -157,17 +156,17 @@ static partial class BattleScene
 	static GameObject PauseButton(Transform parent, string name, bool pause, GameObject[] objects, GameObject screen)
 	{
 		GameObject button = Kit.Sprite(name, parent).gameObject;
-		PauseController p = Act<PauseController>(button);
+		PauseController p = Kit.Act<PauseController>(button);
 		p.Pause = pause;
 		p.GameObjects = objects;
-		Switch(button, Trigger.OnClick, 0, pause ? new Object[] { screen } : null, pause ? null : new Object[] { screen });
+		Kit.Switch(button, Trigger.OnClick, 0, pause ? new Object[] { screen } : null, pause ? null : new Object[] { screen });
 		button.AddComponent<UIButton>();
 		return button;
 	}
 
 	static GameObject Tournament(Transform ui, cGame g)
 	{
-		GameObject go = Screen(ui, "MenuScreen_TournamentScore");
+		GameObject go = Kit.Screen("MenuScreen_TournamentScore", ui);
 		go.AddComponent<ResetTweenOnEnable>();
 		scrTournamentScore s = go.AddComponent<scrTournamentScore>();
 		Transform t = go.transform;
@@ -176,7 +175,7 @@ static partial class BattleScene
 		// The bars' and the ball's sounds: each switch plays once, then switches itself off until enabled again.
 		foreach (string sound in new[] { "SndBars", "SndBall" })
 		{
-			UIButtonActivateEx a = Switch(s.PlayersMainRoot.gameObject, Trigger.OnEnable, 0, new Object[] { Kit.Audio(Kit.Obj(sound, go), 1.8f) });
+			UIButtonActivateEx a = Kit.Switch(s.PlayersMainRoot.gameObject, Trigger.OnEnable, 0, new Object[] { Kit.Audio(Kit.Obj(sound, go), 1.8f) });
 			a.DeActivate = new Object[] { a };
 			a.enabled = false;
 		}
@@ -190,57 +189,57 @@ static partial class BattleScene
 			Tween<TweenScale>(icon.gameObject, 0.3f).from = new Vector3(1.3f, 1.3f, 1);
 			UIButton player = Kit.Button("PlayerButton", icon, s.SetLocalPlayersReadyToPlay);
 			player.gameObject.AddComponent<BoxCollider>();
-			Sprite(Kit.Obj("WaitingSign", player.gameObject, false).transform, "Dots", "Waiting");
-			Sprite(player.transform, "SpritePlayer");
-			Tween<TweenAlpha>(Label(root, "PlayerName").gameObject, 0.5f);
+			Kit.Sprite("Dots", Kit.Obj("WaitingSign", player.gameObject, false).transform, "Waiting");
+			Kit.Sprite("SpritePlayer", player.transform);
+			Tween<TweenAlpha>(Kit.Label("PlayerName", root).gameObject, 0.5f);
 			Transform lane = Kit.Obj("Lane", root).transform;
 			Transform score = Kit.Obj("LabelScore", lane).transform;
 			Tween<TweenScale>(score.gameObject, 0.3f).from = Vector3.zero;
-			UIButtonActivateEx show = Switch(score.gameObject, Trigger.OnEnable, 0, new Object[] { score.gameObject });
+			UIButtonActivateEx show = Kit.Switch(score.gameObject, Trigger.OnEnable, 0, new Object[] { score.gameObject });
 			show.DeActivate = new Object[] { show };
 			show.enabled = false;
-			Label(score, "Label");
-			for (int j = 1; j <= 8; j++) Tween<TweenSpriteFillAmount>(Sprite(lane, "Steps/PathSplash/Splash" + j, "Splash").gameObject, 0.6f);
-			Sprite(lane, "Can/CanShadow", "Can");
-			Sprite(lane, "Can/finish", "Finish");
-			Tween<TweenSpriteFillAmount>(Sprite(root, "Foreground", "Foreground").gameObject, 0.6f);
-			GameObject crown = Sprite(root, "Crown", "Crown").gameObject;
+			Kit.Label("Label", score);
+			for (int j = 1; j <= 8; j++) Tween<TweenSpriteFillAmount>(Kit.Sprite("Steps/PathSplash/Splash" + j, lane, "Splash").gameObject, 0.6f);
+			Kit.Sprite("Can/CanShadow", lane, "Can");
+			Kit.Sprite("Can/finish", lane, "Finish");
+			Tween<TweenSpriteFillAmount>(Kit.Sprite("Foreground", root, "Foreground").gameObject, 0.6f);
+			GameObject crown = Kit.Sprite("Crown", root, "Crown").gameObject;
 			crown.SetActive(false);
-			Switch(bar.gameObject, Trigger.OnActivate, 0.5f, new Object[] { crown });
+			Kit.Switch(bar.gameObject, Trigger.OnActivate, 0.5f, new Object[] { crown });
 		}
-		s.WinnerLabel = Label(t, "WinnerLabel");
+		s.WinnerLabel = Kit.Label("WinnerLabel", t);
 		s.BtnUseAI = Kit.Button("BtnUseAI", t, () => s.SendMessage("BtnUseAI_OnClick")).gameObject;
 		s.BtnMainMenu_Normal = LevelButton(t, "BtnMainMenu_Normal", eSceneName.Menu, eMenuScenes.MainMenu);
 		s.BtnMainMenu_Winner = LevelButton(t, "BtnMainMenu_Winner", eSceneName.Menu, eMenuScenes.MainMenu);
 		Kit.Button("BtnRestart", t, s.RestartTournament);
 		Kit.Button("BtnPlay", t, s.SetLocalPlayersReadyToPlay);
 		s.CombosRoot = Kit.Obj("Combos", go).transform;
-		Label(s.CombosRoot, "Combo0", "NO COMBO");
-		for (int i = 0; i < cSettings.Combos.Length; i++) Label(s.CombosRoot, "Combo" + (i + 1), string.Join(", ", cSettings.Combos[i]).ToUpper());
-		s.EntranceTransition = Transition(t, "EntranceTransition", null, go);
-		s.ExitTransition = Transition(t, "ExitTransition", go, null, s.DisableBackground, g.StartBattle);
+		Kit.Label("Combo0", s.CombosRoot, "NO COMBO");
+		for (int i = 0; i < cSettings.Combos.Length; i++) Kit.Label("Combo" + (i + 1), s.CombosRoot, string.Join(", ", cSettings.Combos[i]).ToUpper());
+		s.EntranceTransition = Kit.Go(Kit.Obj("EntranceTransition", t), null, go);
+		s.ExitTransition = Kit.Go(Kit.Obj("ExitTransition", t), go, null, true, s.DisableBackground, g.StartBattle);
 		return go;
 	}
 
 	static GameObject CampaignWin(Transform ui, cGame g, GameObject friend)
 	{
-		GameObject go = Screen(ui, "ScrCampaignWin");
+		GameObject go = Kit.Screen("ScrCampaignWin", ui);
 		ScrCampaignWin w = go.AddComponent<ScrCampaignWin>();
-		Transform all = At(go.transform, "Anchor_Center/All");
-		Sprite(all, "Center Info/MainPlayer/Sprite (Player)");
-		Sprite(all, "Center Info/MainPlayer/Sprite (Splash)", "Splash");
+		Transform all = Kit.At(go.transform, "Anchor_Center/All");
+		Kit.Sprite("Center Info/MainPlayer/Sprite (Player)", all);
+		Kit.Sprite("Center Info/MainPlayer/Sprite (Splash)", all, "Splash");
 		w.Label_StarScores = new UILabel[3];
 		for (int i = 1; i <= 3; i++)
 		{
-			Sprite(all, "List Star/Star" + i, "Star");
-			w.Label_StarScores[i - 1] = Label(all, "List Star/StarScore" + i);
+			Kit.Sprite("List Star/Star" + i, all, "Star");
+			w.Label_StarScores[i - 1] = Kit.Label("List Star/StarScore" + i, all);
 		}
-		w.Label_Score = Label(all, "Score", "0");
-		w.Label_Coins = Label(all, "Coins");
+		w.Label_Score = Kit.Label("Score", all, "0");
+		w.Label_Coins = Kit.Label("Coins", all);
 		Tween<TweenScale>(w.Label_Coins.gameObject, 0.3f).from = new Vector3(1.5f, 1.5f, 1);
-		w.Label_LevelNum = Label(all, "LevelNum");
-		w.Label_NewScore = Label(all, "NewScore", "NEW BEST SCORE");
-		w.Label_BestScore = Label(all, "BestScore");
+		w.Label_LevelNum = Kit.Label("LevelNum", all);
+		w.Label_NewScore = Kit.Label("NewScore", all, "NEW BEST SCORE");
+		w.Label_BestScore = Kit.Label("BestScore", all);
 		w.PrefabPersonFriend = friend;
 		Friends(go.transform, g, out w.PersonSelf, out w.InviteFriends, out w.PlayersRoot);
 		w.EveryPlayButton = EveryPlay(go.transform, w.ShareEveryPlayVideo);
@@ -252,40 +251,40 @@ static partial class BattleScene
 
 	static GameObject CampaignLose(Transform ui, cGame g)
 	{
-		GameObject go = Screen(ui, "ScrCampaignLose");
+		GameObject go = Kit.Screen("ScrCampaignLose", ui);
 		ScrCampaignLose l = go.AddComponent<ScrCampaignLose>();
 		Transform t = go.transform;
 		// Retry plays the level again in place, so cheats bought here reach the new battle.
 		l.ButtonRetry = Retry(t, "ButtonRetry", go, g);
 		l.ButtonMenu = LevelButton(t, "ButtonMenu", eSceneName.Menu, eMenuScenes.Campaign_Map);
-		l.LevelName = Label(t, "LevelName");
-		l.lReason = Label(t, "Reason");
-		l.lAccountCoins = Label(t, "AccountCoins");
-		l.lCheatsCost = Label(Kit.Button("BtnCheats", t, l.BuyCheats).transform, "Cost", "300");
+		l.LevelName = Kit.Label("LevelName", t);
+		l.lReason = Kit.Label("Reason", t);
+		l.lAccountCoins = Kit.Label("AccountCoins", t);
+		l.lCheatsCost = Kit.Label("Cost", Kit.Button("BtnCheats", t, l.BuyCheats).transform, "300");
 		Kit.Button("BtnBuyCoins", t, l.OpenBuyCoinsScreen);
-		l.WinnerSprite = Sprite(t, "Winner/Sprite");
-		l.WinnerSplash = Sprite(t, "Winner/Splash", "Splash");
-		l.LooserSprite = Sprite(t, "Looser/Sprite");
-		l.LooserSplash = Sprite(t, "Looser/Splash", "Splash");
-		l.SwampFailed = Label(t, "SwampFailed", "SWAMP LEVEL FAILED").gameObject;
-		l.GameFailed = Label(t, "GameFailed", "LEVEL FAILED").gameObject;
-		l.CheatExplanation = Label(t, "CheatExplanation", "BUY CHEATS: POWER-UPS FOR THE RETRY").gameObject;
-		l.NotEnoughCoinsAndNoIAP = Label(t, "NotEnoughCoins", "NOT ENOUGH COINS").gameObject;
+		l.WinnerSprite = Kit.Sprite("Winner/Sprite", t);
+		l.WinnerSplash = Kit.Sprite("Winner/Splash", t, "Splash");
+		l.LooserSprite = Kit.Sprite("Looser/Sprite", t);
+		l.LooserSplash = Kit.Sprite("Looser/Splash", t, "Splash");
+		l.SwampFailed = Kit.Label("SwampFailed", t, "SWAMP LEVEL FAILED").gameObject;
+		l.GameFailed = Kit.Label("GameFailed", t, "LEVEL FAILED").gameObject;
+		l.CheatExplanation = Kit.Label("CheatExplanation", t, "BUY CHEATS: POWER-UPS FOR THE RETRY").gameObject;
+		l.NotEnoughCoinsAndNoIAP = Kit.Label("NotEnoughCoins", t, "NOT ENOUGH COINS").gameObject;
 		l.NotEnoughCoinsAndNoIAP.SetActive(false);
-		Switch(Kit.Obj("OpenBuyCoins", go), Trigger.OnActivate, 0, new Object[] { l.NotEnoughCoinsAndNoIAP });
+		Kit.Switch(Kit.Obj("OpenBuyCoins", go), Trigger.OnActivate, 0, new Object[] { l.NotEnoughCoinsAndNoIAP });
 		l.EveryPlayButton = EveryPlay(t, null);
 		return go;
 	}
 
 	static GameObject ClashMobResult(Transform ui)
 	{
-		GameObject go = Screen(ui, "ScrClashMobResult");
+		GameObject go = Kit.Screen("ScrClashMobResult", ui);
 		ScrClashMobResult r = go.AddComponent<ScrClashMobResult>();
 		Transform t = go.transform;
-		r.Title = Label(t, "Title");
-		r.ProgressLabel = Label(t, "Progress");
-		r.TimeLeft = Label(t, "TimeLeft");
-		r.Reward = Label(t, "Reward");
+		r.Title = Kit.Label("Title", t);
+		r.ProgressLabel = Kit.Label("Progress", t);
+		r.TimeLeft = Kit.Label("TimeLeft", t);
+		r.Reward = Kit.Label("Reward", t);
 		r.ProgressSlider = Kit.Obj("ProgressSlider", go).AddComponent<UISlider>();
 		Kit.Audio(r.ProgressSlider.gameObject, 1f).loop = true;
 		LevelButton(t, "BtnContinue", eSceneName.Menu, eMenuScenes.Campaign_Map);
@@ -294,13 +293,13 @@ static partial class BattleScene
 
 	static GameObject ChallengeWin(Transform ui, cGame g, GameObject friend)
 	{
-		GameObject go = Screen(ui, "ScrChallengeResultWin");
+		GameObject go = Kit.Screen("ScrChallengeResultWin", ui);
 		ScrChallengeResultWin w = go.AddComponent<ScrChallengeResultWin>();
 		Transform t = go.transform;
-		w.LabelEarnings = Label(t, "Earnings", "0");
-		w.LabelScore = Label(t, "Score");
-		w.PointsIcon = Sprite(t, "PointsIcon", "Coin").gameObject;
-		w.RewardLabel = Label(t, "RewardLabel", "REWARD").gameObject;
+		w.LabelEarnings = Kit.Label("Earnings", t, "0");
+		w.LabelScore = Kit.Label("Score", t);
+		w.PointsIcon = Kit.Sprite("PointsIcon", t, "Coin").gameObject;
+		w.RewardLabel = Kit.Label("RewardLabel", t, "REWARD").gameObject;
 		w.PrefabPersonFriend = friend;
 		Friends(t, g, out w.PersonSelf, out w.InviteFriends, out w.PlayersRoot);
 		Message(go, 0.5f, w.StartScoreCountDown);
@@ -312,10 +311,10 @@ static partial class BattleScene
 
 	static GameObject ChallengeLose(Transform ui, cGame g)
 	{
-		GameObject go = Screen(ui, "ScrChallengeResultLoose");
+		GameObject go = Kit.Screen("ScrChallengeResultLoose", ui);
 		ScrChallengeResultLoose l = go.AddComponent<ScrChallengeResultLoose>();
-		l.LabelNewScore = Label(go.transform, "NewScore");
-		l.LabelOldScore = Label(go.transform, "OldScore");
+		l.LabelNewScore = Kit.Label("NewScore", go.transform);
+		l.LabelOldScore = Kit.Label("OldScore", go.transform);
 		Retry(go.transform, "BtnRetry", go, g);
 		LevelButton(go.transform, "BtnContinue", eSceneName.Menu, eMenuScenes.Challenges);
 		return go;
@@ -328,16 +327,8 @@ static partial class BattleScene
 		grid.arrangement = UIGrid.Arrangement.Vertical;
 		grid.cellHeight = 90;
 		root = grid.transform;
-		self = Kit.Obj("PersonSelf", root).transform;
-		Row(self);
+		self = Kit.Person(Kit.Obj("PersonSelf", root), "0").transform;
 		invite = Kit.Button("InviteFriends", root, g.FacebookInviteFriends).transform;
-	}
-
-	static void Row(Transform row)
-	{
-		Sprite(row, "Avatar", "Player_Roller");
-		Label(row, "Name");
-		Label(row, "score", "0");
 	}
 
 	static GameObject EveryPlay(Transform screen, EventDelegate.Callback share)
@@ -348,29 +339,18 @@ static partial class BattleScene
 		return b;
 	}
 
-	static ScreenTransition Transition(Transform parent, string name, GameObject current, GameObject next, params EventDelegate.Callback[] onOut)
-	{
-		ScreenTransition s = (name == null ? parent.gameObject : Kit.Obj(name, parent)).AddComponent<ScreenTransition>();
-		s.CurrentScreen = current;
-		s.NextScreen = next;
-		s.OutEffectDeactivate = new GameObject[0];
-		s.InEffectActivate = new GameObject[0];
-		foreach (EventDelegate.Callback c in onOut) s.OutEffectOnFinish.Add(new EventDelegate(c));
-		return s;
-	}
-
 	// Leaving the scene would drop the battle's players (cGame.OnDestroy clears them): a retry starts the battle again in place.
 	static GameObject Retry(Transform parent, string name, GameObject screen, cGame g)
 	{
 		GameObject b = Kit.Button(name, parent).gameObject;
-		Transition(b.transform, null, screen, null, g.StartBattle);
+		Kit.Go(b, screen, null, true, g.StartBattle);
 		return b;
 	}
 
 	static GameObject LevelButton(Transform parent, string name, eSceneName scene, eMenuScenes screen = eMenuScenes.Default)
 	{
 		GameObject b = Kit.Button(name, parent).gameObject;
-		OpenLevel o = Act<OpenLevel>(b);
+		OpenLevel o = Kit.Act<OpenLevel>(b);
 		o.Scene = scene;
 		o.ScreenToOpenAfterLoad = screen;
 		return b;
@@ -378,15 +358,7 @@ static partial class BattleScene
 
 	static void Message(GameObject go, float delay, EventDelegate.Callback call)
 	{
-		Act<DelayedMessage>(go, Trigger.OnEnable, delay).Message.Add(new EventDelegate(call));
-	}
-
-	// An inactive screen with its panel.
-	static GameObject Screen(Transform ui, string name)
-	{
-		GameObject go = Kit.Obj(name, ui, false);
-		go.AddComponent<UIPanel>();
-		return go;
+		Kit.Act<DelayedMessage>(go, Trigger.OnEnable, delay).Message.Add(new EventDelegate(call));
 	}
 
 	static T Tween<T>(GameObject go, float duration) where T : UITweener
@@ -402,26 +374,5 @@ static partial class BattleScene
 		Localize l = label.gameObject.AddComponent<Localize>();
 		l.Term = term;
 		return l;
-	}
-
-	// The object at a path under parent, made where missing.
-	static Transform At(Transform parent, string path)
-	{
-		foreach (string part in path.Split('/')) parent = parent.Find(part) ?? Kit.Obj(part, parent).transform;
-		return parent;
-	}
-
-	static UILabel Label(Transform parent, string path, string text = "")
-	{
-		UILabel l = At(parent, path).gameObject.AddComponent<UILabel>();
-		l.text = text;
-		return l;
-	}
-
-	static UISprite Sprite(Transform parent, string path, string sprite = "")
-	{
-		UISprite s = At(parent, path).gameObject.AddComponent<UISprite>();
-		s.spriteName = sprite;
-		return s;
 	}
 }

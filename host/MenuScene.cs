@@ -22,12 +22,12 @@ static partial class MenuScene
 		uiCamera.transform.localPosition = new Vector3(0, 0, -1000);
 		mgr = root.AddComponent<cMenuMGR>();
 
-		mainMenu = Screen("MainMenu", true);
-		campaign = Screen("Campaign"); versus = Screen("Versus");
-		battleSetup = Screen("BattleSetup"); playerSetup = Screen("PlayerSetup"); levelSetup = Screen("LevelSetup"); brushSetup = Screen("BrushSetup");
-		store = Screen("Store"); friends = Screen("Friends"); login = Screen("Login"); clashMob = Screen("ClashMob");
-		multiplayer = Screen("Multiplayer"); presentation = Screen("Presentation");
-		payWall = Screen("PayWall"); payWallFull = Screen("PayWallFullGame"); processingFb = Screen("ProcessingFb");
+		mainMenu = Kit.Screen("MainMenu", ui, true);
+		campaign = Kit.Screen("Campaign", ui); versus = Kit.Screen("Versus", ui);
+		battleSetup = Kit.Screen("BattleSetup", ui); playerSetup = Kit.Screen("PlayerSetup", ui); levelSetup = Kit.Screen("LevelSetup", ui); brushSetup = Kit.Screen("BrushSetup", ui);
+		store = Kit.Screen("Store", ui); friends = Kit.Screen("Friends", ui); login = Kit.Screen("Login", ui); clashMob = Kit.Screen("ClashMob", ui);
+		multiplayer = Kit.Screen("Multiplayer", ui); presentation = Kit.Screen("Presentation", ui);
+		payWall = Kit.Screen("PayWall", ui); payWallFull = Kit.Screen("PayWallFullGame", ui); processingFb = Kit.Screen("ProcessingFb", ui);
 		Kit.Label("Label", processingFb.transform, "CONNECTING...");
 
 		mgr.scr_MainMenu = mainMenu; mgr.scr_Campaign = campaign; mgr.scr_CampaignBattleSelection = versus; mgr.scr_Social = friends;
@@ -46,52 +46,14 @@ static partial class MenuScene
 		BuildManagers();
 	}
 
-	static GameObject Screen(string name, bool active = false)
-	{
-		GameObject go = Kit.Obj(name, ui, active);
-		go.AddComponent<UIPanel>();
-		return go;
-	}
-
-	static UIButton Btn(string name, Transform parent, params EventDelegate.Callback[] handlers)
-	{
-		UIButton b = Kit.Button(name, parent);
-		foreach (EventDelegate.Callback h in handlers) b.onClick.Add(new EventDelegate(h));
-		return b;
-	}
-
-	// A screen change: on click of its object, or (onClick false) when a script calls Execute.
-	static ScreenTransition Go(Component on, GameObject from, GameObject to, bool onClick = true) { return Go(on.gameObject, from, to, onClick); }
-	static ScreenTransition Go(GameObject on, GameObject from, GameObject to, bool onClick = true)
-	{
-		ScreenTransition t = on.AddComponent<ScreenTransition>();
-		t.Trigger = onClick ? Trigger.OnClick : Trigger.OnActivate;
-		t.CurrentScreen = from;
-		t.NextScreen = to;
-		t.DisableCurrentScreen = from != null;
-		t.OutEffectDeactivate = new GameObject[0];
-		t.InEffectActivate = new GameObject[0];
-		return t;
-	}
-
 	static ScreenTransition Back(Transform parent, GameObject from, GameObject to)
 	{
-		ScreenTransition t = Go(Btn("btBack", parent), from, to);
+		ScreenTransition t = Kit.Go(Kit.Button("btBack", parent), from, to);
 		t.AlternativeActivation = ScreenTransition.eAlternativeActivation.BackButton;
 		return t;
 	}
 
-	static UIButtonActivateEx Switch(Component on, Trigger trigger, Object[] activate, params Object[] deactivate)
-	{
-		UIButtonActivateEx a = on.gameObject.AddComponent<UIButtonActivateEx>();
-		a.Trigger = trigger;
-		a.Activate = activate;
-		a.DeActivate = deactivate;
-		a.Toogle = new Object[0];
-		return a;
-	}
-
-	static void Close(Component button, GameObject what) { Switch(button, Trigger.OnClick, new Object[0], what); }
+	static void Close(Component button, GameObject what) { Kit.Switch(button.gameObject, Trigger.OnClick, 0, new Object[0], what); }
 
 	static void BuildMainMenu()
 	{
@@ -99,34 +61,34 @@ static partial class MenuScene
 		scrMainMenu s = mainMenu.AddComponent<scrMainMenu>();
 		LiteVersionSwitch lite = Kit.Add<LiteVersionSwitch>("LiteSwitch", t);
 
-		UIButton battle = Btn("btBattle", t, mgr.SetCampaignOff);
+		UIButton battle = Kit.Button("btBattle", t, mgr.SetCampaignOff);
 		battle.onClick.Add(new EventDelegate(() => mgr.OpenLocalBattleScreen(battle.gameObject)));
-		Switch(battle, Trigger.OnActivate, new Object[] { battleSetup }, mainMenu);
-		Go(Btn("btCampaign", t, mgr.OffsetCampaignPanelToLastLevel), mainMenu, campaign);
-		Go(Btn("btStore", t), mainMenu, store);
-		UIButton social = Btn("btSocial", t, s.OpenSocial);
-		Go(social, mainMenu, friends, false);
-		s.TransitionToLogIn = Go(Kit.Obj("ToLogin", social.transform), mainMenu, login, false);
+		Kit.Switch(battle.gameObject, Trigger.OnActivate, 0, new Object[] { battleSetup }, mainMenu);
+		Kit.Go(Kit.Button("btCampaign", t, mgr.OffsetCampaignPanelToLastLevel), mainMenu, campaign);
+		Kit.Go(Kit.Button("btStore", t), mainMenu, store);
+		UIButton social = Kit.Button("btSocial", t, s.OpenSocial);
+		Kit.Go(social, mainMenu, friends, false);
+		s.TransitionToLogIn = Kit.Go(Kit.Obj("ToLogin", social.transform), mainMenu, login, false);
 		s.OptionGO_Social = social.gameObject;
 		mgr.Social_NumNewMsgs = Kit.Label("NumNewMsgs", social.transform).gameObject;
 		mgr.Social_NumNewMsgs.SetActive(false);
-		UIButton full = Btn("btFullGame", t);
-		Switch(full, Trigger.OnClick, new Object[] { payWallFull });
+		UIButton full = Kit.Button("btFullGame", t);
+		Kit.Switch(full.gameObject, Trigger.OnClick, 0, new Object[] { payWallFull });
 		lite.Token = "FULL_GAME";
 		lite.EnableWhenNoAchievedToken = new[] { full.gameObject };
 
 		Transform opt = Kit.Obj("Options", t).transform;
-		s.LabelCameraType = Kit.Label("Label", Btn("btCamera", opt, s.ToogleCameraMode).transform);
-		Btn("btSuggestions", opt, s.SendEmailWithSuggestions);
+		s.LabelCameraType = Kit.Label("Label", Kit.Button("btCamera", opt, s.ToogleCameraMode).transform);
+		Kit.Button("btSuggestions", opt, s.SendEmailWithSuggestions);
 		Kit.Sprite("Volume", opt, "Slider").gameObject.AddComponent<UISlider>().gameObject.AddComponent<VolumeSlider>();
-		Btn("btMusic", opt).gameObject.AddComponent<MusicVolumeToggle>();
-		Btn("btLanguage", opt).gameObject.AddComponent<LanguajeButton>();
-		Btn("btWeb", opt).gameObject.AddComponent<OpenWeb>().URL = "http://www.studio.example";
+		Kit.Button("btMusic", opt).gameObject.AddComponent<MusicVolumeToggle>();
+		Kit.Button("btLanguage", opt).gameObject.AddComponent<LanguajeButton>();
+		Kit.Button("btWeb", opt).gameObject.AddComponent<OpenWeb>().URL = "http://www.studio.example";
 
 		BannerSelection banners = Kit.Add<BannerSelection>("Banners", t);
-		banners.Banner_ITapPirate = Btn("ITapPirate", banners.transform).gameObject;
-		banners.Banner_UnlockGame = Btn("UnlockGame", banners.transform).gameObject;
-		Btn("RateUs", banners.transform);
+		banners.Banner_ITapPirate = Kit.Button("ITapPirate", banners.transform).gameObject;
+		banners.Banner_UnlockGame = Kit.Button("UnlockGame", banners.transform).gameObject;
+		Kit.Button("RateUs", banners.transform);
 		foreach (Transform b in banners.transform) b.gameObject.AddComponent<OpenWeb>().URL = "http://www.studio.example/" + b.name;
 	}
 
@@ -135,10 +97,7 @@ static partial class MenuScene
 		// The presentation (trailer) slides and the multiplayer lobby, opened after a load when asked for.
 		Transform slides = Kit.Add<SequenceFader>("Slides", presentation.transform).transform;
 		for (int i = 1; i <= 3; i++) Kit.Sprite("Slide" + i, slides, "Slide" + i);
-		DelayedMessage next = presentation.AddComponent<DelayedMessage>();
-		next.Trigger = Trigger.OnEnable;
-		next.Delay = 6f;
-		next.Message.Add(new EventDelegate(Go(Btn("btSkip", presentation.transform), presentation, mainMenu).Execute));
+		Kit.Act<DelayedMessage>(presentation, Trigger.OnEnable, 6f).Message.Add(new EventDelegate(Kit.Go(Kit.Button("btSkip", presentation.transform), presentation, mainMenu).Execute));
 		scrMultiplayer mp = multiplayer.AddComponent<scrMultiplayer>();
 		mp.LobbyOptions = new[] { Kit.Add<UIToggle>("AIs", multiplayer.transform) };
 		mp.CustomGameCode = Kit.Label("Code", multiplayer.transform);
@@ -149,9 +108,9 @@ static partial class MenuScene
 		pf.Token = "FULL_GAME";
 		pf.RequiredInAppPurchaseProductID = "com.ZenneZa.BrushMaster.FullGame";
 		pf.Label_NumCoins = Kit.Label("NumCoins", payWallFull.transform);
-		pf.Label_IAP_Price = Kit.Label("Price", Btn("btBuy", payWallFull.transform, pf.UnlockWithInAppPurchase).transform);
-		Btn("btOpenStore", payWallFull.transform, pf.OpenFullGameInStore);
-		Btn("btClose", payWallFull.transform, pf.ClosePayWall);
+		pf.Label_IAP_Price = Kit.Label("Price", Kit.Button("btBuy", payWallFull.transform, pf.UnlockWithInAppPurchase).transform);
+		Kit.Button("btOpenStore", payWallFull.transform, pf.OpenFullGameInStore);
+		Kit.Button("btClose", payWallFull.transform, pf.ClosePayWall);
 
 		PayWall pw = payWall.GetComponent<PayWall>();
 		Transform p = payWall.transform;
@@ -163,9 +122,9 @@ static partial class MenuScene
 		pw.Label_NumLevels = Kit.Label("NumLevels", p);
 		pw.Label_Required_Levels = Kit.Label("RequiredLevels", p);
 		pw.RequiredLevels = levels.Take(4).ToArray();
-		pw.ExitEffect = Go(Kit.Obj("Exit", p), payWall, null, false);
-		Go(Btn("btUnlockCoins", p, pw.UnlockWithCoins), payWall, store, false);
-		Btn("btClose", p, pw.ClosePayWall);
+		pw.ExitEffect = Kit.Go(Kit.Obj("Exit", p), payWall, null, false);
+		Kit.Go(Kit.Button("btUnlockCoins", p, pw.UnlockWithCoins), payWall, store, false);
+		Kit.Button("btClose", p, pw.ClosePayWall);
 		foreach (GameObject popup in new[] { payWall, payWallFull }) PopIn(popup);
 	}
 
@@ -189,8 +148,8 @@ static partial class MenuScene
 		stm.FadeBlack.gameObject.SetActive(false);
 
 		SocialManager sm = Kit.Add<SocialManager>("SocialManager", ui);
-		sm.Transition_ProcessingFb = Go(Kit.Obj("ToProcessing", sm.transform), null, processingFb, false);
-		sm.Transition_ExitProcessingFb = Go(Kit.Obj("FromProcessing", sm.transform), processingFb, null, false);
+		sm.Transition_ProcessingFb = Kit.Go(Kit.Obj("ToProcessing", sm.transform), null, processingFb, false);
+		sm.Transition_ExitProcessingFb = Kit.Go(Kit.Obj("FromProcessing", sm.transform), processingFb, null, false);
 
 		// Messages: a clash mob's result and the rate-5-stars request.
 		NotificationsManager nm = Kit.Add<NotificationsManager>("Notifications", ui);
@@ -200,7 +159,7 @@ static partial class MenuScene
 		nm.MsgClashMobFailed = Message("ClashMobFailed", nm.transform);
 		Close(nm.MsgClashMobFailed.transform.Find("Message/Bottom/btOne"), nm.MsgClashMobFailed);
 		nm.MsgRate_5_Stars = Message("Rate5Stars", nm.transform);
-		UIButton rate = Btn("btRate", nm.MsgRate_5_Stars.transform.Find("Message/Bottom"), nm.Execute_Rate_5_Stars);
+		UIButton rate = Kit.Button("btRate", nm.MsgRate_5_Stars.transform.Find("Message/Bottom"), nm.Execute_Rate_5_Stars);
 		Close(rate, nm.MsgRate_5_Stars);
 		Close(nm.MsgRate_5_Stars.transform.Find("Message/Bottom/btOne"), nm.MsgRate_5_Stars);
 
@@ -208,13 +167,13 @@ static partial class MenuScene
 		db.oDialogBox = Kit.Obj("Dialog", db.transform, false);
 		Transform note = Kit.Obj("NoteBook", Kit.Obj("Anchor", db.oDialogBox.transform).transform).transform;
 		Kit.Label("Label", note);
-		Close(Btn("btOk", note), db.oDialogBox);
-		Close(Btn("btCancel", note), db.oDialogBox);
+		Close(Kit.Button("btOk", note), db.oDialogBox);
+		Close(Kit.Button("btCancel", note), db.oDialogBox);
 
 		LoginBox lb = Kit.Add<LoginBox>("LoginBox", ui);
 		lb.oLoginBox = Kit.Obj("Box", lb.transform, false);
 		lb.MainMenuScreen = mainMenu;
-		Btn("btLogin", lb.oLoginBox.transform, lb.CheckDataAndLog);
+		Kit.Button("btLogin", lb.oLoginBox.transform, lb.CheckDataAndLog);
 
 		CustomCursor cursor = Kit.Add<CustomCursor>("Cursor", Kit.Obj("CursorLayer", ui).transform);
 		Kit.Audio(cursor.gameObject, 0.5f);
@@ -234,7 +193,7 @@ static partial class MenuScene
 		GameObject go = Kit.Obj(name, parent, false);
 		Transform bottom = Kit.Obj("Bottom", Kit.Obj("Message", go.transform).transform).transform;
 		Kit.Label("Title", bottom);
-		Btn("btOne", bottom);
+		Kit.Button("btOne", bottom);
 		return go;
 	}
 }

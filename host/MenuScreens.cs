@@ -6,7 +6,6 @@ using Trigger = DelayedAction.ActivationTrigger;
 
 static partial class MenuScene
 {
-	static readonly string[] PowerUps = { "Air Strike", "Bomb", "Time", "Double Size", "Extra Ink", "Ink Thief", "Speed", "Spray" };
 	static List<ManageCampaignLevel> levels = new List<ManageCampaignLevel>();
 
 	static string Player(int color, string ai, int mesh, string name, string radius = "NORMAL")
@@ -20,7 +19,7 @@ static partial class MenuScene
 		sliding.gameObject.AddComponent<UIPanel>();
 		scrMap map = Kit.Add<scrMap>("Map", sliding);
 		mgr.scr_Map = map;
-		Go(map, campaign, versus, false);
+		Kit.Go(map, campaign, versus, false);
 		map.SoundWaterFilling = Kit.Audio(Kit.Obj("SoundWaterFilling", map.transform), 2f);
 		map.SoundUnlockLevel = Kit.Audio(Kit.Obj("SoundUnlockLevel", map.transform), 1f);
 		map.SoundSwampReset = Kit.Audio(Kit.Obj("SoundSwampReset", map.transform), 2f);
@@ -47,7 +46,7 @@ static partial class MenuScene
 		Level(map, "Length=90,StarsScore=(3500,7000,12000),StarCoins=1000,Modality=FIRST_COVER_PERCENT,Level=CH_Temple,NoAITeams=0,PowerUps=('Bomb','Spray','Ink Thief','Air Strike','Double Size')" + you + Player(2, "AI_HARD", 8, "CPU") + Player(4, "AI_HARD", 5, "CPU") + Player(7, "AI_NORMAL", 6, "CPU"));
 
 		GameObject reward = Kit.Obj("Reward", campaign.transform, false);
-		UIButton collect = Btn("btCollect", reward.transform, map.CollectTreasure);
+		UIButton collect = Kit.Button("btCollect", reward.transform, map.CollectTreasure);
 		Close(collect, reward);
 		levels[2].RewardScreen = reward;
 		PopIn(reward);
@@ -78,19 +77,19 @@ static partial class MenuScene
 		l.Connections = Kit.Obj("Ways", go.transform).transform;
 		// The way from the previous level fills when this one opens.
 		if (num > 1) Kit.Sprite("To" + num, levels[num - 2].Connections, "Way").gameObject.AddComponent<UISlider>();
-		Btn("Button", go.transform, map.OnLevelClicked);
+		Kit.Button("Button", go.transform, map.OnLevelClicked);
 		levels.Add(l);
 		return l;
 	}
 
 	static ManageClashMob Mob(string id, Transform parent, float x)
 	{
-		UIButton b = Btn(id, parent);
+		UIButton b = Kit.Button(id, parent);
 		b.transform.localPosition = new Vector3(x, 300, 0);
 		ManageClashMob m = b.gameObject.AddComponent<ManageClashMob>();
 		m.NameID = id;
 		b.onClick.Add(new EventDelegate(m.OpenClashMob));
-		Go(b, campaign, clashMob, false);
+		Kit.Go(b, campaign, clashMob, false);
 		Transform on = Kit.Obj("Enabled", b.transform).transform;
 		Kit.Sprite("Slider", on, "Progress").gameObject.AddComponent<UISlider>();
 		Kit.Label("LabelTime", on);
@@ -121,8 +120,8 @@ static partial class MenuScene
 		v.PowerUps = Kit.Add<UIGrid>("PowerUps", panel).transform;
 		v.PowerUps.GetComponent<UIGrid>().cellWidth = 100;
 		v.PowerUps.gameObject.AddComponent<UIDragScrollView>();
-		foreach (string p in PowerUps) Kit.Sprite(p, v.PowerUps, "PowerUp_" + p);
-		Btn("btStart", t, v.StartBattle);
+		foreach (string p in Kit.PowerUps) Kit.Sprite(p, v.PowerUps, "PowerUp_" + p);
+		Kit.Button("btStart", t, v.StartBattle);
 		Back(t, versus, campaign);
 	}
 
@@ -146,10 +145,10 @@ static partial class MenuScene
 		MenuScreenBattle_MainSetup ms = battleSetup.AddComponent<MenuScreenBattle_MainSetup>();
 		GameObject players = Kit.Obj("Players", t);
 		ms.PlayersRoot = players.transform;
-		Go(players, battleSetup, playerSetup, false);
+		Kit.Go(players, battleSetup, playerSetup, false);
 		for (int i = 1; i <= 8; i++)
 		{
-			UIButton slot = Btn("Player" + i, players.transform);
+			UIButton slot = Kit.Button("Player" + i, players.transform);
 			slot.gameObject.AddComponent<PlayerSelectionButton>();
 			Transform mesh = Kit.Obj("PlayerMesh", slot.transform).transform;
 			foreach (string s in new[] { "Small", "Medium", "Big" }) Kit.Sprite(s, mesh);
@@ -161,13 +160,13 @@ static partial class MenuScene
 			Kit.Label("Label", Kit.Sprite("Key1", keys, "Key").transform);
 			Kit.Label("Label", Kit.Sprite("Key2", keys, "Key").transform);
 		}
-		UIButton level = Btn("btLevel", t);
+		UIButton level = Kit.Button("btLevel", t);
 		ms.MapSprite = level.GetComponent<UISprite>();
-		Go(level, battleSetup, levelSetup);
+		Kit.Go(level, battleSetup, levelSetup);
 
 		Transform mod = Kit.Obj("Modality", t).transform;
-		ModalitiesListScroll left = Btn("btLeft", mod).gameObject.AddComponent<ModalitiesListScroll>();
-		ModalitiesListScroll right = Btn("btRight", mod).gameObject.AddComponent<ModalitiesListScroll>();
+		ModalitiesListScroll left = Kit.Button("btLeft", mod).gameObject.AddComponent<ModalitiesListScroll>();
+		ModalitiesListScroll right = Kit.Button("btRight", mod).gameObject.AddComponent<ModalitiesListScroll>();
 		ModalitiesList list = Kit.Add<ModalitiesList>("List", mod);
 		left.Step = -1; right.Step = 1;
 		left.List = right.List = list;
@@ -184,43 +183,43 @@ static partial class MenuScene
 
 		// A preset also sets the modality list to the preset's modality.
 		Transform presets = Kit.Obj("Presets", t).transform;
-		Btn("Last", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "";
-		Btn("Duel", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Player(1, "HUMAN_1", 0, "Player") + Player(5, "AI_NORMAL", 1, "CPU");
-		Btn("Teams", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=90,Modality=FIRST_COVER_PERCENT,Level=US_Palete" + Player(1, "HUMAN_1", 0, "Player") + Player(1, "AI_NORMAL", 2, "Mate") + Player(3, "AI_HARD", 3, "CPU") + Player(3, "AI_NORMAL", 4, "CPU");
-		Btn("btStart", t, ms.StartBattle);
+		Kit.Button("Last", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "";
+		Kit.Button("Duel", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Player(1, "HUMAN_1", 0, "Player") + Player(5, "AI_NORMAL", 1, "CPU");
+		Kit.Button("Teams", presets, ms.ApplyPreset, left.OnEnable).gameObject.AddComponent<Note>().Value = "Length=90,Modality=FIRST_COVER_PERCENT,Level=US_Palete" + Player(1, "HUMAN_1", 0, "Player") + Player(1, "AI_NORMAL", 2, "Mate") + Player(3, "AI_HARD", 3, "CPU") + Player(3, "AI_NORMAL", 4, "CPU");
+		Kit.Button("btStart", t, ms.StartBattle);
 		// The main menu opens this screen with UIButtonActivateEx (no fade in), so it leaves through black, not by fading out.
 		Back(t, battleSetup, mainMenu).Preset = ScreenTransitionManager.TransitionPreset.FadeBlack;
 
 		// One player's setup: control (human / computer), colour, size and brush.
 		t = playerSetup.transform;
 		MenuScreenBattle_PlayerSetup ps = playerSetup.AddComponent<MenuScreenBattle_PlayerSetup>();
-		ps.Label_Difficulty = Kit.Label("Label", Btn("btDifficulty", t, ps.SelectNextDifficulty).transform);
+		ps.Label_Difficulty = Kit.Label("Label", Kit.Button("btDifficulty", t, ps.SelectNextDifficulty).transform);
 		ps.ColorRoot = Kit.Obj("Colors", t).transform;
-		for (int i = 1; i <= 8; i++) Btn("Color" + i, ps.ColorRoot, ps.SelectColor);
+		for (int i = 1; i <= 8; i++) Kit.Button("Color" + i, ps.ColorRoot, ps.SelectColor);
 		ps.SelectionMarker = Kit.Sprite("SelectionMarker", t, "Marker").transform;
 		UISprite[] sizes = new UISprite[3];
 		string[] sizeNames = { "Small", "Medium", "Big" };
 		for (int i = 0; i < 3; i++)
 		{
-			UIButton b = Btn("Size" + sizeNames[i], t);
+			UIButton b = Kit.Button("Size" + sizeNames[i], t);
 			b.onClick.Add(new EventDelegate(() => ps.SelectMeshSize(b.gameObject)));
 			sizes[i] = Kit.Sprite("Mesh", b.transform);
 		}
 		ps.Mesh_Small = sizes[0]; ps.Mesh_Medium = sizes[1]; ps.Mesh_Big = sizes[2];
-		Btn("btPrevious", t, ps.PreviousCharacter);
-		Btn("btNext", t, ps.NextCharacter);
-		Go(Btn("btBrush", t), playerSetup, brushSetup);
-		Go(Btn("btDisable", t, ms.DisableSelectedPlayer), playerSetup, battleSetup);
-		Go(Btn("btOK", t, ms.UpdateCurrentPlayer), playerSetup, battleSetup).AlternativeActivation = ScreenTransition.eAlternativeActivation.BackButton;
+		Kit.Button("btPrevious", t, ps.PreviousCharacter);
+		Kit.Button("btNext", t, ps.NextCharacter);
+		Kit.Go(Kit.Button("btBrush", t), playerSetup, brushSetup);
+		Kit.Go(Kit.Button("btDisable", t, ms.DisableSelectedPlayer), playerSetup, battleSetup);
+		Kit.Go(Kit.Button("btOK", t, ms.UpdateCurrentPlayer), playerSetup, battleSetup).AlternativeActivation = ScreenTransition.eAlternativeActivation.BackButton;
 
 		// Brushes (the CH pack locked until bought) and levels (likewise).
 		MenuScreenBattle_CharacterSetup cs = brushSetup.AddComponent<MenuScreenBattle_CharacterSetup>();
-		Go(brushSetup, brushSetup, playerSetup, false);
+		Kit.Go(brushSetup, brushSetup, playerSetup, false);
 		cs.US_Brushes = Kit.Obj("US_Brushes", brushSetup.transform);
 		cs.CH_Brushes = Kit.Obj("CH_Brushes", brushSetup.transform);
 		for (ePlayerMesh m = ePlayerMesh.Roller; m < ePlayerMesh.NONE; m++)
 		{
-			UIButton b = Btn(m.ToString(), (m < ePlayerMesh.CH_Dragon ? cs.US_Brushes : cs.CH_Brushes).transform);
+			UIButton b = Kit.Button(m.ToString(), (m < ePlayerMesh.CH_Dragon ? cs.US_Brushes : cs.CH_Brushes).transform);
 			b.GetComponent<UISprite>().spriteName = cPlayerDescriptor.GetSpriteNameOfMeshType(m);
 			CharacterSelected c = b.gameObject.AddComponent<CharacterSelected>();
 			c.MeshType = m;
@@ -228,17 +227,17 @@ static partial class MenuScene
 		}
 		cs.CH_Locked = Kit.Obj("CH_Locked", brushSetup.transform);
 		cs.CH_Pack = Pack(cs.CH_Locked);
-		cs.CH_BuyPackButton = Btn("btBuyPack", cs.CH_Locked.transform, cs.BuyPack_CH).gameObject;
+		cs.CH_BuyPackButton = Kit.Button("btBuyPack", cs.CH_Locked.transform, cs.BuyPack_CH).gameObject;
 		cs.CH_PackPrice = Kit.Label("Price", cs.CH_BuyPackButton.transform);
 		Back(brushSetup.transform, brushSetup, playerSetup);
 
 		MenuScreenBattle_LevelSetup ls = levelSetup.AddComponent<MenuScreenBattle_LevelSetup>();
-		Go(levelSetup, levelSetup, battleSetup, false);
+		Kit.Go(levelSetup, levelSetup, battleSetup, false);
 		ls.US_Levels = Kit.Obj("US_Levels", levelSetup.transform);
 		ls.CH_Levels = Kit.Obj("CH_Levels", levelSetup.transform);
 		for (eSceneName s = eSceneName.US_Notebook; s < eSceneName.NONE; s++)
 		{
-			UIButton b = Btn(s.ToString(), (s < eSceneName.CH_Lake ? ls.US_Levels : ls.CH_Levels).transform);
+			UIButton b = Kit.Button(s.ToString(), (s < eSceneName.CH_Lake ? ls.US_Levels : ls.CH_Levels).transform);
 			b.GetComponent<UISprite>().spriteName = s.ToString();
 			LevelSelected l = b.gameObject.AddComponent<LevelSelected>();
 			l.Level = s;
@@ -246,7 +245,7 @@ static partial class MenuScene
 		}
 		ls.CH_Locked = Kit.Obj("CH_Locked", levelSetup.transform);
 		ls.CH_Pack = Pack(ls.CH_Locked);
-		ls.CH_BuyPackButton = Btn("btBuyPack", ls.CH_Locked.transform, ls.BuyPack_CH).gameObject;
+		ls.CH_BuyPackButton = Kit.Button("btBuyPack", ls.CH_Locked.transform, ls.BuyPack_CH).gameObject;
 		ls.CH_PackPrice = Kit.Label("Price", ls.CH_BuyPackButton.transform);
 		Back(levelSetup.transform, levelSetup, battleSetup);
 	}
@@ -270,8 +269,8 @@ static partial class MenuScene
 		store.AddComponent<ObjectProxy>().Proxy = back;		// shown while the store is
 		s.Coins = Kit.Label("Coins", t);
 		s.SelectionGO = Kit.Sprite("Selection", t, "Selection").gameObject;
-		Btn("btCombos", t, s.ShowSection_Combos);
-		Btn("btCoins", t, s.ShowSection_Coins);
+		Kit.Button("btCombos", t, s.ShowSection_Combos);
+		Kit.Button("btCoins", t, s.ShowSection_Coins);
 		s.Section_PowerUps = Kit.Obj("PowerUps", t, false);
 		s.Section_Combos = Kit.Obj("Combos", t);
 		s.Section_Characters = Kit.Obj("Characters", t, false);
@@ -285,9 +284,9 @@ static partial class MenuScene
 			StoreItemEquipableCombo item = c.gameObject.AddComponent<StoreItemEquipableCombo>();
 			item.ComboNumber = i;
 			item.Price = 1000 * (i + 1);
-			item.Button_Buy = Btn("btBuy", c, item.OnBuy, s.UpdateCoins).gameObject;
+			item.Button_Buy = Kit.Button("btBuy", c, item.OnBuy, s.UpdateCoins).gameObject;
 			item.lPrice = Kit.Label("Price", item.Button_Buy.transform);
-			item.Button_Equip = Btn("btEquip", c, item.OnEquip).gameObject;
+			item.Button_Equip = Kit.Button("btEquip", c, item.OnEquip).gameObject;
 			item.Button_Equipped = Kit.Sprite("Equipped", c, "Equipped").gameObject;
 			item.Button_RequiredLevel = Kit.Sprite("RequiredLevel", c, "Lock").gameObject;
 			item.lRequiredLevel = Kit.Label("Label", item.Button_RequiredLevel.transform, i < 2 ? "" : (i + 1).ToString());
@@ -299,7 +298,7 @@ static partial class MenuScene
 		StoreItemUnlockable u = ch.gameObject.AddComponent<StoreItemUnlockable>();
 		u.ItemName = "PACK_CH";
 		u.Price = 20000;
-		u.Button_Buy = Btn("btBuy", ch, u.BuyItem, s.UpdateCoins).gameObject;
+		u.Button_Buy = Kit.Button("btBuy", ch, u.BuyItem, s.UpdateCoins).gameObject;
 		u.lPrice = Kit.Label("Price", u.Button_Buy.transform);
 		u.Button_Bought = Kit.Sprite("Bought", ch, "Bought").gameObject;
 		u.ThisPage = s.Section_Characters;
@@ -309,20 +308,20 @@ static partial class MenuScene
 		StoreItemBuyable fb = fg.gameObject.AddComponent<StoreItemBuyable>();
 		fb.Token = "FULL_GAME";
 		fb.ProductID = "com.ZenneZa.BrushMaster.FullGame";
-		fb.Button_Buy = Btn("btBuy", fg, fb.BuyItem).gameObject;
+		fb.Button_Buy = Kit.Button("btBuy", fg, fb.BuyItem).gameObject;
 		fb.lPrice = Kit.Label("Price", fb.Button_Buy.transform);
 		fb.Button_Bought = Kit.Sprite("Bought", fg, "Bought").gameObject;
 
 		for (int i = 1; i <= 4; i++)
 		{
-			UIButton b = Btn("Coins" + i, s.Section_Coins.transform);
+			UIButton b = Kit.Button("Coins" + i, s.Section_Coins.transform);
 			BuyableProduct p = b.gameObject.AddComponent<BuyableProduct>();
 			p.ProductID = "com.ZenneZa.BrushMaster.Consumable0" + i;
 			p.LabelPrice = Kit.Label("Price", b.transform);
 			p.StoreScreen = s;
 			b.onClick.Add(new EventDelegate(p.BuyProduct));
 		}
-		RestorePurchases r = Btn("btRestore", s.Section_Coins.transform).gameObject.AddComponent<RestorePurchases>();
+		RestorePurchases r = Kit.Button("btRestore", s.Section_Coins.transform).gameObject.AddComponent<RestorePurchases>();
 		r.StoreScreen = s;
 		r.GetComponent<UIButton>().onClick.Add(new EventDelegate(r.DoRestorePurchases));
 
@@ -333,7 +332,7 @@ static partial class MenuScene
 			GameObject show = name == "Characters" ? s.Section_Characters : s.Section_Maps;
 			List<Object> hide = new List<Object>();
 			foreach (GameObject g in sections) if (g != show) hide.Add(g);
-			Switch(Btn("bt" + name, t), Trigger.OnClick, new Object[] { show }, hide.ToArray());
+			Kit.Switch(Kit.Button("bt" + name, t).gameObject, Trigger.OnClick, 0, new Object[] { show }, hide.ToArray());
 		}
 		Back(t, store, mainMenu);
 	}
@@ -343,20 +342,20 @@ static partial class MenuScene
 		// Friends: the ranked list (self, friends, invite last) and the challenge.
 		Transform t = friends.transform;
 		ScrFriends f = friends.AddComponent<ScrFriends>();
-		f.PrefabPersonFriend = Person(Kit.Prefab("PersonFriend"));
-		f.PersonSelf = Person(Kit.Obj("PersonSelf", t)).transform;
-		f.InviteFriends = Btn("InviteFriends", t, f.PostToInviteFriends).transform;
+		f.PrefabPersonFriend = Kit.Person(Kit.Prefab("PersonFriend"));
+		f.PersonSelf = Kit.Person(Kit.Obj("PersonSelf", t)).transform;
+		f.InviteFriends = Kit.Button("InviteFriends", t, f.PostToInviteFriends).transform;
 		Transform scroll = Kit.Obj("Scroll", t).transform;
 		scroll.gameObject.AddComponent<UIPanel>();
 		f.PlayersRoot = Kit.Add<UIGrid>("Grid", scroll).transform;
 		f.PlayersRoot.GetComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
 		mgr.Social_PlayedChallengesTable = Kit.Obj("PlayedChallenges", t);
-		Btn("btChallenge", t, f.PlayChallenge, f.StartBattle);
+		Kit.Button("btChallenge", t, f.PlayChallenge, f.StartBattle);
 		Back(t, friends, mainMenu);
 
 		scrLogin l = login.AddComponent<scrLogin>();
-		Go(login, login, friends, false);
-		Btn("btLogin", login.transform, l.LogIn);
+		Kit.Go(login, login, friends, false);
+		Kit.Button("btLogin", login.transform, l.LogIn);
 		Back(login.transform, login, mainMenu);
 
 		// A clash mob: its progress, and Play, which takes its settings to the versus screen.
@@ -369,15 +368,7 @@ static partial class MenuScene
 		cm.TimeLeft = Kit.Label("TimeLeft", t);
 		cm.Reward = Kit.Label("Reward", t);
 		cm.ActionType = Kit.Label("ActionType", t);
-		Go(Btn("btPlay", t, cm.StartClashMob), clashMob, versus);
+		Kit.Go(Kit.Button("btPlay", t, cm.StartClashMob), clashMob, versus);
 		Back(t, clashMob, campaign);
-	}
-
-	static GameObject Person(GameObject go)
-	{
-		Kit.Sprite("Avatar", go.transform, "Player_Roller");
-		Kit.Label("Name", go.transform);
-		Kit.Label("score", go.transform);
-		return go;
 	}
 }
