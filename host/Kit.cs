@@ -26,7 +26,7 @@ static class Kit
 	// The object at a path under parent, made where missing.
 	public static Transform At(Transform parent, string path)
 	{
-		foreach (string part in path.Split('/')) parent = (parent != null ? parent.Find(part) : null) ?? Obj(part, parent).transform;
+		foreach (string part in path.Split('/')) parent = parent.Find(part) ?? Obj(part, parent).transform;
 		return parent;
 	}
 

@@ -2,28 +2,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class BattleJobsTests
 {
-	const string Human = ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='PLAYER1')";
-	static string Cpu(int color, string ai = "AI_HARD", string radius = "NORMAL") { return ",Player=(Radius=" + radius + ", Speed=USE_RADIUS, Color=" + color + ", AI=" + ai + ", Mesh=1, Name='CPU" + color + "')"; }
-
-	// Loads the battle scene for the descriptor and runs until the countdown has handed over to the HUD.
-	public static void Battle(string desc, string scene = "US_Notebook", eSessionType session = eSessionType.BATTLE, System.Action setup = null, float run = 4.6f)
-	{
-		TestGame.FreshPrefs();
-		Random.InitState(1);
-		Program.Start();
-		cSettings.DeSerialize(desc);
-		cSettings.SessionType = session;
-		if (setup != null) setup();
-		Engine.LoadScene(scene);
-		Engine.Run(run);
-		Assert.True(cGame.GameType.IsPlaying || run < 4.5f);
-	}
-
-	static cPlayer P(int i) { return cGame.Players[i]; }
-	static int PowerUp(string name) { return System.Array.IndexOf(BattleScene.PowerUps, name); }
+	static int PowerUp(string name) { return System.Array.IndexOf(Kit.PowerUps, name); }
 
 	[Fact]
 	public void FirstCoverPercentEndsAtAQuarterOfTheMap()
@@ -81,45 +64,45 @@ public class BattleJobsTests
 		Assert.Equal(new[] { PowerUp("Bomb"), PowerUp("Spray") }, P(0).PowerUpSlots);
 		Assert.Equal("Bomb", MenuScreen_HUD.HUD.PowerUp_HumanSlot.spriteName);
 		float yaw = P(0).mTransform.eulerAngles.y;
-		Program.Run("axis Horizontal 1");
+		Run("axis Horizontal 1");
 		Engine.Run(0.5f);
 		Assert.InRange(Mathf.DeltaAngle(yaw, P(0).mTransform.eulerAngles.y), 30f, 180f);
-		Program.Run("axis Horizontal 0");
+		Run("axis Horizontal 0");
 
 		// Mouse: the brush heads for the point under the pointer.
 		Vector3 target = new Vector3(80, 0, 80);
 		Vector3 screen = Camera.main.WorldToScreenPoint(target);
-		Program.Run("mouse " + screen.x + " " + screen.y + " down");
+		Run("mouse " + screen.x + " " + screen.y + " down");
 		Assert.True(Vector3.Distance(target, P(0).mTransform.GetChild(0).Find("Direction/Target").position) < 15f);	// the camera follows the brushes
 		float far = Vector3.Distance(target, P(0).mTransform.position);
 		Engine.Run(1.5f);
 		Assert.True(Vector3.Distance(target, P(0).mTransform.position) < far - 10f);
-		Program.Run("mouse 0 0 up");
+		Run("mouse 0 0 up");
 
-		Program.Run("button Jump");
+		Run("button Jump");
 		Engine.Run(0.3f);
 		Assert.Equal(new[] { -1, PowerUp("Spray") }, P(0).PowerUpSlots);
 		Assert.True(Program.Find("Pool_PowerUps/Bomb(Clone)").activeSelf);
 		Assert.Equal("Spray", MenuScreen_HUD.HUD.PowerUp_HumanSlot.spriteName);
-		Program.Run("click HumanSlot");
+		Run("click HumanSlot");
 		Engine.Run(0.3f);
 		Assert.Equal(new[] { -1, -1 }, P(0).PowerUpSlots);
 
 		// A slot name no pool holds stays empty and is skipped.
 		((cPlayerHuman)P(0)).SetPowerUpSlots(new[] { "Paint Gun", "Speed" });
-		Program.Run("button Jump");
+		Run("button Jump");
 		Engine.Run(0.3f);
 		Assert.Equal(new[] { -1, -1 }, P(0).PowerUpSlots);
 		Assert.Equal(2f, P(0).SpeedScale);
 
 		// Two humans: each has a fire button and, on touch, a joystick on its half of the screen.
 		Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + ",Player=(Radius=BIG, Speed=USE_RADIUS, Color=2, AI=HUMAN_2, Mesh=2, Name='PLAYER2')", setup: () => GameState.Data.CurrentCombo = 1);
-		Program.Run("button BM_Fire1");
+		Run("button BM_Fire1");
 		Engine.Run(0.3f);
 		Assert.Equal(-1, P(0).PowerUpSlots[0]);
 		Assert.Equal(PowerUp("Spray"), P(1).PowerUpSlots[0]);
 		Assert.Equal("Spray", Program.Find("Joystick2/ThrowPowerUp/PowerUp").GetComponent<UISprite>().spriteName);
-		Program.Run("click Joystick2/ThrowPowerUp");
+		Run("click Joystick2/ThrowPowerUp");
 		Engine.Run(0.3f);
 		Assert.Equal(-1, P(1).PowerUpSlots[0]);
 		for (int f = 0; f < 40; f++)
@@ -184,7 +167,7 @@ public class BattleJobsTests
 	[Fact]
 	public void TheEightPowerUpsTakeEffect()
 	{
-		Battle("Length=120,Modality=MORE_COVER_IN_TIME,Level=CH_Temple" + Human + Cpu(5) + Cpu(6, "AI_NORMAL"), "CH_Temple");
+		Battle("Length=120,Modality=MORE_COVER_IN_TIME,Level=CH_Temple" + Human + Cpu(5, "AI_HARD") + Cpu(6), "CH_Temple");
 		System.Action<string> use = n => { P(0).SpawnPowerUp(PowerUp(n)); Engine.Frame(); };
 		System.Func<byte, float, int> paints = (c, t) => { int before = cGame.PaintMap.aColorCoverage[c]; Engine.Run(t); return cGame.PaintMap.aColorCoverage[c] - before; };
 		Input.SetAxis("Horizontal", 1f);
@@ -276,10 +259,10 @@ public class BattleJobsTests
 		Assert.True(Mathf.Abs(cGame.pCamera.CurrentTarget.x - mid.x) < 1f);
 		Assert.InRange(cam.eulerAngles.x, 30f, 70f);
 
-		Program.Run("click BtnPause");
-		Program.Run("click BtnCamera");
+		Run("click BtnPause");
+		Run("click BtnCamera");
 		Assert.Equal("2D", Program.Find("BtnCamera/Label").GetComponent<UILabel>().text);
-		Program.Run("click BtnResume");
+		Run("click BtnResume");
 		Vector3 view2D = new Vector3(50, 88.63f, 32.37f);
 		Assert.True(Vector3.Distance(cam.position, view2D) < 0.1f && Mathf.Abs(cam.eulerAngles.x - 80f) < 0.1f);
 		cGame.pCamera.ApplyShake(3f, 1f);
@@ -295,7 +278,7 @@ public class BattleJobsTests
 		Battle("Length=60,Modality=MORE_COVER_IN_TIME,Level=US_Notebook" + Human + Cpu(2, "AI_NORMAL"));
 		P(0).SpawnPowerUp(PowerUp("Speed"));
 		Engine.Run(1f);
-		Program.Run("click BtnPause");
+		Run("click BtnPause");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(cGame.IsPaused() && !cGame.Game.scr_HUD.activeSelf && cGame.Game.scr_Pause.activeSelf);
 		Assert.Equal("PLAYER1", Program.Find("Scores/Score1/Name").GetComponent<UILabel>().text);
@@ -306,7 +289,7 @@ public class BattleJobsTests
 		Assert.Equal(time, cGame.GameType.CurrentTime);
 		Assert.Equal(2f, P(0).SpeedScale);	// Speed's 10 s wait too
 
-		Program.Run("click BtnResume");
+		Run("click BtnResume");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(!cGame.IsPaused() && cGame.Game.scr_HUD.activeSelf && !cGame.Game.scr_Pause.activeSelf);
 		Engine.Run(1f);
@@ -326,10 +309,11 @@ public class BattleJobsTests
 		byte[] order = new byte[] { 1, 3, 6 }.OrderByDescending(c => cGame.PaintMap.GetColorCoverage(c)).ToArray();
 		Assert.Equal(new[] { 3, 1, 0 }, order.Select(c => (int)scrTournamentScore.Instance.ColorPositionInTournament[c]));
 		Assert.Equal((System.Array.IndexOf(order, (byte)1) + 1).ToString(), Program.Find("Players/Bar1/Toogleable/Lane/LabelScore/Label").GetComponent<UILabel>().text);
-		Assert.Equal("BOMB, SPRAY", Program.Find("Combos/Combo1").GetComponent<UILabel>().text);
+		Transform combos = scrTournamentScore.Instance.CombosRoot;
+		Assert.Equal(1, Enumerable.Range(0, combos.childCount).Single(i => combos.GetChild(i).gameObject.activeSelf));	// the equipped combo 0 (none is entry 0)
 		Assert.Equal((Color)P(2).MyColor, scrTournamentScore.Instance.PlayersMainRoot.Find("Bar1/Toogleable/PlayerIco/PlayerButton/WaitingSign/Dots").GetComponent<UISprite>().color);	// the human waits
 
-		Program.Run("click BtnPlay");
+		Run("click BtnPlay");
 		Engine.Run(1f);
 		Assert.Equal(new[] { 2, 2, 2 }, cGame.Players.Where(p => p.Desc.IsAI()).Select(p => p.PowerUpSlots.Length));	// as many as the human's combo, at most 2
 		Assert.Contains(PowerUp("Spray"), cGame.Players.Where(p => p.Desc.IsAI()).SelectMany(p => p.PowerUpSlots));	// the last power-up comes up too

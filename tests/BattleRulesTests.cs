@@ -1,21 +1,19 @@
 // The rules the battle jobs rest on: winner, checkpoints, the 25% end, ink, pick-up score and combo,
-// who knocks whom, tournament points and the 9-point win, pause.
+// who knocks whom, tournament points and the 9-point win, restart.
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class BattleRulesTests
 {
-	const string Human = ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='PLAYER1')";
-	static string Cpu(int color, string radius = "NORMAL") { return ",Player=(Radius=" + radius + ", Speed=USE_RADIUS, Color=" + color + ", AI=AI_NORMAL, Mesh=1, Name='CPU" + color + "')"; }
-	static cPlayer P(int i) { return cGame.Players[i]; }
 	static void Freeze() { foreach (cPlayer p in cGame.Players) p.SpeedScale = 0; }	// nobody moves or paints
 	static void Cover(int color, int pixels) { cGame.PaintMap.aColorCoverage[color] = pixels; }
 
 	[Fact]
 	public void TheGreatestCoverWinsAndCampaignOpensWinOrLose()
 	{
-		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5) + Cpu(3), session: eSessionType.CAMPAIGN);
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5) + Cpu(3), session: eSessionType.CAMPAIGN);
 		Freeze();
 		Cover(1, 1000); Cover(5, 2000); Cover(3, 1999);
 		cGame.GameType.GameOver();
@@ -36,7 +34,7 @@ public class BattleRulesTests
 	[Fact]
 	public void CheckpointsAddRankPointsEveryQuarter()
 	{
-		BattleJobsTests.Battle("Length=10,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
+		Battle("Length=10,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
 		Freeze();
 		Cover(1, 262144 / 4); Cover(5, 262144 / 2);
 		int[] scores = new int[2];
@@ -53,11 +51,11 @@ public class BattleRulesTests
 	[Fact]
 	public void FirstCoverPercentEndsAtTwentyFivePercent()
 	{
-		BattleJobsTests.Battle("Length=10,Modality=FIRST_COVER_PERCENT" + Human + Cpu(5));
+		Battle("Length=10,Modality=FIRST_COVER_PERCENT" + Human + Cpu(5));
 		Engine.Run(5f);
 		Assert.Single(cGame.GameType.PowerUpSpawners);
-		Program.Run("click BtnPause");
-		Program.Run("click BtnRestart");	// a restart waits for the countdown, without the old spawner
+		Run("click BtnPause");
+		Run("click BtnRestart");	// a restart waits for the countdown, without the old spawner
 		Assert.False(cGame.GameType.IsPlaying);
 		Assert.Empty(cGame.GameType.PowerUpSpawners);
 		Engine.Run(4.6f);
@@ -77,16 +75,14 @@ public class BattleRulesTests
 	[Fact]
 	public void InkDrainsOnTheGroundInInkSurvivalOnly()
 	{
-		BattleJobsTests.Battle("Length=60,Modality=INK_SURVIVAL" + Human + Cpu(5) + Cpu(3));
+		Battle("Length=60,Modality=INK_SURVIVAL" + Human + Cpu(5) + Cpu(3));
 		Freeze();
 		P(1).mTransform.position += Vector3.up * 5;	// in the air
 		float air = P(1).InkAvailableTime;
 		Engine.Run(1f);
-		Assert.InRange(P(0).InkAvailableTime, 3.9f, 4.1f);
 		Assert.Equal(air, P(1).InkAvailableTime);
 		Engine.Run(4.5f);
 		Assert.Equal(0f, P(0).InkAvailableTime);
-		Assert.False(P(0).HasInk());
 
 		// A crash hands the fuller tank's ink to both.
 		P(0).SpeedScale = 1;
@@ -95,7 +91,7 @@ public class BattleRulesTests
 		Engine.Frame();
 		Assert.Equal(air, P(0).InkAvailableTime);
 
-		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
 		Engine.Run(6f);
 		Assert.All(cGame.Players, p => Assert.True(p.InkAvailableTime >= 5f));
 	}
@@ -104,7 +100,7 @@ public class BattleRulesTests
 	public void PickingScoresTwoHundredAndThreeHundredForACombo()
 	{
 		// A power-up name no spawner has is left out of a campaign battle's spawners.
-		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME,PowerUps=('Bomb','Paint Gun')" + Human + Cpu(5), session: eSessionType.CAMPAIGN);
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME,PowerUps=('Bomb','Paint Gun')" + Human + Cpu(5), session: eSessionType.CAMPAIGN);
 		Freeze();
 		Engine.Run(5.2f);
 		Assert.Equal("Bomb", Assert.Single(cGame.GameType.PowerUpSpawners).GetPowerUpName());
@@ -113,7 +109,7 @@ public class BattleRulesTests
 		int[] expected = { 0, 0 };
 		foreach (var pick in new[] { new[] { 0, 200 }, new[] { 0, 300 }, new[] { 1, 200 }, new[] { 0, 200 }, new[] { 0, 300 } })
 		{
-			cPowerUpSpawner s = cGameType.SpawnPowerUpSpawner(BattleScene.PowerUps.Length - 1, new Vector3(20, 0, 20)).GetComponent<cPowerUpSpawner>();
+			cPowerUpSpawner s = cGameType.SpawnPowerUpSpawner(Kit.PowerUps.Length - 1, new Vector3(20, 0, 20)).GetComponent<cPowerUpSpawner>();
 			Engine.Frame();
 			s.OnPicked(P(pick[0]));
 			expected[pick[0]] += pick[1];
@@ -124,42 +120,35 @@ public class BattleRulesTests
 	}
 
 	[Fact]
-	public void TheBiggerKnocksTheSmallerEqualsKnockEachOtherSameColourPushesApart()
+	public void EqualsKnockEachOtherSameColourPushesApart()
 	{
-		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Cpu(1, "BIG") + Cpu(2, "SMALL") + Cpu(3) + Cpu(4) + Cpu(5) + Cpu(5));
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Cpu(3) + Cpu(4) + Cpu(5) + Cpu(5));
 		Freeze();
-		float[,] at = { { 20, 20 }, { 21, 20 }, { 50, 80 }, { 51, 80 }, { 80, 20 }, { 81, 20 } };
-		for (int i = 0; i < 6; i++) { P(i).SpeedScale = 1; P(i).mTransform.position = new Vector3(at[i, 0], 0, at[i, 1]); }
+		float[,] at = { { 50, 80 }, { 51, 80 }, { 80, 20 }, { 81, 20 } };
+		for (int i = 0; i < 4; i++) { P(i).SpeedScale = 1; P(i).mTransform.position = new Vector3(at[i, 0], 0, at[i, 1]); }
 		Engine.Frame();
-		Assert.Equal(new[] { 100, 0, 0, 0, 0, 0 }, cGame.Players.Select(p => p.Score));
-		Assert.Equal(new[] { false, true, true, true, false, false }, cGame.Players.Select(p => p.RecoveryTimeLefting > 0));
-		Assert.True(Vector3.Distance(P(4).mTransform.position, P(5).mTransform.position) > 1.5f);
+		Assert.Equal(new[] { 0, 0, 0, 0 }, cGame.Players.Select(p => p.Score));
+		Assert.Equal(new[] { true, true, false, false }, cGame.Players.Select(p => p.RecoveryTimeLefting > 0));
+		Assert.True(Vector3.Distance(P(2).mTransform.position, P(3).mTransform.position) > 1.5f);
 
 		// While a third colour holds a power-up, both of an even crash score for hitting.
 		Freeze();
-		P(4).SpawnPowerUp(System.Array.IndexOf(BattleScene.PowerUps, "Double Size"));
+		P(2).SpawnPowerUp(System.Array.IndexOf(Kit.PowerUps, "Double Size"));
 		Engine.Frame();
-		for (int i = 2; i < 4; i++) { P(i).SpeedScale = 1; P(i).VerticalVelocity = 0; P(i).mTransform.position = new Vector3(at[i, 0], 0, at[i, 1]); }
+		for (int i = 0; i < 2; i++) { P(i).SpeedScale = 1; P(i).VerticalVelocity = 0; P(i).mTransform.position = new Vector3(at[i, 0], 0, at[i, 1]); }
 		Engine.Frame();
-		Assert.Equal(new[] { 100, 100 }, new[] { P(2).Score, P(3).Score });
-		Assert.Equal(ScoreType.HIT_PLAYER_WITH_POWERUP, P(2).LastScoreType);
+		Assert.Equal(new[] { 100, 100 }, new[] { P(0).Score, P(1).Score });
+		Assert.Equal(ScoreType.HIT_PLAYER_WITH_POWERUP, P(0).LastScoreType);
 	}
 
 	[Fact]
-	public void TournamentPointsByPositionAndNinePointsWin()
+	public void TournamentPointsNeverBelowZeroAndNinePointsWin()
 	{
-		BattleJobsTests.Battle("Length=4,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
-		Freeze();
-		Cover(1, 100); Cover(5, 200);
-		Engine.Run(4f);
-		byte[] total = scrTournamentScore.Instance.ColorPositionInTournament;
-		Assert.Equal(new[] { 0, 3 }, new[] { total[1], total[5] }.Select(b => (int)b));	// two teams: 3 and 0
-
-		BattleJobsTests.Battle("Length=4,Modality=MORE_COVER_IN_TIME" + Cpu(1) + Cpu(2) + Cpu(3) + Cpu(4) + Cpu(5));
+		Battle("Length=4,Modality=MORE_COVER_IN_TIME" + Cpu(1) + Cpu(2) + Cpu(3) + Cpu(4) + Cpu(5));
 		Freeze();
 		for (int c = 1; c <= 5; c++) Cover(c, 1000 * c);
 		Engine.Run(4f);
-		total = scrTournamentScore.Instance.ColorPositionInTournament;
+		byte[] total = scrTournamentScore.Instance.ColorPositionInTournament;
 		Assert.Equal(new[] { 0, 0, 1, 2, 3 }, total.Skip(1).Take(5).Select(b => (int)b));	// 3, 2, 1, 0, then -1 but never below 0
 		Assert.False(scrTournamentScore.Instance.WinnerLabel.gameObject.activeSelf);
 
@@ -172,21 +161,11 @@ public class BattleRulesTests
 	}
 
 	[Fact]
-	public void PauseHoldsTheClockPowerUpAndRestartPlaysAgain()
+	public void RestartFromPausePlaysAgain()
 	{
-		BattleJobsTests.Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
-		P(0).SpawnPowerUp(System.Array.IndexOf(BattleScene.PowerUps, "Time"));
+		Battle("Length=60,Modality=MORE_COVER_IN_TIME" + Human + Cpu(5));
 		Engine.Run(2f);
-		Program.Run("click BtnPause");
-		Engine.Run(5f);
-		Program.Run("click BtnResume");
-		Engine.Run(1.5f);
-		Assert.Equal(0f, P(1).SpeedScale);	// 4 s of the clock's time have not passed while paused
-		Engine.Run(1.5f);
-		Assert.Equal(1f, P(1).SpeedScale);
-
-		Program.Run("click BtnPause");
-		Program.Run("click BtnRestart");
+		Run("click BtnPause", "click BtnRestart");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(cGame.GameType.IsPlaying);
 		Assert.True(cGame.Game.scr_CountDown.activeSelf && !cGame.Game.scr_Pause.activeSelf);

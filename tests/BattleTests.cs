@@ -8,13 +8,11 @@ public class BattleTests
 	public void MoreCoverInTimeBattleEndsOnTheTournamentScreen()
 	{
 		TestGame.FreshPrefs();
-		Random.InitState(1);
 		Program.Start();
 		cSettings.DeSerialize("Length=75,Modality=MORE_COVER_IN_TIME,Level=US_Notebook"
 			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='PLAYER1')"
 			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_NORMAL, Mesh=1, Name='CPU')");
 		cSettings.SessionType = eSessionType.BATTLE;
-		cSettings.NumPlayedBattlesToday = 0;
 		Engine.LoadScene("US_Notebook");
 		Engine.Run(2f);
 		Assert.Equal(1, cSettings.NumPlayedBattlesToday);	// one battle started, counted once

@@ -2,34 +2,10 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class CampaignRulesTests
 {
-	static void Start(params int[] scores)
-	{
-		TestGame.FreshPrefs();
-		Random.InitState(1);
-		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default;
-		cSettings.CampaignBattleResult = eCampaignBattleResult.CANCEL;
-		for (int i = 0; i < scores.Length; i++) GameState.Data.MyData.SetLevelScore(i + 1, scores[i]);
-		Program.Start();
-	}
-
-	static void Run(params string[] lines) { foreach (string l in lines) Program.Run(l); }
-
-	static void Battle(bool win)
-	{
-		cSettings.BattleLength = 4f;
-		Engine.Run(5f);
-		if (win) cGame.PaintMap.DrawSphere(256, 256, 230, cPaintMap.GetColorFromIndex(cPaintMap.GetColorOfHuman()), true);
-		Engine.Run(5f);
-	}
-
-	static void PlayLevel(int level, bool win)
-	{
-		Run("click MainMenu/btCampaign", "wait 1", "click Level" + level + "/Button", "wait 1", "click Versus/btStart");
-		Battle(win);
-	}
 
 	[Fact]
 	public void StarsForAScore()
@@ -41,7 +17,7 @@ public class CampaignRulesTests
 	[Fact]
 	public void AWinBelowTheBestScoreGivesNoCoinsAndKeepsTheBest()
 	{
-		Start(50000);
+		Campaign(0, 50000);
 		PlayLevel(1, true);
 		Assert.True(cGame.Players[cPaintMap.GetIndexOfHuman(0)].Score < 50000);
 		Assert.Equal(0, GameState.Data.NumCoins);
@@ -53,7 +29,7 @@ public class CampaignRulesTests
 	[Fact]	// the level after the last completed one is the boundary; coming back without a result changes nothing
 	public void BoundaryLevelsShowWithoutAResult()
 	{
-		Start(3000, 3000, 0);
+		Campaign(0, 3000, 3000, 0);
 		Run("click MainMenu/btCampaign", "wait 3");
 		string map = Program.Show(Program.Find("Levels"));
 		Assert.Contains("Level3/Shine", map);
@@ -68,7 +44,7 @@ public class CampaignRulesTests
 	[Fact]	// losing the second of two swamp levels clears both
 	public void LosingInTheSwampResetsTheSwampChain()
 	{
-		Start(3000, 3000, 5000);
+		Campaign(0, 3000, 3000, 5000);
 		PlayLevel(4, false);
 		Assert.Equal("US_IPAD", Engine.ActiveScene);
 		Assert.True(Program.Find("SwampFailed").activeInHierarchy);
@@ -84,13 +60,13 @@ public class CampaignRulesTests
 	{
 		foreach (bool win in new[] { true, false })
 		{
-			Start();
+			Campaign(0);
 			cClashMob mob = new cClashMob { ID = 7, Type = eClashMobType.VICTORIES, ScoreTarget = 10, ScoreCurrent = 10 };
 			ScrClashMob.CurrentClashMob = mob;
 			cSettings.DeSerialize("Length=4,Modality=MORE_COVER_IN_TIME,Level=US_Notebook,Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='YOU'),Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_NORMAL, Mesh=1, Name='CPU')");
 			cSettings.SessionType = eSessionType.CLASHMOB;
 			Engine.LoadScene("US_Notebook");
-			Battle(win);
+			PlayBattle(win);
 			Run("wait 3");
 			Assert.Equal(win ? "VICTORY!" : "YOU HAVE LOST THE BATTLE", Program.Find("ScrClashMobResult/Title").GetComponent<UILabel>().text);
 			Assert.Equal(10, mob.ScoreCurrent);

@@ -2,47 +2,17 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class CampaignTests
 {
-	// A saved game with these coins and level scores, then the menu.
-	static void Start(int coins, params int[] scores)
-	{
-		TestGame.FreshPrefs();
-		Random.InitState(1);
-		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default;
-		cSettings.CampaignBattleResult = eCampaignBattleResult.CANCEL;
-		GameState.LastTimeFriendsDataWasRequested = float.MinValue;
-		GameState.Data.NumCoins = coins;
-		for (int i = 0; i < scores.Length; i++) GameState.Data.MyData.SetLevelScore(i + 1, scores[i]);
-		Program.Start();
-	}
-
-	static void Run(params string[] lines) { foreach (string l in lines) Program.Run(l); }
 	static string Show(string name) { return Program.Show(Program.Find(name)); }
 	static bool Active(string name) { return Engine.AllObjects().Any(g => g.activeInHierarchy && Program.Path(g.transform).EndsWith(name)); }
-
-	// Opens a level from the map and plays its battle (shortened); the human wins by painting most of the map.
-	static void PlayLevel(int level, bool win)
-	{
-		Run("click MainMenu/btCampaign", "wait 1", "click Level" + level + "/Button", "wait 1");
-		cSettings.BattleLength = 4f;
-		Run("click Versus/btStart");
-		Battle(win);
-	}
-
-	static void Battle(bool win)
-	{
-		Engine.Run(5f);
-		if (win) cGame.PaintMap.DrawSphere(256, 256, 230, cPaintMap.GetColorFromIndex(cPaintMap.GetColorOfHuman()), true);
-		Engine.Run(5f);
-		Assert.False(cGame.GameType.IsPlaying);
-	}
 
 	[Fact]	// M4
 	public void MapShowsStarsOpensLevelsAndUnlocksTheNextAfterAWin()
 	{
-		Start(0, 3500, 1600, 8000);
+		Campaign(0, 3500, 1600, 8000);
 		GameState.Data.LastPlayedCampaignLevel = 3;
 		cSettings.CampaignBattleResult = eCampaignBattleResult.UNLOCK_LEVEL;	// level 3 just won for the first time
 		Run("click MainMenu/btCampaign");
@@ -71,7 +41,7 @@ public class CampaignTests
 	[Fact]	// M5
 	public void VersusScreenShowsTheLevelAndStartsIt()
 	{
-		Start(0, 3000, 3000, 8000, 9000, 4200);
+		Campaign(0, 3000, 3000, 8000, 9000, 4200);
 		GameState.Data.AddAchievedToken("LEVEL5_UNLOCKED");
 		Run("click MainMenu/btCampaign", "wait 1", "click Level5/Button", "wait 1");
 		string v = Show("UI Root/Versus");
@@ -90,7 +60,7 @@ public class CampaignTests
 	[Fact]	// B13
 	public void CampaignWinGivesStarsCoinsAndKeepsTheBestScore()
 	{
-		Start(100);
+		Campaign(100);
 		PlayLevel(1, true);
 		int score = cGame.Players[cPaintMap.GetIndexOfHuman(0)].Score;
 		int stars = cSettings.GetNumStarsForScore(score, new[] { 1000, 3000, 6000 });
@@ -115,7 +85,7 @@ public class CampaignTests
 	[Fact]	// B14
 	public void CampaignLoseRetriesBuysCheatsAndResetsTheSwamp()
 	{
-		Start(400, 3000, 3000);
+		Campaign(400, 3000, 3000);
 		PlayLevel(3, false);
 		Assert.True(Active("SwampFailed") && !Active("ButtonRetry"));		// a swamp level: no retry
 		Assert.Equal(eCampaignBattleResult.LOOSE, cSettings.CampaignBattleResult);
@@ -123,7 +93,7 @@ public class CampaignTests
 		Assert.Equal(100, GameState.Data.NumCoins);
 		Run("wait 5");
 		Assert.Equal(3, cGame.Players[cPaintMap.GetIndexOfHuman(0)].PowerUpSlots.Length);
-		Battle(false);
+		PlayBattle(false);
 		Run("click BtnCheats");											// 100 coins: the buy-coins notice instead
 		Assert.Equal(100, GameState.Data.NumCoins);
 		Assert.True(Active("NotEnoughCoins"));
@@ -136,14 +106,14 @@ public class CampaignTests
 	[Fact]	// B15
 	public void ChallengeResultRewardsEachFriendPassed()
 	{
-		Start(0);
+		Campaign(0);
 		GameState.Data.MyData.CurrentChallengeScore = 50;
 		foreach (int s in new[] { 10, 80, 120, 1000000 }) GameState.Data.Friends.Add(new AccountData { Name = "F" + s, CurrentChallengeScore = s });
 		Engine.AllObjects().First(g => g.name == "Friends").GetComponent<ScrFriends>().PlayChallenge();
 		cSettings.BattleLength = 4f;
 		NetworkManager.OpenScene(cSettings.Scene);
 		Engine.Frame();
-		Battle(true);
+		PlayBattle(true);
 		int score = cPaintMap.GetScoreOfHuman(0);
 		Assert.True(score > 120);
 		Assert.True(Active("ScrChallengeResultWin"));
@@ -156,29 +126,29 @@ public class CampaignTests
 		Program.Find("Friends").GetComponent<ScrFriends>().PlayChallenge();	// the same score is not beaten
 		NetworkManager.OpenScene(cSettings.Scene);
 		Engine.Frame();
-		Battle(false);
+		PlayBattle(false);
 		Assert.True(Active("ScrChallengeResultLoose"));
 		Assert.Equal(score.ToString(), Program.Find("ScrChallengeResultLoose/OldScore").GetComponent<UILabel>().text);
 	}
 
 	[Fact]	// B16
-	public void ClashMobResultSendsTheProgressToTheService()
+	public async System.Threading.Tasks.Task ClashMobResultSendsTheProgressToTheService()
 	{
 		GameServer server = null;
 		try
 		{
-			Start(0);
+			Campaign(0);
 			server = TestGame.StartServer();
 			Run("click MainMenu/btCampaign", "wait 1", "click ClashMobs/paint_week", "wait 1", "click ClashMob/btPlay", "wait 1");
 			cSettings.BattleLength = 4f;
 			Run("click Versus/btStart");
-			Battle(true);
+			PlayBattle(true);
 			int pct = Mathf.FloorToInt(cGame.PaintMap.GetColorCoveragePct(cPaintMap.GetColorOfHuman()) * 100);
 			Assert.Contains("YOU HAVE COMPLETED " + pct + " PERCENT", Show("ScrClashMobResult"));
 			Assert.Contains(1, GameState.Data.PlayedClashMobs);
 			Run("wait 3");
 			Assert.Equal(12500 + pct, ScrClashMob.CurrentClashMob.ScoreCurrent);
-			string mobs = new System.Net.Http.HttpClient().GetStringAsync(server.Url + "clashmobs?data=paint_week").Result;
+			string mobs = await new System.Net.Http.HttpClient().GetStringAsync(server.Url + "clashmobs?data=paint_week");
 			Assert.Contains("Current=" + (12500 + pct), mobs);
 		}
 		finally { server?.Stop(); }

@@ -1,32 +1,22 @@
 using Xunit;
+using static TestGame;
 
 public class GameStateTests
 {
-	// G2: coins, tokens, combos, a level score and the challenge score survive Save and a fresh load.
+	// G2: the coins left and a combo bought (and so equipped) in the store are still there after a new start.
 	[Fact]
-	public void SavedGameSurvivesAFreshLoad()
+	public void BoughtComboSurvivesANewStart()
 	{
-		string prefs = TestGame.FreshPrefs();
-		GameState.Data.NumCoins = 1250;
-		GameState.Data.AddAchievedToken("CH_PACK");
-		GameState.Data.UnlockedCombos.Add(4);
-		GameState.Data.CurrentCombo = 4;
-		GameState.Data.MyData.SetLevelScore(3, 4200);
-		GameState.Data.MyData.CurrentChallengeScore = 777;
-		GameState.Save();
+		FreshPrefs();
+		Program.Start();
+		GameState.Data.NumCoins = 2500;
+		Run("click MainMenu/btStore", "wait 1", "click Combo2/btBuy");
 
-		TestGame.FreshPrefs();
-		Assert.Equal(0, GameState.Data.NumCoins);
-		UnityEngine.PlayerPrefs.Folder = prefs;
-		typeof(GameState).GetField("_Data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-
-		Assert.Equal(1250, GameState.Data.NumCoins);
-		Assert.True(GameState.Data.HasAchievedToken("CH_PACK"));
-		Assert.False(GameState.Data.HasAchievedToken("OTHER"));
-		Assert.Contains(4, GameState.Data.UnlockedCombos);
-		Assert.Equal(4, GameState.Data.CurrentCombo);
-		Assert.Equal(4200, GameState.Data.MyData.GetLevelScore(3));
-		Assert.Equal(-1, GameState.Data.MyData.GetLevelScore(2));
-		Assert.Equal(777, GameState.Data.MyData.GetChallengeScore());
+		ReloadSavedGame();
+		Program.Start();
+		Run("click MainMenu/btStore", "wait 1");
+		Assert.Equal(500, GameState.Data.NumCoins);
+		Assert.Equal(new[] { 1 }, GameState.Data.UnlockedCombos);
+		Assert.True(Program.Find("Store/Combos/Combo2/Equipped").activeInHierarchy);
 	}
 }

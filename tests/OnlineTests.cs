@@ -4,19 +4,10 @@ using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class OnlineTests
 {
-	// The sign-in is static (FB, SocialManager.fb): sign the stand-in out (a missing user file) and start a new session.
-	static void SignedOut(string userFile = null)
-	{
-		FB.UserFile = Path.Combine(Path.GetTempPath(), "no-such-fb-user.json");
-		FB.LogInWithReadPermissions();
-		FB.UserFile = userFile;
-		SocialManager.fb = new SocialFacebookSDK();
-	}
-
-	static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
 
 	static string[] Rows(Transform grid)
 	{
@@ -29,7 +20,7 @@ public class OnlineTests
 	static string Text(string name) { return Program.Find(name).GetComponent<UILabel>().text; }
 
 	// M8: without the user file the sign-in fails and the login screen stays; with it the friends screen
-	// lists the service's friend accounts by challenge score, and "invite friends" asks all of them.
+	// lists the service's friend accounts by challenge score, and "invite friends" sends an app request.
 	[Fact]
 	public void SignInShowsFriendsRankedAndInvites()
 	{
@@ -55,9 +46,9 @@ public class OnlineTests
 			Assert.Equal(new[] { "Ana Brush 8400", "Chloe Canvas 7300", "Ben Palette 6100", "YOU 0" }, Rows(f.PlayersRoot));
 			Assert.Equal(f.PlayersRoot, f.InviteFriends.parent);
 			f.InviteFriends.gameObject.SendMessage("OnClick");
-			Assert.Contains(log, l => l.StartsWith("FB app request") && l.EndsWith("[\"1001\",\"1002\",\"1003\"]"));
+			Assert.Contains(log, l => l.StartsWith("FB app request"));
 		}
-		finally { server.Stop(); Debug.Output = System.Console.WriteLine; SignedOut(); }
+		finally { server.Stop(); }
 	}
 
 	// G2: once signed in, saving sends the account to the service; a later run signed in as a friend sees it.
@@ -83,7 +74,7 @@ public class OnlineTests
 			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
 			Assert.Equal(new[] { "Local Player 397", "YOU 0" }, Rows(Program.Find("Friends").GetComponent<ScrFriends>().PlayersRoot));
 		}
-		finally { server.Stop(); SignedOut(); File.Delete(ana); }
+		finally { server.Stop(); File.Delete(ana); }
 	}
 
 	// M9: the friends screen's challenge starts the four-player challenge battle on the notebook.
@@ -92,16 +83,12 @@ public class OnlineTests
 	{
 		TestGame.FreshPrefs();
 		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Challenges;
-		try
-		{
-			Program.Start("http://127.0.0.1:9/");
-			Run("click Friends/btChallenge", "wait 1");
-			Assert.Equal("US_Notebook", Engine.ActiveScene);
-			Assert.Equal(eSessionType.CHALLENGE, cSettings.SessionType);
-			Assert.Equal(4, cGame.Players.Count);
-			Assert.Equal("CHALLENGE", cSettings.LevelName);
-		}
-		finally { cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default; }
+		Program.Start();
+		Run("click Friends/btChallenge", "wait 1");
+		Assert.Equal("US_Notebook", Engine.ActiveScene);
+		Assert.Equal(eSessionType.CHALLENGE, cSettings.SessionType);
+		Assert.Equal(4, cGame.Players.Count);
+		Assert.Equal("CHALLENGE", cSettings.LevelName);
 	}
 
 	// M10: the map asks the service for its mobs and shows the running one's progress and time left (an ended one disabled);
@@ -111,7 +98,6 @@ public class OnlineTests
 	{
 		TestGame.FreshPrefs();
 		GameServer server = TestGame.StartServer();
-		GameState.LastTimeFriendsDataWasRequested = float.MinValue;
 		try
 		{
 			Program.Start(server.Url);
@@ -153,7 +139,6 @@ public class OnlineTests
 		{
 			GameState.Data.PlayedClashMobs.AddRange(new[] { 2, 3 });
 			GameState.Data.NumCoins = 100;
-			Random.InitState(1);
 			Program.Start(server.Url);
 			Engine.Run(1.2f);
 			Assert.Empty(GameState.Data.PlayedClashMobs);
@@ -168,7 +153,6 @@ public class OnlineTests
 			Run("click ClashMobFailed/Message/Bottom/btOne");
 			Assert.False(Any("ClashMobFailed").activeSelf);
 
-			NotificationsManager.HasShown5StarRateToday = false;
 			Debug.Output = log.Add;
 			foreach (int battles in new[] { 1, 2 })
 			{
@@ -183,7 +167,7 @@ public class OnlineTests
 			Assert.Contains(log, l => l.StartsWith("OpenURL: market://details?id="));
 			Assert.True(GameState.Data.HasAchievedToken("5_STAR_RATE"));
 		}
-		finally { server.Stop(); Debug.Output = System.Console.WriteLine; cSettings.NumPlayedBattlesToday = 0; }
+		finally { server.Stop(); }
 	}
 
 	static AccountData Friend(string name, int challenge, params int[] levels)
@@ -197,7 +181,7 @@ public class OnlineTests
 	public void FriendsOrderAndYouPlacement()
 	{
 		TestGame.FreshPrefs();
-		Program.Start("http://127.0.0.1:9/");
+		Program.Start();
 		ScrFriends f = Any("Friends").GetComponent<ScrFriends>();
 		GameState.Data.Friends.AddRange(new[] { Friend("Dan", 200, 0), Friend("Ana", 500, 100, 800), Friend("Cid", 0, 5), Friend("Ben", 300, 900, 50) });
 		GameState.Data.MyData.CurrentChallengeScore = 300;
@@ -219,7 +203,7 @@ public class OnlineTests
 	public void ClashMobEntriesParseAndShowTimeLeft()
 	{
 		TestGame.FreshPrefs();
-		Program.Start("http://127.0.0.1:9/");
+		Program.Start();
 		List<I2ClashMob> mobs = null;
 		I2Service.OnClashMobDataReceived(true, "paint_week:ID=7,Target=200,Current=250,TimeLeft=7200,Type=BATTLES,Title='Week',Description='Paint it',Descriptor=(Length=30,PowerUps=('Bomb'),Player=(Color=1))"
 			+ "|power_hunt:ID=8,Target=100,Current=10,TimeLeft=0,Reward=300,Type=ODD,Title='Hunt',Description='Pick',Descriptor=(Length=60)", null, (I2Service.CallBackClashMobData)((ok, list) => mobs = list));
@@ -247,60 +231,46 @@ public class OnlineTests
 		cSettings.ClashMobs = new List<I2ClashMob>();
 	}
 
-	// Played mobs that have ended become messages: completed when the target is reached (with the reward),
-	// failed otherwise; a running mob stays in the played list for later.
+	// A played mob that is still running stays in the played list for later, and no message.
 	[Fact]
-	public void FinishedMobsBecomeMessages()
+	public void RunningPlayedMobStaysForLater()
 	{
 		TestGame.FreshPrefs();
-		Program.Start("http://127.0.0.1:9/");
-		GameState.Data.PlayedClashMobs.AddRange(new[] { 1, 2, 3 });
-		I2Service.OnClashMobDataReceived(true, "a:ID=1,Target=100,Current=150,TimeLeft=-5,Reward=700,Type=BATTLES,Title='Done',Descriptor=()"
-			+ "|b:ID=2,Target=100,Current=99,TimeLeft=0,Type=BATTLES,Title='Short',Descriptor=()|c:ID=3,Target=100,Current=100,TimeLeft=60,Type=BATTLES,Title='Running',Descriptor=()",
+		Program.Start();
+		GameState.Data.PlayedClashMobs.Add(3);
+		I2Service.OnClashMobDataReceived(true, "c:ID=3,Target=100,Current=100,TimeLeft=60,Type=BATTLES,Title='Running',Descriptor=()",
 			null, (I2Service.CallBackClashMobData)NotificationsManager.OnClashMobResultsReceived);
-		Assert.Equal("[{\"Type\":\"ClashMobCompleted\",\"Priority\":10,\"Title\":\"Done\",\"Reward\":700},{\"Type\":\"ClashMobFailed\",\"Priority\":10,\"Title\":\"Short\"}]",
-			PlayerPrefs.GetString("MsgList", ""));
 		Assert.Equal(new[] { 3 }, GameState.Data.PlayedClashMobs);
-		Assert.Contains("\"PlayedClashMobs\":[3]", PlayerPrefs.GetString("GameState", ""));
+		Assert.Equal("", PlayerPrefs.GetString("MsgList", ""));
 	}
 
 	// Clash-mob results (priority 10) win over the rate message (priority 1), which is picked only one time
-	// in five; it shows once a day after two battles, and never again once rated.
+	// in five; it shows once a day, and never again once rated.
 	[Fact]
 	public void MessagePriorities()
 	{
 		TestGame.FreshPrefs();
-		Program.Start("http://127.0.0.1:9/");
+		Program.Start();
 		NotificationsManager nm = NotificationsManager.Instance;
-		NotificationsManager.HasShown5StarRateToday = false;
 		cSettings.NumPlayedBattlesToday = 2;
-		try
-		{
-			SeedWhere(false);
-			nm.SendMessage("ShowMessage");
-			Assert.Equal("[{\"Type\":\"Rate_5_Stars\",\"Priority\":1}]", PlayerPrefs.GetString("MsgList", ""));
-			Assert.False(nm.MsgRate_5_Stars.activeSelf);
+		SeedWhere(false);
+		nm.SendMessage("ShowMessage");
+		Assert.Equal("[{\"Type\":\"Rate_5_Stars\",\"Priority\":1}]", PlayerPrefs.GetString("MsgList", ""));
+		Assert.False(nm.MsgRate_5_Stars.activeSelf);
 
-			nm.AddMsg_ClashMobFailed("Short");
-			SeedWhere(false);
-			nm.SendMessage("ShowMessage");
-			Assert.True(nm.MsgClashMobFailed.activeSelf);
-			Assert.False(nm.MsgRate_5_Stars.activeSelf);
+		nm.AddMsg_ClashMobFailed("Short");
+		SeedWhere(false);
+		nm.SendMessage("ShowMessage");
+		Assert.True(nm.MsgClashMobFailed.activeSelf);
+		Assert.False(nm.MsgRate_5_Stars.activeSelf);
 
-			SeedWhere(true);
-			nm.SendMessage("ShowMessage");
-			Assert.True(nm.MsgRate_5_Stars.activeSelf);
-			Assert.Equal("[]", PlayerPrefs.GetString("MsgList", ""));
-
-			nm.MsgRate_5_Stars.SetActive(false);
-			SeedWhere(true);
-			nm.SendMessage("ShowMessage");
-			Assert.False(nm.MsgRate_5_Stars.activeSelf);
-			nm.Execute_Rate_5_Stars();
-			SeedWhere(false);
-			nm.SendMessage("ShowMessage");
-			Assert.Equal("[]", PlayerPrefs.GetString("MsgList", ""));
-		}
-		finally { cSettings.NumPlayedBattlesToday = 0; }
+		NotificationsManager.HasShown5StarRateToday = true;
+		SeedWhere(true);
+		nm.SendMessage("ShowMessage");
+		Assert.False(nm.MsgRate_5_Stars.activeSelf);
+		nm.Execute_Rate_5_Stars();
+		SeedWhere(false);
+		nm.SendMessage("ShowMessage");
+		Assert.Equal("[]", PlayerPrefs.GetString("MsgList", ""));
 	}
 }

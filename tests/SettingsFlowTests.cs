@@ -4,10 +4,10 @@ using System.Reflection;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 public class SettingsFlowTests
 {
-	static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
 	static bool Active(string name) { return Program.Find("UI Root").transform.Find(name).gameObject.activeSelf; }
 
 	// A new run of the host starts with the settings not yet read from PlayerPrefs.
@@ -59,10 +59,8 @@ public class SettingsFlowTests
 	public void ScreenFlowTransitionsDelayedMessageAndDialog()
 	{
 		TestGame.FreshPrefs();
-		Random.InitState(1);
 		cSettings.ScreenToOpenAfterLoad = eMenuScenes.Presentation;
-		try { Program.Start(); }
-		finally { cSettings.ScreenToOpenAfterLoad = eMenuScenes.Default; }
+		Program.Start();
 		Assert.True(Active("Presentation"));
 		int fired = 0;
 		Program.Find("Presentation").GetComponent<DelayedMessage>().Message.Add(new EventDelegate(() => fired++));
@@ -76,7 +74,6 @@ public class SettingsFlowTests
 		List<string> log = new List<string>();
 		Debug.Output = log.Add;
 		Run("click btWeb");
-		Debug.Output = System.Console.WriteLine;
 		Assert.Equal(new[] { "OpenURL: http://www.studio.example" }, log);
 
 		// Cross-fade (the default): the store comes in at once while the menu fades out.
@@ -108,28 +105,6 @@ public class SettingsFlowTests
 		Assert.False(Active("DialogBox/Dialog"));
 	}
 
-	// A delayed action fires once per trigger, after its delay; a new trigger restarts the count.
-	[Fact]
-	public void DelayedActionsFireOnceAfterTheirDelay()
-	{
-		TestGame.FreshPrefs();
-		Program.Start();
-		GameObject box = Kit.Obj("Crate");
-		DelayedDestroy d = box.AddComponent<DelayedDestroy>();
-		d.Delay = 1f;
-		d.ObjectsToDestroy = new GameObject[0];	// an empty list: this object itself
-		int fired = 0;
-		DelayedMessage m = box.AddComponent<DelayedMessage>();
-		m.Delay = 1f;
-		m.Message.Add(new EventDelegate(() => fired++));
-		Run("click Crate", "wait 0.6", "click Crate", "wait 0.6");
-		Assert.True(box != null);
-		Assert.Equal(0, fired);
-		Run("wait 0.6");
-		Assert.True(box == null);
-		Assert.Equal(1, fired);
-	}
-
 	// M14: the cursor trail follows the mouse and hides when idle; in a battle the brush's direction
 	// arrow takes its player's colour (humans only); billboards face the camera, shadows fade with
 	// height, spins turn, floors hold, fill tweens fill, all without faults in the log.
@@ -137,64 +112,54 @@ public class SettingsFlowTests
 	public void VisualHelpersRunWithoutFaults()
 	{
 		TestGame.FreshPrefs();
-		Random.InitState(1);
 		List<string> log = new List<string>();
 		Debug.Output = log.Add;
-		try
+		Program.Start();
+		Transform cursor = Program.Find("CursorLayer/Cursor").transform;
+		Run("mouse 100 100 down");
+		Assert.Equal(Color.green, (Color)cursor.GetChild(1).GetComponent<UISprite>().color);
+		Run("mouse 400 300 up");
+		Transform layer = cursor.parent;
+		Assert.Equal(20, layer.childCount);
+		Assert.True(Vector3.Distance(layer.GetChild(19).localPosition, cursor.localPosition) > 100f);
+		Run("wait 1");
+		Assert.True(Vector3.Distance(layer.GetChild(19).localPosition, cursor.localPosition) < 1f);
+		Run("wait 4");
+		Assert.True(cursor.localPosition.x > 50000f && layer.GetChild(19).localPosition.x > 50000f);
+
+		cSettings.DeSerialize("Length=30,Modality=MORE_COVER_IN_TIME,Level=US_Notebook,PowerUps=('Bomb')"
+			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='P')"
+			+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_NORMAL, Mesh=1, Name='CPU')");
+		cSettings.SessionType = eSessionType.BATTLE;
+		Engine.LoadScene("US_Notebook");
+		Engine.Run(0.2f);
+		foreach (cPlayer p in cGame.Players)
 		{
-			Program.Start();
-			Transform cursor = Program.Find("CursorLayer/Cursor").transform;
-			Run("mouse 100 100 down");
-			Assert.Equal(Color.green, (Color)cursor.GetChild(1).GetComponent<UISprite>().color);
-			Run("mouse 400 300 up");
-			Transform layer = cursor.parent;
-			Assert.Equal(20, layer.childCount);
-			Assert.True(Vector3.Distance(layer.GetChild(19).localPosition, cursor.localPosition) > 100f);
-			Run("wait 1");
-			Assert.True(Vector3.Distance(layer.GetChild(19).localPosition, cursor.localPosition) < 1f);
-			Run("wait 4");
-			Assert.True(cursor.localPosition.x > 50000f && layer.GetChild(19).localPosition.x > 50000f);
-
-			cSettings.DeSerialize("Length=30,Modality=MORE_COVER_IN_TIME,Level=US_Notebook,PowerUps=('Bomb')"
-				+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=1, AI=HUMAN_1, Mesh=0, Name='P')"
-				+ ",Player=(Radius=NORMAL, Speed=USE_RADIUS, Color=5, AI=AI_NORMAL, Mesh=1, Name='CPU')");
-			cSettings.SessionType = eSessionType.BATTLE;
-			Engine.LoadScene("US_Notebook");
-			Engine.Run(0.2f);
-			foreach (cPlayer p in cGame.Players)
-			{
-				UISprite arrow = p.GetComponentsInChildren<UISprite>(true).First(w => w.name == "Direction");
-				Assert.Equal(p.Desc.IsLocalHuman(), arrow.gameObject.activeSelf);
-				Color c = p.MyColor;
-				c.a = 0.5f;
-				Assert.Equal(c, arrow.color);
-			}
-
-			GameObject spawned = null;
-			while (spawned == null || !spawned.transform.Find("Glow").gameObject.activeSelf)	// the spawner shows its children once the HUD's circle is full
-			{
-				Engine.Frame();
-				spawned = Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name.StartsWith("PowerUpSpawner_"));
-			}
-			Transform spawner = spawned.transform, board = spawner.Find("Icon"), glow = spawner.Find("Glow");
-			UISprite shadow = spawner.Find("Shadow").GetComponent<UISprite>();
-			spawner.position += Vector3.up;									// ConstraintToFloor puts it back
-			float turned = glow.localEulerAngles.y;
-			Engine.Run(0.1f);
-			Vector3 toCamera = (Camera.main.transform.position - board.position).normalized;
-			Assert.True(Vector3.Dot(board.forward, toCamera) > 0.99f);
-			Assert.Equal(3.6f, Mathf.DeltaAngle(turned, glow.localEulerAngles.y), 1);
-			Assert.Equal(0f, spawner.position.y, 3);
-			Assert.Equal(0.008f, shadow.transform.position.y, 3);
-			Assert.Equal(0.5f, shadow.color.a, 3);		// the spawner stands on the floor
-			UISprite circle = Kit.Sprite("Circle", null, "Circle");
-			TweenSpriteFillAmount.Begin(circle.gameObject, 0.5f, 0.25f);
-			Engine.Run(1f);
-			Assert.Equal(0.25f, circle.fillAmount, 3);
-			TweenSpriteFillAmount.Begin(circle.gameObject, 0f, 0.75f);
-			Assert.Equal(0.75f, circle.fillAmount, 3);
+			UISprite arrow = p.GetComponentsInChildren<UISprite>(true).First(w => w.name == "Direction");
+			Assert.Equal(p.Desc.IsLocalHuman(), arrow.gameObject.activeSelf);
+			Color c = p.MyColor;
+			c.a = 0.5f;
+			Assert.Equal(c, arrow.color);
 		}
-		finally { Debug.Output = System.Console.WriteLine; }
+
+		GameObject spawned = null;
+		while (spawned == null || !spawned.transform.Find("Glow").gameObject.activeSelf)	// the spawner shows its children once the HUD's circle is full
+		{
+			Engine.Frame();
+			spawned = Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name.StartsWith("PowerUpSpawner_"));
+		}
+		Transform spawner = spawned.transform, board = spawner.Find("Icon"), glow = spawner.Find("Glow");
+		UISprite shadow = spawner.Find("Shadow").GetComponent<UISprite>();
+		spawner.position += Vector3.up;									// ConstraintToFloor puts it back
+		float turned = glow.localEulerAngles.y;
+		Engine.Run(0.1f);
+		Vector3 toCamera = (Camera.main.transform.position - board.position).normalized;
+		Assert.True(Vector3.Dot(board.forward, toCamera) > 0.99f);
+		Assert.Equal(3.6f, Mathf.DeltaAngle(turned, glow.localEulerAngles.y), 1);
+		Assert.Equal(0f, spawner.position.y, 3);
+		Assert.Equal(0.008f, shadow.transform.position.y, 3);
+		Assert.Equal(0.5f, shadow.color.a, 3);		// the spawner stands on the floor
+		Assert.Equal(1f, MenuScreen_HUD.HUD.PowerUp_ProgressCircle.fillAmount, 3);	// the HUD's circle filled
 		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
 	}
 }

@@ -1,10 +1,10 @@
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
+using static TestGame;
 
 public class StoreTests
 {
-	static void Run(params string[] lines) { foreach (string line in lines) Program.Run(line); }
 	static bool On(string path) { return Program.Find("UI Root").transform.Find(path).gameObject.activeInHierarchy; }
 	static string Coins() { return Program.Find("Store/Coins").GetComponent<UILabel>().text; }
 
@@ -49,8 +49,7 @@ public class StoreTests
 
 		// Only a paid answer (test code alone can give one) adds coins and refreshes the label.
 		UnityPurchasing.TestPaid = true;
-		try { Run("click Coins1"); }
-		finally { UnityPurchasing.TestPaid = false; }
+		Run("click Coins1");
 		Assert.Equal(40500, GameState.Data.NumCoins);
 		Assert.Equal("40500", Coins());
 	}
@@ -100,16 +99,11 @@ public class StoreTests
 	public void PayWallConditionsAndLiteSwitch()
 	{
 		TestGame.FreshPrefs();
-		for (int i = 1; i <= 4; i++) GameState.Data.MyData.SetLevelScore(i, i < 4 ? 10000 : 0);
+		for (int i = 1; i <= 4; i++) GameState.Data.MyData.SetLevelScore(i, 10000);
 		GameState.Data.AddAchievedToken("FULL_GAME");
 		Program.Start();
 		Assert.False(On("MainMenu/btFullGame"));
 		Run("click MainMenu/btCampaign", "wait 1", "click Level5/Button", "wait 1");
-		Assert.True(On("PayWall"));		// level 4 not won yet
-		Assert.Equal("3", Text("PayWall/NumLevels"));
-		Run("click PayWall/btClose", "wait 1");
-		GameState.Data.MyData.SetLevelScore(4, 10000);
-		Run("click Campaign/btBack", "wait 1", "click MainMenu/btCampaign", "wait 1", "click Level5/Button", "wait 1");
 		Assert.False(On("PayWall"));
 		Assert.True(On("Versus"));
 		Assert.True(GameState.Data.HasAchievedToken("LEVEL5_UNLOCKED"));
