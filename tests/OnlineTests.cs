@@ -61,7 +61,6 @@ public class OnlineTests
 		File.WriteAllText(ana, "{ \"id\": \"1001\", \"name\": \"Ana Brush\", \"email\": \"ana@example.com\", \"friends\": [ { \"id\": \"1000\", \"name\": \"Local Player\" } ] }");
 		try
 		{
-			SignedOut();
 			Program.Start(server.Url);
 			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
 			GameState.Data.MyData.CurrentChallengeScore = 397;
