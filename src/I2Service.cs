@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class I2Service {
 	public static string GameName = "bm";
-	public static string ApiURL = "http://api.game-service.example/v1/";
+	public static string ApiURL = "https://api.game-service.example/v1/";
 	public delegate void GetAccountDataCallBack(bool Succeded);
 
 	public static void GetAccountDataFromServer(string FriendsIDs, GetAccountDataCallBack DataCallBack) {
@@ -34,7 +34,7 @@ public static class I2Service {
 
 	public static void SendAccountDataToServer(I2AccountData Account) {
 		string sDataSerialized = Account.SerializeData().ToJson();
-		string request = string.Format("accounts?gc={0}&sn=fb&sid={1}&email={2}&data={3}", GameName, Account.SocialID, Account.eMail, sDataSerialized);
+		string request = string.Format("accounts?gc={0}&sn=fb&sid={1}&email={2}&data={3}", GameName, System.Uri.EscapeDataString(Account.SocialID), System.Uri.EscapeDataString(Account.eMail), System.Uri.EscapeDataString(sDataSerialized));
 		Coroutiner.Start(wwwSendGet(request, OnAccountDataSent, Account));
 	}
 
@@ -80,6 +80,7 @@ public static class I2Service {
 		string[] Types = Desc.Split('|');
 		for (int nT = 0, nTC = Types.Length; nT < nTC; nT++) {
 			int id = Types[nT].IndexOf(':');
+			if (id < 0) continue;
 			string clashMobName = Types[nT].Substring(0, id);
 			I2ClashMob clashMob = null;
 			for (int i = 0, nC = ClashMobs.Count; i < nC; i++) { 

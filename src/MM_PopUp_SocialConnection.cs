@@ -9,6 +9,10 @@ public class SocialFacebook {
 	public string UserEmail;
 	public Dictionary<string, string> Friends = new Dictionary<string, string>();
 
+	// The user-info request is asked again this many times; then the sign-in fails
+	protected const int MaxUserInfoRetries = 3;
+	protected int UserInfoRetries = 0;
+
 	public virtual void LogIn() {
 		SocialManager.OnAuthentificationEvent(true); // test purposes only
 	}
@@ -23,10 +27,10 @@ public class SocialFacebook {
 	protected void BuildUserInfoAndFriends(LitJson.JsonData Data) {
 		UserID = Data["id"].ToString();
 		UserName = Data["name"].ToString();
-		UserEmail = Data["email"].ToString();
+		UserEmail = Data.ContainsKey("email") ? Data["email"].ToString() : string.Empty;
 		Friends.Clear();
-		LitJson.JsonData FriendsData = Data["friends"][0];
-		int n = FriendsData.Count;
+		LitJson.JsonData FriendsData = Data.ContainsKey("friends") ? Data["friends"][0] : null;
+		int n = FriendsData != null ? FriendsData.Count : 0;
 		for (int i = 0; i < n; i++) {
 			Friends.Add(FriendsData[i]["id"].ToString(), FriendsData[i]["name"].ToString());
 		}
@@ -73,9 +77,15 @@ public class SocialFacebookSDK : SocialFacebook {
 		Debug.Log("FB: APICallback");
 		if (!string.IsNullOrEmpty(result.Error)) {
 			Debug.LogError(result.Error);
-			Facebook.Unity.FB.API("/me?fields=id,name,email,friends.limit(400).fields(id,name)", Facebook.Unity.HttpMethod.GET, APICallback);
+			if (++UserInfoRetries <= MaxUserInfoRetries) {
+				Facebook.Unity.FB.API("/me?fields=id,name,email,friends.limit(400).fields(id,name)", Facebook.Unity.HttpMethod.GET, APICallback);
+				return;
+			}
+			UserInfoRetries = 0;
+			SocialManager.OnAuthentificationEvent(false);
 			return;
 		}
+		UserInfoRetries = 0;
 		LitJson.JsonData Data = LitJson.JsonMapper.ToObject(result.RawResult);
 		BuildUserInfoAndFriends(Data);
 		SocialManager.OnAuthentificationEvent(Facebook.Unity.FB.IsLoggedIn);
@@ -109,10 +119,17 @@ public class SocialFacebookWeb : SocialFacebook {
 
 	void OnReceivedUserInfo(bool result, LitJson.JsonData reply) {
 		FacebookWeb.onGraphRequest -= OnReceivedUserInfo;
-		if (!result) { // try to ask again for user info
-			FacebookWeb.graphRequest("/me?fields=id,name,email,friends.limit(400).fields(id,name)");
+		if (!result) { // try to ask again for user info, a few times
+			if (++UserInfoRetries <= MaxUserInfoRetries) {
+				FacebookWeb.onGraphRequest += OnReceivedUserInfo;
+				FacebookWeb.graphRequest("/me?fields=id,name,email,friends.limit(400).fields(id,name)");
+				return;
+			}
+			UserInfoRetries = 0;
+			SocialManager.OnAuthentificationEvent(false);
 			return;
 		}
+		UserInfoRetries = 0;
 		mIsLogged = true;
 		BuildUserInfoAndFriends(reply);
 		SocialManager.OnAuthentificationEvent(true);

@@ -59,10 +59,11 @@ public class NetworkManager : MonoBehaviour
         Destroy(Instance.gameObject);
     }
     /// <summary>
-    /// The newest instance replaces Instance and survives scene loads.
+    /// The newest instance replaces Instance and survives scene loads; the older one is destroyed.
     /// </summary>
     void Awake()
     {
+        if (Instance != null && Instance != this) Destroy(Instance.gameObject);
         Instance = this;
         DontDestroyOnLoad(gameObject);
     }

@@ -51,16 +51,48 @@ public class OnlineTests
 		finally { server.Stop(); }
 	}
 
+	// M8: the graph request keeps failing: the sign-in fails and the processing screen closes; failing once
+	// (web build too), it is asked again; a user without email and friends (declined) still signs in.
+	[Fact]
+	public void SignInWhenTheGraphFailsOrLacksFields()
+	{
+		TestGame.FreshPrefs();
+		Program.Start();
+		FB.GraphFailures = 100;
+		Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
+		Assert.False(GameState.Data.HasAccount());
+		Assert.True(Program.Find("Login").activeSelf);
+		Assert.False(Any("ProcessingFb").activeSelf);
+
+		SignedOut();
+		SocialManager.fb = new SocialFacebookWeb();
+		FB.GraphFailures = 1;
+		Run("click Login/btLogin", "wait 1.5");
+		Assert.Equal("1000", GameState.Data.MyData.SocialID);
+
+		string declined = Path.Combine(Path.GetTempPath(), "fb-user-declined.json");
+		File.WriteAllText(declined, "{ \"id\": \"1004\", \"name\": \"Dan Drop\" }");
+		TestGame.FreshPrefs();
+		SignedOut(declined);
+		Program.Start();
+		Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
+		File.Delete(declined);
+		Assert.Equal("1004", GameState.Data.MyData.SocialID);
+		Assert.False(Any("Login").activeSelf);
+	}
+
 	// G2: once signed in, saving sends the account to the service; a later run signed in as a friend sees it.
 	[Fact]
 	public void SavedAccountReachesTheServiceForAnotherRun()
 	{
 		TestGame.FreshPrefs();
 		GameServer server = TestGame.StartServer();
-		string ana = Path.Combine(Path.GetTempPath(), "fb-user-ana.json");
+		string ana = Path.Combine(Path.GetTempPath(), "fb-user-ana.json"), tom = Path.Combine(Path.GetTempPath(), "fb-user-tom.json");
+		File.WriteAllText(tom, "{ \"id\": \"1000\", \"name\": \"Tom & Jerry #1\", \"email\": \"tom+jerry@example.com\", \"friends\": [ { \"id\": \"1001\", \"name\": \"Ana Brush\" } ] }");
 		File.WriteAllText(ana, "{ \"id\": \"1001\", \"name\": \"Ana Brush\", \"email\": \"ana@example.com\", \"friends\": [ { \"id\": \"1000\", \"name\": \"Local Player\" } ] }");
 		try
 		{
+			SignedOut(tom);
 			Program.Start(server.Url);
 			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
 			GameState.Data.MyData.CurrentChallengeScore = 397;
@@ -71,9 +103,9 @@ public class OnlineTests
 			SignedOut(ana);
 			Program.Start(server.Url);
 			Run("click MainMenu/btSocial", "wait 0.5", "click Login/btLogin", "wait 1.5");
-			Assert.Equal(new[] { "Local Player 397", "YOU 0" }, Rows(Program.Find("Friends").GetComponent<ScrFriends>().PlayersRoot));
+			Assert.Equal(new[] { "Tom & Jerry #1 397", "YOU 0" }, Rows(Program.Find("Friends").GetComponent<ScrFriends>().PlayersRoot));
 		}
-		finally { server.Stop(); File.Delete(ana); }
+		finally { server.Stop(); File.Delete(ana); File.Delete(tom); }
 	}
 
 	// M9: the friends screen's challenge starts the four-player challenge battle on the notebook.

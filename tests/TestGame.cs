@@ -57,6 +57,7 @@ static class TestGame
 		FB.UserFile = Path.Combine(Path.GetTempPath(), "no-such-fb-user.json");
 		FB.LogInWithReadPermissions();
 		FB.UserFile = userFile;
+		FB.GraphFailures = 0;
 		SocialManager.fb = new SocialFacebookSDK();
 	}
 

@@ -34,6 +34,7 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		public static string UserFile;
+		public static int GraphFailures;	// the next this many graph queries fail, as when offline (set by tests)
 		static JsonData user;
 
 		public static bool IsLoggedIn { get { return user != null; } }
@@ -63,23 +64,34 @@ namespace Facebook.Unity
 		}
 
 		// The game sends one query, once signed in: "/me?fields=id,name,email,friends.limit(400).fields(id,name)".
-		// The friends come as an edge: { "data": [first 400, id and name], "summary": { "total_count": n } }.
+		// The friends come as an edge: { "data": [first 400, id and name], "summary": { "total_count": n } };
+		// a field the user file lacks (a declined permission) is left out, as the graph does.
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null)
 		{
-			JsonData me = new JsonData(), friends = user["friends"], data = new JsonData(), summary = new JsonData();
-			foreach (string f in new[] { "id", "name", "email" }) me[f] = user[f];
-			data.SetJsonType(JsonType.Array);
-			for (int i = 0; i < Math.Min(400, friends.Count); i++)
+			if (GraphFailures > 0)
 			{
-				JsonData friend = new JsonData();
-				friend["id"] = friends[i]["id"];
-				friend["name"] = friends[i]["name"];
-				data.Add(friend);
+				GraphFailures--;
+				if (callback != null) callback(new Result { Error = "Graph request failed: offline" });
+				return;
 			}
-			summary["total_count"] = friends.Count;
-			me["friends"] = new JsonData();
-			me["friends"]["data"] = data;
-			me["friends"]["summary"] = summary;
+			JsonData me = new JsonData();
+			foreach (string f in new[] { "id", "name", "email" }) if (user.ContainsKey(f)) me[f] = user[f];
+			if (user.ContainsKey("friends"))
+			{
+				JsonData friends = user["friends"], data = new JsonData(), summary = new JsonData();
+				data.SetJsonType(JsonType.Array);
+				for (int i = 0; i < Math.Min(400, friends.Count); i++)
+				{
+					JsonData friend = new JsonData();
+					friend["id"] = friends[i]["id"];
+					friend["name"] = friends[i]["name"];
+					data.Add(friend);
+				}
+				summary["total_count"] = friends.Count;
+				me["friends"] = new JsonData();
+				me["friends"]["data"] = data;
+				me["friends"]["summary"] = summary;
+			}
 			if (callback != null) callback(new Result { RawResult = me.ToJson() });
 		}
 

@@ -98,7 +98,7 @@ public class GameServer
 		}
 	}
 
-	// The query is read from the raw URL: I2Service puts the account JSON into it unencoded.
+	// The query is read from the raw URL: I2Service escapes each value (the account JSON too).
 	string Answer(string rawUrl)
 	{
 		int q = rawUrl.IndexOf('?');
