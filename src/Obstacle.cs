@@ -27,13 +27,13 @@ public class Obstacle: MonoBehaviour {
 
         if (!string.IsNullOrEmpty(AnimName))
         {
-            // The clip is looked up on the first child's Animation. An unknown name hands straight
-            // back to the manager for a new spawn.
+            // The clip is looked up on the first child's Animation. An unknown name hands back to
+            // the manager for a new spawn on the next frame.
             Animation Anim = transform.GetChild(0).GetComponent<Animation>();
             if (Anim != null)
             {
                 if (Anim.GetClip(AnimName) == null)
-                    Restart();
+                    Invoke("Restart", 0f);
                 else
                 {
                     Anim.Play(AnimName);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -76,20 +77,26 @@ public class ObstacleManager
         if(Enemy)
             Stream.Append(",Enemy=True");
 
+        if(Obstacles != null && Obstacles.Length > 0)
+            Stream.AppendFormat(",Obstacles=('{0}')", string.Join("','", Obstacles));
+
+        if(Animations != null && Animations.Length > 0)
+            Stream.AppendFormat(",Animations=('{0}')", string.Join("','", Animations));
+
         if(StartupDelay > 0.0f)
-            Stream.AppendFormat(",Delay={0}", StartupDelay);
+            Stream.AppendFormat(CultureInfo.InvariantCulture, ",Delay={0}", StartupDelay);
 
         if(MinPos != new Vector3(10.0f, 0.0f, 10.0f))
-            Stream.AppendFormat(",MinPos=({0},{1},{2})", MinPos.x, MinPos.y, MinPos.z);
+            Stream.AppendFormat(CultureInfo.InvariantCulture, ",MinPos=({0},{1},{2})", MinPos.x, MinPos.y, MinPos.z);
 
         if(MaxPos != new Vector3(90.0f, 0.0f, 90.0f))
-            Stream.AppendFormat(",MaxPos=({0},{1},{2})", MaxPos.x, MaxPos.y, MaxPos.z);
+            Stream.AppendFormat(CultureInfo.InvariantCulture, ",MaxPos=({0},{1},{2})", MaxPos.x, MaxPos.y, MaxPos.z);
 
         if(MinRot != new Vector3(0.0f, 0.0f, 0.0f))
-            Stream.AppendFormat(",MinRot=({0},{1},{2})", MinRot.x, MinRot.y, MinRot.z);
+            Stream.AppendFormat(CultureInfo.InvariantCulture, ",MinRot=({0},{1},{2})", MinRot.x, MinRot.y, MinRot.z);
 
         if(MaxRot != new Vector3(0.0f, 360.0f, 0.0f))
-            Stream.AppendFormat(",MaxRot=({0},{1},{2})", MaxRot.x, MaxRot.y, MaxRot.z);
+            Stream.AppendFormat(CultureInfo.InvariantCulture, ",MaxRot=({0},{1},{2})", MaxRot.x, MaxRot.y, MaxRot.z);
 
         return Stream.ToString();
     }

@@ -310,9 +310,9 @@ public class cPaintMap
 		AddCircleToFillPoints(x1, y1, Radius);
 		
 		//Now fill the horizontal lines.
-		int yMin = y0 - Radius - 5;		//A little more just in case.
+		int yMin = Mathf.Min(y0, y1) - Radius - 5;		//A little more just in case.
 		if (yMin < 0) yMin = 0;
-		int yMax = y1 + Radius + 5;
+		int yMax = Mathf.Max(y0, y1) + Radius + 5;
 		if (yMax > 512) yMax = 512;
 		for (int y = yMin; y < yMax; ++y)
 		{

@@ -95,7 +95,7 @@ public class cPlayer : MonoBehaviour
         DamageEffect = (DamageEffect_Transform == null ? null : DamageEffect_Transform.gameObject);
 
         Transform BigBrush = PlayerMesh.FindChild("BigBrush");
-        Color BigBrushColor = new Color(MyColor.r, MyColor.g, MyColor.b, BigBrush.GetComponent<Renderer>().material.color.a);
+        Color BigBrushColor = new Color(MyColor.r / 255f, MyColor.g / 255f, MyColor.b / 255f, BigBrush.GetComponent<Renderer>().material.color.a);
         for(int Idx = 0; Idx < BigBrush.GetComponent<Renderer>().materials.Length; ++Idx)
             BigBrush.GetComponent<Renderer>().materials[Idx].color = BigBrushColor;
 

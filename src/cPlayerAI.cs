@@ -224,7 +224,7 @@ public class cPlayerAI : cPlayer
 
         Vector3 ClosestDir = vForward * Dist;
         Vector3 vOrig = mTransform.position;
-        Vector3 vEnd = vOrig - ClosestDir;
+        Vector3 vEnd = vOrig + ClosestDir;
 
 
         int ObstaclesCount = cGame.PaintMap.Obstacles.Count;
@@ -279,7 +279,7 @@ public class cPlayerAI : cPlayer
         Vector3 ClosestDir = Vector3.zero;
 
         float DistToPlayer;
-        float NearestIntPUDist = (InkAvailableTime > 0) ? 60 : 0;
+        float NearestIntPUDist = (InkAvailableTime > 0) ? 60 : float.MaxValue;
 
         foreach (cPowerUpSpawner Spawner in cGame.GameType.PowerUpSpawners)
         {

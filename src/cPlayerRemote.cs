@@ -28,7 +28,7 @@ public class cPlayerRemote : cPlayer
         float Dist = Vector3.Distance(ClientPos, ServerPos);
 
         float MaxDist = speed * Time.deltaTime;
-        float Progress = Dist / MaxDist;
+        float Progress = MaxDist > 0 ? Dist / MaxDist : 1;
         Progress = 1 - Mathf.Clamp01(Progress);
 
         Vector3 NewDir = (ServerPos - ClientPos).normalized;

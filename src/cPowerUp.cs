@@ -39,7 +39,7 @@ public class cPowerUp : MonoBehaviour
         }
         else
         {
-            audiosound.Play();
+            audiosound.UnPause();
             audiosound.mute = false;
         }
     }

@@ -28,12 +28,14 @@ public class cPowerUp_InkThief : cPowerUp
 
         GetComponent<AudioSource>().Play();
         int NumDropLoops = 0;
+        System.Collections.Generic.List<cPlayer> Robbed = new System.Collections.Generic.List<cPlayer>();
         for (int i = 0, imax = cGame.Players.Count; i < imax; ++i)
         {
             cPlayer Player = cGame.Players[i];
             if (Player.ColorIndex != pPlayer.ColorIndex && Player.bHasInk)
             {
                 Player.bHasInk = false;
+                Robbed.Add(Player);
             }
         }
 
@@ -43,7 +45,7 @@ public class cPowerUp_InkThief : cPowerUp
             for (int i = 0, imax = cGame.Players.Count; i < imax; ++i)
             {
                 cPlayer Player = cGame.Players[i];
-                if (Player.ColorIndex != pPlayer.ColorIndex && pPlayer.IsPlaying())
+                if (Player.ColorIndex != pPlayer.ColorIndex && Player.IsPlaying())
                 {
                     InkBallFollowingPlayer pDrop = cGame.Game.Pool_Misc.Spawn(
                         PoolPrefabIndex_Drop, Vector3.zero, Quaternion.identity).GetComponent<InkBallFollowingPlayer>();
@@ -71,7 +73,7 @@ public class cPowerUp_InkThief : cPowerUp
             for (int i = 0, imax = cGame.Players.Count; i < imax; ++i)
             {
                 cPlayer Player = cGame.Players[i];
-                if (Player != pPlayer && !Player.bHasInk)
+                if (Robbed.Contains(Player) && !Player.bHasInk)
                 {
                     Player.bHasInk = true;
                 }

@@ -75,7 +75,7 @@ class cSettings {
 			return false;
 	}
     public static string Serialize() {
-        string Result = string.Format("Length={0},StarsScore=({1},{2},{3}),StarCoins={4}", BattleLength, CampaignStarsScore[0], CampaignStarsScore[1], CampaignStarsScore[2], NumCoinsPerStar);
+        string Result = string.Format(System.Globalization.CultureInfo.InvariantCulture, "Length={0},StarsScore=({1},{2},{3}),StarCoins={4}", BattleLength, CampaignStarsScore[0], CampaignStarsScore[1], CampaignStarsScore[2], NumCoinsPerStar);
         Result += string.Format(",Modality={0},Level={1},NoAITeams={2}", GameType.ToString(), Scene.ToString(), DiscardColorsWithoutHumans ? 1 : 0);
 		Result += ",PowerUps=(";
 		for (int k = 0, KCount = PowerUpsAvailable.Length; k < KCount; k++) {

@@ -53,6 +53,7 @@ public class BattleJobsTests
 		Assert.Equal((Color)P(1).MyColor, hud.Object_PowerUpPickedMessage.GetComponent<UISprite>().color);
 		hud.ShowImpactEffect(new Vector3(50, 10, 50));
 		Assert.Contains(Program.Find("Impact_Effect(Clone)/Label").GetComponent<UILabel>().text, new[] { "BAM!", "BANG!", "POW!", "POOF!", "ZAP!", "SPLAT!" });
+		P(0).SpeedScale = P(1).SpeedScale = 0;	// nobody picks another power-up meanwhile
 		Engine.Run(2.5f);
 		Assert.False(hud.Object_PowerUpPickedMessage.activeSelf);
 	}
@@ -135,6 +136,22 @@ public class BattleJobsTests
 		Assert.True(cGame.GameType.NumPickedPowerUps > 0);
 		Assert.Equal(new[] { -1 }, P(2).PowerUpSlots);	// thrown in the battle's first half
 		Assert.Equal(cGame.GameType.CurrentTime / 30f, MenuScreen_HUD.HUD.Object_LevelProgressBar.value, 2);	// a HUD without a human
+
+		// Out of ink, a computer heads for a power-up however far; with ink, a wall just ahead turns it aside.
+		cPowerUpSpawner spawner = null;
+		for (int f = 0; f < 300 && (spawner = cGame.GameType.PowerUpSpawners.FirstOrDefault(s => s.CanBePicked)) == null; f++) Engine.Frame();
+		P(1).mTransform.position = new Vector3(50, 0, 95);
+		P(2).mTransform.position = new Vector3(50, 0, 5);
+		P(0).mTransform.position = new Vector3(50, 0, 50);
+		P(0).InkAvailableTime = 0;
+		P(1).bHasInk = P(2).bHasInk = false;	// nobody to chase instead
+		Vector3 toSpawner = spawner.mTransform.position - P(0).mTransform.position;
+		toSpawner.y = 0;
+		Assert.True(Vector3.Dot(P(0).GetDesiredDirection().normalized, toSpawner.normalized) > 0.9f);
+		P(0).InkAvailableTime = 5;
+		P(0).mTransform.position = new Vector3(15 - (2 + P(0).Radius * P(0).RadiusScale + 6), 0, 50);
+		P(0).mTransform.eulerAngles = new Vector3(0, 90, 0);
+		Assert.True(Mathf.Abs(Vector3.Dot(P(0).GetDesiredDirection().normalized, P(0).mTransform.right)) > 0.99f);
 	}
 
 	[Fact]
@@ -189,13 +206,14 @@ public class BattleJobsTests
 		Assert.Equal(2f, P(0).RadiusScale);
 		Assert.True(paints(1, 1f) > narrow * 2);
 
+		P(2).bHasInk = false;	// none to steal from this one
 		use("Ink Thief");	// the others' ink flies to the thief and comes back 7 s later
 		Assert.False(P(1).HasInk() || P(2).HasInk());
 		Assert.True(Program.Find("Pool_Misc/DropFollowPlayer(Clone)").activeSelf);
 		Engine.Run(7.5f);
 		Assert.False(P(1).HasInk());
 		Engine.Run(1.5f);
-		Assert.True(P(1).HasInk() && P(2).HasInk());
+		Assert.True(P(1).HasInk() && !P(2).HasInk());
 		Assert.Equal(1f, P(0).RadiusScale);
 
 		float speed = P(0).GetCurrentSpeed();
@@ -235,14 +253,25 @@ public class BattleJobsTests
 
 		Engine.Run(2f);	// its 6 s entrance clip ends: it comes back somewhere else
 		obstacle = Assert.Single(cGame.PaintMap.Obstacles, c => c.CompareTag("EnemyObstacle"));
+		Assert.NotEqual(at, obstacle.transform.position);
+		for (int i = 0; i < 8 && obstacle.transform.parent.name != "Obstacle_Ruler(Clone)"; i++)
+		{
+			Engine.Run(6f);
+			obstacle = Assert.Single(cGame.PaintMap.Obstacles, c => c.CompareTag("EnemyObstacle"));
+		}
 		Assert.Equal("Obstacle_Ruler(Clone)", obstacle.transform.parent.name);	// the last kind comes up too
-		Assert.NotEqual(at, at = obstacle.transform.position);
+		at = obstacle.transform.position;
 
 		// Driving into the enemy obstacle damages and stops at its side.
 		P(0).mTransform.position = at;
 		Engine.Frame();
 		Assert.True(P(0).RecoveryTimeLefting > 0);
 		Assert.True(Vector3.Distance(at, new Vector3(P(0).mTransform.position.x, at.y, P(0).mTransform.position.z)) >= obstacle.radius);
+
+		// A clip that no obstacle has: it is spawned again on the next frames, and the battle goes on.
+		new ObstacleManager { Animations = new[] { "NoSuchClip" } }.StartPlaying();
+		Engine.Run(0.5f);
+		Assert.True(cGame.GameType.IsPlaying);
 	}
 
 	[Fact]
@@ -313,6 +342,7 @@ public class BattleJobsTests
 		Assert.Equal(1, Enumerable.Range(0, combos.childCount).Single(i => combos.GetChild(i).gameObject.activeSelf));	// the equipped combo 0 (none is entry 0)
 		Assert.Equal((Color)P(2).MyColor, scrTournamentScore.Instance.PlayersMainRoot.Find("Bar1/Toogleable/PlayerIco/PlayerButton/WaitingSign/Dots").GetComponent<UISprite>().color);	// the human waits
 
+		Random.InitState(2);	// the computers' picks from here on: this seed's hold the last power-up
 		Run("click BtnPlay");
 		Engine.Run(1f);
 		Assert.Equal(new[] { 2, 2, 2 }, cGame.Players.Where(p => p.Desc.IsAI()).Select(p => p.PowerUpSlots.Length));	// as many as the human's combo, at most 2

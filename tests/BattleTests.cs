@@ -17,11 +17,14 @@ public class BattleTests
 		Engine.Run(2f);
 		Assert.Equal(1, cSettings.NumPlayedBattlesToday);	// one battle started, counted once
 		Assert.Equal("75 SECONDS", Program.Find("MCT_mode/Text2/Label").GetComponent<UILabel>().text);
+		Assert.All(cGame.Players, p => Assert.Equal(new Color(p.MyColor.r / 255f, p.MyColor.g / 255f, p.MyColor.b / 255f, 0.5f), p.PlayerMesh.Find("BigBrush").GetComponent<Renderer>().material.color));
 
 		// The countdown ends at about 4.5 s; the keyboard human then steers in circles.
 		Input.SetAxis("Horizontal", 1f);
 		Engine.Run(77f);
 		Assert.True(cGame.GameType.IsPlaying);
+		cGame.PaintMap.DrawCapsule(100, 300, 100, 200, 10, cPaintMap.GetColorFromIndex(1));	// drawn downwards
+		Assert.Equal(1, cGame.PaintMap.GetColorIndex(100, 250));
 		Assert.All(cGame.Players, p => Assert.True(cGame.PaintMap.GetColorCoveragePct(p.ColorIndex) > 0.01f));
 		Assert.All(cGame.Players, p => Assert.True(p.Score > 0));	// the checkpoints' rank points
 		Engine.Run(2f);

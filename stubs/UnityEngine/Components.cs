@@ -91,6 +91,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing && pausedAt < 0 && clip != null && (loop || time < clip.length); } }
 		public void Play() { playing = true; pausedAt = -1f; startedAt = Time.realtimeSinceStartup; }
 		public void Pause() { if (playing && pausedAt < 0) pausedAt = Time.realtimeSinceStartup; }
+		public void UnPause() { if (playing && pausedAt >= 0) { startedAt += Time.realtimeSinceStartup - pausedAt; pausedAt = -1f; } }
 		public void Stop() { playing = false; pausedAt = -1f; }
 		void Awake() { if (playOnAwake) Play(); }
 	}
