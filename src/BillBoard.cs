@@ -3,7 +3,7 @@ using UnityEngine;
 public class BillBoard : MonoBehaviour {
 
 	public Camera TargetCamera;
-	private Vector2 vRightInitial;
+	private Vector3 vRightInitial;
 	public bool FollowAxis = false;
 	
 	// Use this for initialization

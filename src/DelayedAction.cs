@@ -23,7 +23,7 @@ public class DelayedAction : MonoBehaviour {
 
     protected void OnEnable() { if (enabled && Trigger == ActivationTrigger.OnEnable) StartCounter(); }
     void OnClick() { if (enabled && Trigger == ActivationTrigger.OnClick) StartCounter(); }
-    void OnStart() { if (enabled && Trigger == ActivationTrigger.OnStart) StartCounter(); }
+    void Start() { if (enabled && Trigger == ActivationTrigger.OnStart) StartCounter(); }
     void OnHover(bool isOver) { if(enabled && isOver && Trigger == ActivationTrigger.OnHover) StartCounter(); if(enabled && !isOver && Trigger == ActivationTrigger.OnExitHover) StartCounter();}
     void OnPress() { if (enabled && Trigger == ActivationTrigger.OnPress) StartCounter(); }
     void OnActivate() { if (enabled && Trigger == ActivationTrigger.OnActivate) StartCounter(); }

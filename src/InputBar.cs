@@ -60,7 +60,7 @@ public class InputBar : MonoBehaviour {
 		float RDT = RealTime.deltaTime;
 
 		UpdateTouchID();
-		IsSelected = HasAnyTouchInside() || TouchId > 0;
+		IsSelected = HasAnyTouchInside() || TouchId >= 0;
 		
 		float TargetAlpha = IsSelected? MaxAlpha: MinAlpha;
 		float Alpha = Widget.alpha;

@@ -138,7 +138,7 @@ public class InputJoystick : MonoBehaviour {
 		{
 			int idx = GetSelectedTouchIndex();
 			
-			if (idx >= 0 && (Input.touches[idx].phase == TouchPhase.Canceled || Input.touches[idx].phase == TouchPhase.Ended) )
+			if (idx < 0 || Input.touches[idx].phase == TouchPhase.Canceled || Input.touches[idx].phase == TouchPhase.Ended)
 			{
 				TouchId = -1;
 			}

@@ -98,6 +98,7 @@ public class ScrClashMobResult : MonoBehaviour
 		Score = Mathf.Min (Score + Increment, ScrClashMob.CurrentClashMob.ScoreTarget);
       
 	    StartCoroutine( UpdateScore(ScrClashMob.CurrentClashMob.ScoreCurrent, Score, ScrClashMob.CurrentClashMob.ScoreTarget) );
+		ScrClashMob.CurrentClashMob.ScoreCurrent = Score;	// kept even if the screen closes before the count-up ends
 		
 		if (Increment > 0)
         {

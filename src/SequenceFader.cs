@@ -20,6 +20,7 @@ public class SequenceFader : MonoBehaviour {
         // Starting at -1 makes the first EnableNextChild land on child 0, which is already at
         // MaxAlpha.
         CurrentEnabledChild = -1;
+        nextWidgets = null;	// the child shown before a disable does not fade out again
 
         for (int ChildIndex = 0, EndChildIndex = this.transform.childCount; ChildIndex < EndChildIndex; ++ChildIndex)
         {
@@ -84,7 +85,7 @@ public class SequenceFader : MonoBehaviour {
         if (T >= ChildTransitionTime)
             EnableNextChild();
         else
-        if (T <= TransitionTime)
+        if (T <= TransitionTime + RealTime.deltaTime)	// the frame that passes TransitionTime sets the final alphas
             UpdateAlphas();
     }
 }

@@ -357,9 +357,9 @@ public class Tools
     public static float ParseFloat(string SettingsDesc, string Key)
     {
         // Returns 0 when the key is missing or nothing parses.
-        string FloatStr = ParseToken(SettingsDesc, Key, ".{}", "0123456789.");
+        string FloatStr = ParseToken(SettingsDesc, Key, "{}", "0123456789.");
         float Value;
-        if (!float.TryParse(FloatStr, out Value))
+        if (!float.TryParse(FloatStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Value))
             return 0;
 
         return Value;

@@ -31,7 +31,7 @@ public class UIButtonActivateEx : DelayedAction
             {
                 (obj as Collider).enabled = true;
             }
-            if (obj as AudioSource != null && (obj as AudioSource).enabled)
+            if (obj as AudioSource != null)
             {
                 AudioSource Source = (obj as AudioSource);
                 if (!Source.enabled)

@@ -311,7 +311,7 @@ public class scrTournamentScore : MonoBehaviour
 		}
 
 		PlayerRoot.FindChild("Lane/Can/CanShadow").GetComponent<UIWidget>().color = new Color ( Color.r, Color.g, Color.b, 0.627451f );	// 160 over 255
-		PlayerRoot.FindChild("Lane/Can/finish").GetComponent<UIWidget>().color = new Color ( Color.r, Color.g, Color.b, 255 );	// 255 over 255
+		PlayerRoot.FindChild("Lane/Can/finish").GetComponent<UIWidget>().color = new Color ( Color.r, Color.g, Color.b, 1f );	// 255 over 255
 	}
 	
 

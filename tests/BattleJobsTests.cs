@@ -111,8 +111,12 @@ public class BattleJobsTests
 			Input.touches = new[] { new Touch { fingerId = 1, position = new Vector2(900 + f * 8, 360), phase = f == 0 ? TouchPhase.Began : TouchPhase.Moved } };
 			Engine.Frame();
 		}
-		Assert.True(Program.Find("Joystick1/Thumb").activeSelf);
+		GameObject thumb = Program.Find("Joystick1/Thumb");
+		Assert.True(thumb.activeSelf);
 		Assert.True(P(0).mTransform.forward.x > 0.9f);	// the finger moved right
+		Input.touches = new Touch[0];	// the finger is gone without an Ended phase
+		Engine.Frame();
+		Assert.False(thumb.activeSelf);
 	}
 
 	[Fact]

@@ -98,6 +98,13 @@ public class SettingsFlowTests
 		Assert.True(Active("Store"));
 		Assert.False(Active("MainMenu"));
 
+		// An action on the start trigger runs after its delay and enables and plays a disabled sound.
+		AudioSource sound = Kit.Audio(Kit.Obj("Sound", Program.Find("UI Root")), 2f);
+		sound.enabled = false;
+		Kit.Switch(sound.gameObject, DelayedAction.ActivationTrigger.OnStart, 0.5f, new Object[] { sound });
+		Run("wait 1");
+		Assert.True(sound.enabled && sound.isPlaying);
+
 		DialogBox.Instance.ShowDialogBox("Saved", DialogBoxOptions.OK);
 		Assert.Equal("SAVED", Program.Find("Dialog/Anchor/NoteBook/Label").GetComponent<UILabel>().text);
 		Assert.False(Active("DialogBox/Dialog/Anchor/NoteBook/btCancel"));
@@ -160,6 +167,14 @@ public class SettingsFlowTests
 		Assert.Equal(0.008f, shadow.transform.position.y, 3);
 		Assert.Equal(0.5f, shadow.color.a, 3);		// the spawner stands on the floor
 		Assert.Equal(1f, MenuScreen_HUD.HUD.PowerUp_ProgressCircle.fillAmount, 3);	// the HUD's circle filled
+		// One that turns about its own axis keeps that axis, also when it runs in depth.
+		BillBoard axis = Kit.Obj("Axis").AddComponent<BillBoard>();
+		axis.FollowAxis = true;
+		axis.transform.position = Camera.main.transform.position + new Vector3(10, 0, 0);
+		axis.transform.eulerAngles = new Vector3(0, 90, 0);
+		Vector3 right = axis.transform.right;
+		Engine.Frame();
+		Assert.True(Vector3.Dot(axis.transform.right, right) > 0.99f);
 		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
 	}
 }
