@@ -13,6 +13,14 @@ public class SocialFacebook {
 	protected const int MaxUserInfoRetries = 3;
 	protected int UserInfoRetries = 0;
 
+	// After a failed user-info request: true while it may be asked again, else reports the failed sign-in
+	protected bool AskUserInfoAgain() {
+		if (++UserInfoRetries <= MaxUserInfoRetries) return true;
+		UserInfoRetries = 0;
+		SocialManager.OnAuthentificationEvent(false);
+		return false;
+	}
+
 	public virtual void LogIn() {
 		SocialManager.OnAuthentificationEvent(true); // test purposes only
 	}
@@ -77,12 +85,8 @@ public class SocialFacebookSDK : SocialFacebook {
 		Debug.Log("FB: APICallback");
 		if (!string.IsNullOrEmpty(result.Error)) {
 			Debug.LogError(result.Error);
-			if (++UserInfoRetries <= MaxUserInfoRetries) {
+			if (AskUserInfoAgain())
 				Facebook.Unity.FB.API("/me?fields=id,name,email,friends.limit(400).fields(id,name)", Facebook.Unity.HttpMethod.GET, APICallback);
-				return;
-			}
-			UserInfoRetries = 0;
-			SocialManager.OnAuthentificationEvent(false);
 			return;
 		}
 		UserInfoRetries = 0;
@@ -120,13 +124,10 @@ public class SocialFacebookWeb : SocialFacebook {
 	void OnReceivedUserInfo(bool result, LitJson.JsonData reply) {
 		FacebookWeb.onGraphRequest -= OnReceivedUserInfo;
 		if (!result) { // try to ask again for user info, a few times
-			if (++UserInfoRetries <= MaxUserInfoRetries) {
+			if (AskUserInfoAgain()) {
 				FacebookWeb.onGraphRequest += OnReceivedUserInfo;
 				FacebookWeb.graphRequest("/me?fields=id,name,email,friends.limit(400).fields(id,name)");
-				return;
 			}
-			UserInfoRetries = 0;
-			SocialManager.OnAuthentificationEvent(false);
 			return;
 		}
 		UserInfoRetries = 0;

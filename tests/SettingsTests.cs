@@ -24,8 +24,9 @@ public class SettingsTests
 		System.Globalization.CultureInfo comma = (System.Globalization.CultureInfo)culture.Clone();
 		comma.NumberFormat.NumberDecimalSeparator = ",";
 		System.Globalization.CultureInfo.CurrentCulture = comma;	// a device that writes a decimal comma
-		string text = cSettings.Serialize();
-		System.Globalization.CultureInfo.CurrentCulture = culture;
+		string text;
+		try { text = cSettings.Serialize(); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
 		cSettings.LoadPlayerDescriptors();
 		cSettings.GameType = eGameModality.MORE_COVER_IN_TIME;
