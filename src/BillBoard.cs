@@ -30,10 +30,10 @@ public class BillBoard : MonoBehaviour {
 		} 
 		
 		//get up vector parallel to image plane
-		Vector3 dirToTarget2 = TargetCamera.transform.position - transform.position;
-		Vector3 up2 = -Vector3.Cross (dirToTarget2, TargetCamera.transform.right).normalized;
+		Vector3 dirToCamera = TargetCamera.transform.position - transform.position;
+		Vector3 upOnImagePlane = -Vector3.Cross (dirToCamera, TargetCamera.transform.right).normalized;
 		
-		transform.rotation = Quaternion.LookRotation(dirToTarget2,up2);
+		transform.rotation = Quaternion.LookRotation(dirToCamera,upOnImagePlane);
 	}
 
 }

@@ -40,24 +40,24 @@ public class InputJoystick : MonoBehaviour {
 		}
 		else
 		{		
-			float aux = 0.2f;
+			float EdgeSize = 0.2f;
 		
 			switch ( PlayerControl)
 			{
 				case BrushCtrl.HUMAN_1:
-					BarRect = new Rect(Screen.width * (1f-aux), Screen.height * aux, Screen.width * aux, Screen.height * (1f - 2f*aux));
+					BarRect = new Rect(Screen.width * (1f-EdgeSize), Screen.height * EdgeSize, Screen.width * EdgeSize, Screen.height * (1f - 2f*EdgeSize));
 					break;
 
 				case BrushCtrl.HUMAN_2:
-					BarRect = new Rect(0, Screen.height * aux, Screen.width * aux, Screen.height * (1f - 2f*aux));
+					BarRect = new Rect(0, Screen.height * EdgeSize, Screen.width * EdgeSize, Screen.height * (1f - 2f*EdgeSize));
 					break;
 
 				case BrushCtrl.HUMAN_3:
-					BarRect = new Rect(Screen.width * aux, 0, Screen.width * (1f- 2f*aux), Screen.height * aux);
+					BarRect = new Rect(Screen.width * EdgeSize, 0, Screen.width * (1f- 2f*EdgeSize), Screen.height * EdgeSize);
 					break;
 
 				default:
-					BarRect = new Rect(Screen.width * aux, Screen.height * (1f-aux), Screen.width * (1f- 2f*aux), Screen.height * aux);
+					BarRect = new Rect(Screen.width * EdgeSize, Screen.height * (1f-EdgeSize), Screen.width * (1f- 2f*EdgeSize), Screen.height * EdgeSize);
 					break;
 			}
 		}

@@ -26,16 +26,16 @@ public class ManageClashMob : MonoBehaviour
             return;
         }
 
-        Transform Enabled2 = this.transform.FindChild("Enabled");
-        Transform Disabled2 = this.transform.FindChild("Disabled");
-        Enabled2.gameObject.SetActive(true);
-        Disabled2.gameObject.SetActive(false);
+        Transform EnabledRoot = this.transform.FindChild("Enabled");
+        Transform DisabledRoot = this.transform.FindChild("Disabled");
+        EnabledRoot.gameObject.SetActive(true);
+        DisabledRoot.gameObject.SetActive(false);
 
-        UISlider Slider = Enabled2.FindChild("Slider").GetComponent<UISlider>();
+        UISlider Slider = EnabledRoot.FindChild("Slider").GetComponent<UISlider>();
         float pct = ClashMob.ScoreTarget <= 0 ? 0.0f : Mathf.Clamp01((float)ClashMob.ScoreCurrent / (float)ClashMob.ScoreTarget);
         Slider.value = pct;
 
-        UILabel Label = Enabled2.FindChild("LabelTime").GetComponent<UILabel>();
+        UILabel Label = EnabledRoot.FindChild("LabelTime").GetComponent<UILabel>();
         int RemainingSeconds = (int)Mathf.Max(60.0f, ClashMob.EndTime - Time.realtimeSinceStartup);
 
         if (RemainingSeconds < 3600)

@@ -23,15 +23,15 @@ public class MenuScreenBattle_CharacterSetup : MonoBehaviour
         CH_Locked.SetActive(isLocked);
 
         // Colorizar los sprites del pack. Los colores no se pueden hacer en el inspector porque dependen de cada player, y no son estáticos. Se hace desde el script "PurchasablePack" pero necesita estar activo
-        Color aux = cPaintMap.GetColorFromIndex ( MenuScreenBattle_MainSetup.CurrentPlayer.ColorIndex );
+        Color CurrentPlayerColor = cPaintMap.GetColorFromIndex ( MenuScreenBattle_MainSetup.CurrentPlayer.ColorIndex );
 
         UISprite[] AllSprites = US_Brushes.GetComponentsInChildren<UISprite>(true);
         for ( int i = 0, c = AllSprites.Length; i < c; ++i)
-        AllSprites[i].color = aux;
+        AllSprites[i].color = CurrentPlayerColor;
         
         AllSprites = CH_Brushes.GetComponentsInChildren<UISprite>(true);
         for ( int i = 0, c = AllSprites.Length; i < c; ++i)
-        AllSprites[i].color = aux;
+        AllSprites[i].color = CurrentPlayerColor;
 
         // Refrescar por si no se ha hecho todavía la llamada a la tienda
         if ( isLocked)

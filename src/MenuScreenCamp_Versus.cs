@@ -91,22 +91,22 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
     {
         Transform Pathern_Circle;
         Transform sprite;
-        Vector3 Vect_Temp;
+        Vector3 RadiusScale;
 
         switch (HumanDescriptor.Radius)
         {
             case ePlayerRadius.SMALL:
-                Vect_Temp = new Vector3(0.6f, 0.6f, 1.5f);
+                RadiusScale = new Vector3(0.6f, 0.6f, 1.5f);
                 break;
             case ePlayerRadius.NORMAL:
-                Vect_Temp = new Vector3(1.1f, 1.1f, 1f);
+                RadiusScale = new Vector3(1.1f, 1.1f, 1f);
                 break;
             case ePlayerRadius.BIG:
-                Vect_Temp = new Vector3(1.7f, 1.7f, 1f);
+                RadiusScale = new Vector3(1.7f, 1.7f, 1f);
                 break;
             default:
                 // Any other radius falls back to a scale of 1.
-                Vect_Temp = new Vector3(1f, 1f, 1f);
+                RadiusScale = new Vector3(1f, 1f, 1f);
                 break;
         }
 
@@ -114,7 +114,7 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
         HumanPlayer.SetActive(true);
         for (int i = 0; i < Pathern_Circle.childCount; i++)
         {
-            Pathern_Circle.localScale = Vect_Temp;
+            Pathern_Circle.localScale = RadiusScale;
             sprite = Pathern_Circle.GetChild(i);
             UpdateSpeed(Pathern_Circle, HumanDescriptor.Speed);
             UISprite PlayerMesh = sprite.GetComponent<UISprite>();
@@ -128,21 +128,21 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
     {
         Transform Pathern_Circle;
         Transform sprite;
-        Vector3 Vect_Temp;
+        Vector3 RadiusScale;
 
         switch (Desc.Radius)
         {
             case ePlayerRadius.SMALL:
-                Vect_Temp = new Vector3(0.6f, 0.6f, 1.5f);
+                RadiusScale = new Vector3(0.6f, 0.6f, 1.5f);
                 break;
             case ePlayerRadius.NORMAL:
-                Vect_Temp = new Vector3(1.1f, 1.1f, 1f);
+                RadiusScale = new Vector3(1.1f, 1.1f, 1f);
                 break;
             case ePlayerRadius.BIG:
-                Vect_Temp = new Vector3(1.7f, 1.7f, 1f);
+                RadiusScale = new Vector3(1.7f, 1.7f, 1f);
                 break;
             default:
-                Vect_Temp = new Vector3(1f, 1f, 1f);
+                RadiusScale = new Vector3(1f, 1f, 1f);
                 break;
         }
 
@@ -157,7 +157,7 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
                 AIMates[AIMateIndex].SetActive(true);
                 for (int i = 0; i < Pathern_Circle.childCount; i++)
                 {
-                    Pathern_Circle.localScale = Vect_Temp;
+                    Pathern_Circle.localScale = RadiusScale;
                     sprite = Pathern_Circle.GetChild(i);
                     UpdateSpeed(Pathern_Circle, Desc.Speed);
                     UISprite PlayerMesh = sprite.GetComponent<UISprite>();
@@ -172,7 +172,7 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
                 AIPlayers[AIPlayerIndex].SetActive(true);
                 for (int i = 0; i < Pathern_Circle.childCount; i++)
                 {
-                    Pathern_Circle.localScale = Vect_Temp;
+                    Pathern_Circle.localScale = RadiusScale;
                     sprite = Pathern_Circle.GetChild(i);
                     UpdateSpeed(Pathern_Circle, Desc.Speed);
                     UpdateAILevel(AIPlayers[AIPlayerIndex].transform.FindChild("ListStar"), Desc.CtrlType);
@@ -191,9 +191,9 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
         {
             GameObject PowerUp = PowerUps.GetChild(i).gameObject;
             // A power-up is shown only if its GameObject name appears in PowerUpsAvailable.
-            bool vActive = System.Array.IndexOf(cSettings.PowerUpsAvailable, PowerUp.name) >= 0;
+            bool IsAvailable = System.Array.IndexOf(cSettings.PowerUpsAvailable, PowerUp.name) >= 0;
 
-            PowerUp.SetActive(vActive);
+            PowerUp.SetActive(IsAvailable);
         }
 
 		int iLength = cSettings.PowerUpsAvailable.Length;

@@ -87,11 +87,11 @@ public class MenuScreen_HUD : MonoBehaviour
 	}
 
 	void							Initialize_ColorBars	() {
-		int				NumHumans			= cGame.Players.Count;
+		int				NumPlayers			= cGame.Players.Count;
 		ColorBars.Clear();
 		for (int a = 0, Max = Object_ColorBarsTable.childCount; a < Max; a++) {
 			Transform mColorBar		= Object_ColorBarsTable.GetChild(a);
-			if(a >= NumHumans) {
+			if(a >= NumPlayers) {
 				mColorBar.gameObject.SetActive(false);
 				continue;
 			}
@@ -239,12 +239,12 @@ public class MenuScreen_HUD : MonoBehaviour
 
 	#region COLOR BARS
     void                                    Update_ColorBars () {
-        float                   HalfScreenWidth     = 0.3f * Screen.width;
+        float                   FullCoverWidth      = 0.3f * Screen.width;
         float                   ExtraWidthPerBar    = 53;
         for (int a = 0, Max = ColorBars.Count; a < Max; ++a) {
             UIWidget            colorBar            = ColorBars[a];
             float               PaintMapSquaresPct  = cGame.PaintMap.GetColorCoveragePct(cGame.Players[a].ColorIndex);
-            colorBar.width                          = (int)(HalfScreenWidth * PaintMapSquaresPct + ExtraWidthPerBar);
+            colorBar.width                          = (int)(FullCoverWidth * PaintMapSquaresPct + ExtraWidthPerBar);
         }
     }
 	#endregion

@@ -41,7 +41,7 @@ public class ScrCampaignLose : MonoBehaviour
         int Score = cGame.Players[HumanIndex].Score;
 		
 		string EventName = "Loose";
-		var PhotonEventData = new System.Collections.Generic.Dictionary<string, object>()
+		var EventData = new System.Collections.Generic.Dictionary<string, object>()
 		{
 			{"Level", cSettings.LevelNum},
 			{"Score", Score},
@@ -49,7 +49,7 @@ public class ScrCampaignLose : MonoBehaviour
 			{"Gametype", cSettings.GameType.ToString()}
 		};
 										
-		UnityEngine.Analytics.Analytics.CustomEvent(EventName, PhotonEventData);
+		UnityEngine.Analytics.Analytics.CustomEvent(EventName, EventData);
 		
         if (cSettings.CurrentCampaignLevelIsInSwamp && CurrentLevelScore <= 0)
         {

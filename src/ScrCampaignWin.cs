@@ -33,7 +33,7 @@ public class ScrCampaignWin : MonoBehaviour
         int CurrentScore = cGame.Players[HumanPlayerIndex].Score;
 		
 		string EventName = "Win";
-		var PhotonEventData = new System.Collections.Generic.Dictionary<string, object>()
+		var EventData = new System.Collections.Generic.Dictionary<string, object>()
 		{
 			{"Level", cSettings.LevelNum},
 			{"Score", CurrentScore},
@@ -41,7 +41,7 @@ public class ScrCampaignWin : MonoBehaviour
 			{"Gametype", cSettings.GameType.ToString()}
 		};
 										
-		UnityEngine.Analytics.Analytics.CustomEvent(EventName, PhotonEventData);
+		UnityEngine.Analytics.Analytics.CustomEvent(EventName, EventData);
 		
 		InitializePlayerSprite();
 		InitializeLevelNum();

@@ -98,7 +98,7 @@ public class cCamera : MonoBehaviour
         // Interpolate Camera Point
         CurrentTarget = VInterpTo(CurrentTarget, TargetPoint, 10 * Time.deltaTime);
                 
-        float maxLenght, MaxLenght = 60.0f;
+        float ViewDistance, MaxLenght = 60.0f;
         Vector3 DirToCamera = new Vector3(0, Mathf.Sin(CameraPitch * Mathf.Deg2Rad), -Mathf.Cos(CameraPitch * Mathf.Deg2Rad));
 
         // Check all players
@@ -108,9 +108,9 @@ public class cCamera : MonoBehaviour
             if (!p.IsPlaying())
                 continue;
 
-            maxLenght = GetViewDistance(p.mTransform, CurrentTarget, DirToCamera);
-            if (MaxLenght < maxLenght)
-                MaxLenght = maxLenght;
+            ViewDistance = GetViewDistance(p.mTransform, CurrentTarget, DirToCamera);
+            if (MaxLenght < ViewDistance)
+                MaxLenght = ViewDistance;
         }
 
         // Check All Powerups
@@ -118,9 +118,9 @@ public class cCamera : MonoBehaviour
         {
             cPowerUpSpawner p = cGame.GameType.PowerUpSpawners[i];
             
-            maxLenght = GetViewDistance(p.mTransform, CurrentTarget, DirToCamera);
-            if (MaxLenght < maxLenght)
-                MaxLenght = maxLenght;
+            ViewDistance = GetViewDistance(p.mTransform, CurrentTarget, DirToCamera);
+            if (MaxLenght < ViewDistance)
+                MaxLenght = ViewDistance;
         }
         
         // Keep current Camera Radius --> Teleport

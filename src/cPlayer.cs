@@ -586,11 +586,11 @@ public class cPlayer : MonoBehaviour
         int CachedPlayerNumber = cGame.Players.Count;
         for(int Idx = 0; Idx < CachedPlayerNumber; ++Idx)
         {
-			cPlayer LocalPlayer = cGame.Players[Idx];
-            if(LocalPlayer.ColorIndex == ColorIndex)
+			cPlayer OtherPlayer = cGame.Players[Idx];
+            if(OtherPlayer.ColorIndex == ColorIndex)
                 continue;
 
-            if(LocalPlayer.HasPowerUps())
+            if(OtherPlayer.HasPowerUps())
                 return true;
         }
 

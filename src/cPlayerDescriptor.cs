@@ -114,15 +114,15 @@ public class cPlayerDescriptor
         if (idx < 0)
             return;
 
-        cPlayer p2 = cGame.CreatePlayer(idx, false);
-        p2.mTransform.parent = cGame.Game.ParentPlayersObject;
-        p2.PlayerMesh = pPlayer.PlayerMesh;
-        p2.PlayerMesh.parent = p2.mTransform;
-        p2.PlayerMesh.localPosition = Vector3.zero;
-        p2.PlayerMesh.localRotation = Quaternion.identity;
+        cPlayer NewPlayer = cGame.CreatePlayer(idx, false);
+        NewPlayer.mTransform.parent = cGame.Game.ParentPlayersObject;
+        NewPlayer.PlayerMesh = pPlayer.PlayerMesh;
+        NewPlayer.PlayerMesh.parent = NewPlayer.mTransform;
+        NewPlayer.PlayerMesh.localPosition = Vector3.zero;
+        NewPlayer.PlayerMesh.localRotation = Quaternion.identity;
         GameObject.Destroy(cGame.Players[idx].gameObject);
-        cGame.Players[idx] = p2;
-        p2.Initialize(this, (byte)idx);
+        cGame.Players[idx] = NewPlayer;
+        NewPlayer.Initialize(this, (byte)idx);
     }
 
     public static string GetSpriteNameOfMeshType(ePlayerMesh MeshType)

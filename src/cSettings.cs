@@ -130,13 +130,13 @@ class cSettings {
 		int Pos = 0;
 		ObstacleManagers.Clear();
 		while (true) {
-			string Temp = Tools.ParseKey_Section(Data, "Obstacle", Pos);
-			if (string.IsNullOrEmpty(Temp)) break;
+			string ObstacleSection = Tools.ParseKey_Section(Data, "Obstacle", Pos);
+			if (string.IsNullOrEmpty(ObstacleSection)) break;
 			
-			Pos = Data.IndexOf("Obstacle=", Pos) + Temp.Length + 2;
+			Pos = Data.IndexOf("Obstacle=", Pos) + ObstacleSection.Length + 2;
 			ObstacleManager OMgr = new ObstacleManager();
 
-			OMgr.DeSerialize(Temp);
+			OMgr.DeSerialize(ObstacleSection);
 
 			ObstacleManagers.Add(OMgr);
         }
@@ -158,11 +158,11 @@ class cSettings {
 			Pos += "Player=".Length;
 			string Section = Tools.ReadSection(Descriptor, Pos);
 			
-			cPlayerDescriptor Radar = new cPlayerDescriptor(ePlayerRadius.NORMAL, ePlayerSpeed.USE_RADIUS, 1, BrushCtrl.AI_NORMAL, ePlayerMesh.Roller, false);
-			Radar.Deserialize(Section);
-			Radar.bActive = true;
+			cPlayerDescriptor PlayerDesc = new cPlayerDescriptor(ePlayerRadius.NORMAL, ePlayerSpeed.USE_RADIUS, 1, BrushCtrl.AI_NORMAL, ePlayerMesh.Roller, false);
+			PlayerDesc.Deserialize(Section);
+			PlayerDesc.bActive = true;
 			
-			Result.Add( Radar);
+			Result.Add( PlayerDesc);
 		}
 		
 		return Result;
