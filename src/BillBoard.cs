@@ -20,10 +20,8 @@ public class BillBoard : MonoBehaviour {
 		//look directly at the target
 		if(FollowAxis)
 		{
-			Vector3 up;
 			Vector3 dirToTarget = TargetCamera.transform.position - transform.position;
-			Vector3 vRight = vRightInitial;
-			up = -Vector3.Cross (dirToTarget, vRight).normalized;
+			Vector3 up = -Vector3.Cross (dirToTarget, vRightInitial).normalized;
 			dirToTarget=dirToTarget.normalized;
 			transform.rotation = Quaternion.LookRotation(dirToTarget,up);
 			return;

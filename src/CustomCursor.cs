@@ -23,7 +23,7 @@ public class CustomCursor : MonoBehaviour {
     private Transform[] TrailSteps = new Transform[20];
     private UISprite[] TrailStepsSprites = new UISprite[20];
     private Color ColorSelected = new Color(Color.green.r, Color.green.g, Color.green.b, 1f);
-    private Color ColorUnSelected = new Color((1.0f * 234) / 255, (1.0f * 18) / 255, (1.0f * 18) / 255, 1f);
+    private Color ColorUnSelected = new Color(234 / 255f, 18 / 255f, 18 / 255f, 1f);
 
     public void Start() {
         LastMousePos = Input.mousePosition;
@@ -139,7 +139,7 @@ public class CustomCursor : MonoBehaviour {
 
             float Angle = Random.Range(0, 360);
             // Scale runs from 1 at step 0 down to 0.525 at step 19.
-            float Scale = Mathf.Lerp(1f, 0.5f, (float)i/(float)TrailSteps.Length);
+            float Scale = Mathf.Lerp(1f, 0.5f, (float)i / TrailSteps.Length);
             AddChild(go.transform, true, Angle, Scale);
             AddChild(go.transform, false, Angle, Scale);
 
@@ -150,7 +150,7 @@ public class CustomCursor : MonoBehaviour {
     }
 
     private void AddChild(Transform Parent, bool IsStroke, float Angle, float Scale) {
-        Transform Child = Transform.Instantiate(SpritePrefab) as Transform;
+        Transform Child = Transform.Instantiate(SpritePrefab);
         Child.parent = Parent;
         UISprite reference = Child.GetComponent<UISprite>();
         reference.MakePixelPerfect();

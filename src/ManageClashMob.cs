@@ -32,7 +32,7 @@ public class ManageClashMob : MonoBehaviour
         DisabledRoot.gameObject.SetActive(false);
 
         UISlider Slider = EnabledRoot.FindChild("Slider").GetComponent<UISlider>();
-        float pct = ClashMob.ScoreTarget <= 0 ? 0.0f : Mathf.Clamp01((float)ClashMob.ScoreCurrent / (float)ClashMob.ScoreTarget);
+        float pct = ClashMob.ScoreTarget <= 0 ? 0.0f : Mathf.Clamp01((float)ClashMob.ScoreCurrent / ClashMob.ScoreTarget);
         Slider.value = pct;
 
         UILabel Label = EnabledRoot.FindChild("LabelTime").GetComponent<UILabel>();
@@ -116,7 +116,7 @@ public class ManageClashMob : MonoBehaviour
     {
         if (Point.x >= x1 && Point.x <= x2 && Point.y >= y1 && Point.y <= y2) return true;
 
-        Vector3 ScreenCenter = new Vector3((1.0f* Screen.width) / 2, (1.0f *Screen.height) / 2);
+        Vector3 ScreenCenter = new Vector3(Screen.width / 2f, Screen.height / 2f);
         Vector3 Direction = (Point - ScreenCenter).normalized;
 
         float Scale = 1e6f;

@@ -203,7 +203,7 @@ public class MenuScreenCamp_Versus : UnityEngine.MonoBehaviour
         // This centres the row by shifting it left by half of (count − 1) cells. For example,
         // cellWidth 100, 5 power-ups and scale 1 give x = -200. It uses the array length, so every
         // available name needs a matching child.
-        PowerUps.localPosition = new Vector3(((-grid.cellWidth * ((float)iLength-1)) * 0.5f) * PowerUps.localScale.x, PowerUps.localPosition.y, PowerUps.localPosition.z);
+        PowerUps.localPosition = new Vector3(((-grid.cellWidth * (iLength-1)) * 0.5f) * PowerUps.localScale.x, PowerUps.localPosition.y, PowerUps.localPosition.z);
         // At seven or fewer the row fits and dragging is turned off. This method never turns
         // dragging back on.
         if (iLength <= 7) 

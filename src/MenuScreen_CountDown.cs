@@ -97,7 +97,7 @@ public class MenuScreen_CountDown : MonoBehaviour
             case eGameModality.MORE_COVER_IN_TIME:
                 ObjMode = Object_CountDownSequence.transform.FindChild("MCT_mode").gameObject;
                 UILabel Label = ObjMode.transform.FindChild("Text2/Label").GetComponent<UILabel>();
-                Label.text = "" + ((cGameType_MoreCoverInTime)cGame.GameType).TotalTime + " SECONDS";
+                Label.text = cGame.GameType.TotalTime + " SECONDS";
                 break;
 
             case eGameModality.INK_SURVIVAL:

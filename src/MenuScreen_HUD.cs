@@ -43,7 +43,7 @@ public class MenuScreen_HUD : MonoBehaviour
 
 		if(cSettings.SessionType != eSessionType.BATTLE) {
 			LocKey		= cSettings.GameType.ToString().Replace('_', ' ');
-			Object_GameTypeName.GetComponent<UILabel>().text = LocKey;
+			Object_GameTypeName.text = LocKey;
 			loc			= Object_GameTypeName.GetComponent<Localize>();
 			
 			loc.Term	= LocKey;
@@ -135,7 +135,7 @@ public class MenuScreen_HUD : MonoBehaviour
 			mPowerUpSprite.spriteName	= mPowerUpType.name;
 			
 			// Decrease the alpha of not filled slots
-			mPowerUpSprite.alpha		= 1f - Mathf.Clamp01((float)a / 3f);
+			mPowerUpSprite.alpha		= 1f - Mathf.Clamp01(a / 3f);
 
 			// If it is the first slot and there is any power then show it in the human slot
 			if(a == 0 && Player.Desc.IsLocalHuman() && Player.PowerUpSlots[0] >= 0)
@@ -173,7 +173,7 @@ public class MenuScreen_HUD : MonoBehaviour
 
 			mPowerUpSlot.SetActive(true);
 			// Change alpha
-			float alpha		= 1f - Mathf.Clamp01( (float)(a - firstEmptySlot) / 3f);
+			float alpha		= 1f - Mathf.Clamp01( (a - firstEmptySlot) / 3f);
 			TweenAlpha.Begin(mPowerUpSlot, 0.5f, alpha);
 		}
 

@@ -9,7 +9,7 @@ public class ScoreList : MonoBehaviour
 
 	public virtual void OnEnable () {
 		ShowScores();
-		LabelCameraType.text = "" + cGame.pCamera.CameraType.ToString().Substring(5);
+		LabelCameraType.text = cGame.pCamera.CameraType.ToString().Substring(5);
 	}
 
 	public virtual void InitScore () {
@@ -23,9 +23,9 @@ public class ScoreList : MonoBehaviour
 		
 		for(int i = 0; i < 8; i++){
 			if(i < numPlayers) {
-				int NumColors		= cSettings.PlayerDescriptors[i].ColorIndex;
+				byte ColorIndex		= cSettings.PlayerDescriptors[i].ColorIndex;
 				
-				colorTemp					= cPaintMap.GetColorFromIndex((byte)NumColors);
+				colorTemp					= cPaintMap.GetColorFromIndex(ColorIndex);
 				ScoreSpriteList[i].color		= new Color(colorTemp.r, colorTemp.g, colorTemp.b, 0.784f);
 				ScoreSpriteList[i].transform.parent.GetComponent<UISlider>().value = 1;
 				MainScoreSprites[i].color		= new Color(colorTemp.r, colorTemp.g, colorTemp.b, 255.0f/255.0f);
@@ -51,6 +51,6 @@ public class ScoreList : MonoBehaviour
 
 	public void ToogleCameraMode () {
 		cGame.pCamera.CameraType					= (cCamera.eCameraType)(1-(int)cGame.pCamera.CameraType);
-		LabelCameraType.text					= "" + cGame.pCamera.CameraType.ToString().Substring(5);;
+		LabelCameraType.text					= cGame.pCamera.CameraType.ToString().Substring(5);
 	}
 }

@@ -116,7 +116,7 @@ public class ScrCampaignLose : MonoBehaviour
 	    WinnerSplash.color = WinningColor;
 
         byte HumanColorIndex = cPaintMap.GetColorOfHuman();
-        Color LooserColor = cPaintMap.GetColorFromIndex((byte)HumanColorIndex);
+        Color LooserColor = cPaintMap.GetColorFromIndex(HumanColorIndex);
         ePlayerMesh LooserMesh = cPaintMap.GetMeshOfColor(HumanColorIndex);
         LooserSprite.spriteName = cPlayerDescriptor.GetSpriteNameOfMeshType(LooserMesh);
         LooserSprite.color = LooserColor;

@@ -150,7 +150,7 @@ public class ScrCampaignWin : MonoBehaviour
 		int HumanPlayerIndex = cPaintMap.GetIndexOfHuman(0);		
 		int TargetScore = cGame.Players[HumanPlayerIndex].Score;
 	
-		float TotalTime = 1.5f * ((float)CurrentNumStars/3f);
+		float TotalTime = 1.5f * (CurrentNumStars/3f);
 		if (TotalTime < 0.3f)
 			TotalTime = 0.3f;
 		

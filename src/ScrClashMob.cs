@@ -20,7 +20,7 @@ public class ScrClashMob : MonoBehaviour
 	{
     	ProgressLabel.text = string.Format("{0:N0}  [A0A0ff]/[-]  {1:N0}", CurrentClashMob.ScoreCurrent, CurrentClashMob.ScoreTarget);
 
-        float Ratio = CurrentClashMob.ScoreTarget <= 0 ? 0 : Mathf.Clamp01((float)CurrentClashMob.ScoreCurrent/(float)CurrentClashMob.ScoreTarget);
+        float Ratio = CurrentClashMob.ScoreTarget <= 0 ? 0 : Mathf.Clamp01((float)CurrentClashMob.ScoreCurrent/CurrentClashMob.ScoreTarget);
 		ProgressSlider.value= Mathf.Max(0.04f, Ratio);
 
        	// 1 day -> 8.6400e^4

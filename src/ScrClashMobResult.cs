@@ -46,7 +46,7 @@ public class ScrClashMobResult : MonoBehaviour
 		Current = Mathf.Min (Current, Target);
 
 		ProgressLabel.text=string.Format("{0:N0}  [A0A0ff]/[-]  {1:N0}", Current,ScrClashMob.CurrentClashMob.ScoreTarget);
-        float Ratio = Target <= 0 ? 0 : Mathf.Clamp01((float)Current / (float)Target);
+        float Ratio = Target <= 0 ? 0 : Mathf.Clamp01((float)Current / Target);
         ProgressSlider.value = Mathf.Max(0.04f,Ratio);
 	}
 

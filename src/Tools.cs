@@ -114,7 +114,7 @@ public class Tools
             float Factor = 0.1f;
             while (iStart < len && (Digit = DelimiterNumber.IndexOf(Desc[iStart])) >= 0)
             {
-                Number += (float)Digit * Factor;
+                Number += Digit * Factor;
                 Factor /= 10f;
                 iStart++;
             }
@@ -275,7 +275,7 @@ public class Tools
             if (Token == ")")
                 break;
 
-            ValueList.Add(Token); ;
+            ValueList.Add(Token);
             while (pos < end && Desc[pos] == '\'')
                 pos++;
         }

@@ -202,7 +202,6 @@ public class cGame : MonoBehaviour
 		cPlayer player;
 		cPlayerDescriptor desc;
 		int NumTotalActivePlayers = 0;
-		int num = 0;
 
 		for(int i=0; i < cSettings.PlayerDescriptors.Count; ++i)
 		{
@@ -218,8 +217,6 @@ public class cGame : MonoBehaviour
 			
 			if (!desc.bActive)
 				continue;
-
-			num++;
 
 			//Create Player
 			player = CreatePlayer(i);

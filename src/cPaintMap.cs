@@ -117,7 +117,7 @@ public class cPaintMap
 			{
 				float pct = filcol * 0.8f + 0.2f;
 				float pct2 = (1.0f - pct);
-				Color32 DrawColorSmooth = (Color32)ColorMapSmooth[i];
+				Color32 DrawColorSmooth = ColorMapSmooth[i];
 				DrawColorSmooth.r = (byte)(DrawColor.r * pct + DrawColorSmooth.r*pct2);
 				DrawColorSmooth.g = (byte)(DrawColor.g * pct + DrawColorSmooth.g*pct2);
 				DrawColorSmooth.b = (byte)(DrawColor.b * pct + DrawColorSmooth.b*pct2);
@@ -147,7 +147,7 @@ public class cPaintMap
 		}
 		else
 		{
-			FadeBorderX /= ((float)3);
+			FadeBorderX /= 3f;
 		}
 
 		float FadeBorderY = 1.0f;
@@ -161,7 +161,7 @@ public class cPaintMap
 			if((OppY1 >= 0 && (FillSpans[OppY1,0] > MapXX ||FillSpans[OppY1,1] < MapXX)) || 
 			   (OppY2 < 512 && (FillSpans[OppY2,0] > MapXX ||FillSpans[OppY2,1] < MapXX)))
 			{
-				FadeBorderY = i/(float)(3);
+				FadeBorderY = i / 3f;
 				break;
 			}
 		}

@@ -305,7 +305,7 @@ public class cPlayerAI : cPlayer
         Vector3 ClosestDir = Vector3.zero;
 
         // this function is the sibling of Seek Powerup
-        float NearestIntPUDist = 99999;;
+        float NearestIntPUDist = 99999;
         float DistToPlayer;
         foreach (cPlayer Player in cGame.Players)
         {

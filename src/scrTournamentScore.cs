@@ -197,7 +197,7 @@ public class scrTournamentScore : MonoBehaviour
 			
 			byte iColor1 = cSettings.PlayerDescriptors[v1].ColorIndex;
 			byte iColor2 = cSettings.PlayerDescriptors[v2].ColorIndex;
-			return (int)iColor1 - (int)iColor2;
+			return iColor1 - iColor2;
 		});
 	}
 	
