@@ -82,8 +82,8 @@ public class PlayerSelectionButton : UnityEngine.MonoBehaviour
             Label.gameObject.SetActive(false);
             Keys.gameObject.SetActive(false);
             Stars.gameObject.SetActive(true);
-            // Star i is lit when i ≤ CtrlType value − 4.
-            int AILevelValue = ((int)PlayerDescriptor.CtrlType - 4);
+            // Star i is lit when i ≤ CtrlType value − AI_EASY.
+            int AILevelValue = ((int)PlayerDescriptor.CtrlType - (int)BrushCtrl.AI_EASY);
             for (int i = 0; i < 3; i++)
             {
                 UISprite StarSprite = Stars.GetChild(i).GetComponent<UISprite>();

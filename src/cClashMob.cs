@@ -22,7 +22,7 @@ public class cClashMob : I2ClashMob
         string MobType = string.Empty;
         Tools.ParseKey_String(Desc, "Type", ref MobType, 0, "=,()");
         Type = eClashMobType.PAINT_AMOUNT;
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < (int)eClashMobType.NONE; ++i)
         {
             if (MobType == ((eClashMobType)i).ToString())
             {

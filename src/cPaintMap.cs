@@ -159,7 +159,7 @@ public class cPaintMap
 			OppY1 = y-i;
 			OppY2 = y+i;
 			if((OppY1 >= 0 && (FillSpans[OppY1,0] > MapXX ||FillSpans[OppY1,1] < MapXX)) || 
-			   (OppY2 < 512 && (FillSpans[OppY2,0] > MapXX ||FillSpans[OppY2,1] < MapXX)))
+			   (OppY2 < MapHeight && (FillSpans[OppY2,0] > MapXX ||FillSpans[OppY2,1] < MapXX)))
 			{
 				FadeBorderY = i / 3f;
 				break;
@@ -171,7 +171,7 @@ public class cPaintMap
 
 	private void ClearFillPoints()
 	{
-		for(int y=0; y < 512; ++y)
+		for(int y=0; y < MapHeight; ++y)
 		{
 			FillSpans[y,0] = 10000;
 			FillSpans[y,1] = -1;
@@ -313,7 +313,7 @@ public class cPaintMap
 		int yMin = Mathf.Min(y0, y1) - Radius - 5;		//A little more just in case.
 		if (yMin < 0) yMin = 0;
 		int yMax = Mathf.Max(y0, y1) + Radius + 5;
-		if (yMax > 512) yMax = 512;
+		if (yMax > MapHeight) yMax = MapHeight;
 		for (int y = yMin; y < yMax; ++y)
 		{
 			if (FillSpans[y, 1] < 0)

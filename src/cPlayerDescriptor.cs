@@ -48,7 +48,7 @@ public class cPlayerDescriptor
 
     public bool IsLocalHuman()
     {
-        return ((int)CtrlType <= 3);
+        return (CtrlType <= BrushCtrl.HUMAN_4);
     }
 
     public bool IsRemote()
@@ -148,7 +148,7 @@ public class cPlayerDescriptor
         if (Tools.ParseKey_String(sSection, "Radius", ref value))
         {
             value = value.Trim();
-            for (int i = 0; i < 3; ++i)
+            for (int i = 0; i < (int)ePlayerRadius.NONE; ++i)
             {
                 if (((ePlayerRadius)i).ToString().EndsWith(value))
                 {
@@ -160,7 +160,7 @@ public class cPlayerDescriptor
         if (Tools.ParseKey_String(sSection, "Speed", ref value))
         {
             value = value.Trim();
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; i < (int)ePlayerSpeed.NONE; ++i)
             {
                 if (((ePlayerSpeed)i).ToString().EndsWith(value))
                 {
@@ -173,7 +173,7 @@ public class cPlayerDescriptor
         {
             value = value.Trim();
             CtrlType = BrushCtrl.HUMAN_1;
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < (int)BrushCtrl.NONE; ++i)
             {
                 if (((BrushCtrl)i).ToString().EndsWith(value))
                 {

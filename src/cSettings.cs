@@ -111,7 +111,7 @@ class cSettings {
 		}
 		string SceneName = Tools.ParseToken(Data, "Level", ",");
 		Scene=eSceneName.US_Notebook;
-		const int NumScenes = 10;
+		const int NumScenes = (int)eSceneName.NONE;
 		for (int k = 0; k < NumScenes; k++) {
 			if (SceneName == ((eSceneName)k).ToString()) {
 				Scene = (eSceneName)k;
