@@ -1,4 +1,4 @@
-// The rules the battle jobs rest on: winner, checkpoints, the 25% end, ink, pick-up score and combo,
+// The rules a battle rests on: winner, checkpoints, the 25% end, ink, pick-up score and combo,
 // who knocks whom, tournament points and the 9-point win, restart.
 using System.Linq;
 using UnityEngine;

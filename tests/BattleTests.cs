@@ -1,4 +1,4 @@
-// B1: a more-cover-in-time battle of a keyboard human and a computer player, played through the battle scene's objects.
+// A more-cover-in-time battle of a keyboard human and a computer player, played through the battle scene's objects.
 using UnityEngine;
 using Xunit;
 

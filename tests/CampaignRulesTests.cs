@@ -1,4 +1,4 @@
-// The rules the campaign and result jobs rest on: stars, coins for new stars, boundary levels, the swamp chain, clash-mob caps.
+// The rules the campaign and its result screens rest on: stars, coins for new stars, boundary levels, the swamp chain, clash-mob caps.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// M4, M5, B13-B16: the campaign map, the versus screen and the result screens, driven through the scenes' objects.
+// The campaign map, the versus screen and the result screens, driven through the scenes' objects.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,7 +9,7 @@ public class CampaignTests
 	static string Show(string name) { return Program.Show(Program.Find(name)); }
 	static bool Active(string name) { return Engine.AllObjects().Any(g => g.activeInHierarchy && Program.Path(g.transform).EndsWith(name)); }
 
-	[Fact]	// M4
+	[Fact]
 	public void MapShowsStarsOpensLevelsAndUnlocksTheNextAfterAWin()
 	{
 		Campaign(0, 3500, 1600, 8000);
@@ -38,7 +38,7 @@ public class CampaignTests
 		Assert.Equal(eSceneName.US_Palete, cSettings.Scene);
 	}
 
-	[Fact]	// M5
+	[Fact]
 	public void VersusScreenShowsTheLevelAndStartsIt()
 	{
 		Campaign(0, 3000, 3000, 8000, 9000, 4200);
@@ -57,7 +57,7 @@ public class CampaignTests
 		Assert.Equal("CH_Bamboo", Engine.ActiveScene);
 	}
 
-	[Fact]	// B13
+	[Fact]
 	public void CampaignWinGivesStarsCoinsAndKeepsTheBestScore()
 	{
 		Campaign(100);
@@ -82,7 +82,7 @@ public class CampaignTests
 		Assert.Equal(2, GameState.Data.LastPlayedCampaignLevel);
 	}
 
-	[Fact]	// B14
+	[Fact]
 	public void CampaignLoseRetriesBuysCheatsAndResetsTheSwamp()
 	{
 		Campaign(400, 3000, 3000);
@@ -103,7 +103,7 @@ public class CampaignTests
 		Assert.Equal(eCampaignBattleResult.CANCEL, cSettings.CampaignBattleResult);
 	}
 
-	[Fact]	// B15
+	[Fact]
 	public void ChallengeResultRewardsEachFriendPassed()
 	{
 		Campaign(0);
@@ -131,7 +131,7 @@ public class CampaignTests
 		Assert.Equal(score.ToString(), Program.Find("ScrChallengeResultLoose/OldScore").GetComponent<UILabel>().text);
 	}
 
-	[Fact]	// B16
+	[Fact]
 	public async System.Threading.Tasks.Task ClashMobResultSendsTheProgressToTheService()
 	{
 		GameServer server = null;

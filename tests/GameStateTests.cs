@@ -3,7 +3,7 @@ using static TestGame;
 
 public class GameStateTests
 {
-	// G2: the coins left and a combo bought (and so equipped) in the store are still there after a new start.
+	// The coins left and a combo bought (and so equipped) in the store are still there after a new start.
 	[Fact]
 	public void BoughtComboSurvivesANewStart()
 	{

@@ -7,7 +7,7 @@ public class MenuTests
 {
 	static bool Active(string name) { return Program.Find("UI Root").transform.Find(name).gameObject.activeSelf; }
 
-	// M1: after a load the menu opens the screen asked for, shows an ad once level 3 has a score, and
+	// After a load the menu opens the screen asked for, shows an ad once level 3 has a score, and
 	// the battle button sets a battle session on the default set-up (campaign off) and opens the local battle screen.
 	[Fact]
 	public void MenuStartOpensAskedScreenAdAndSavedSettings()
@@ -42,7 +42,7 @@ public class MenuTests
 		Assert.Equal(1f, Program.Find("BattleSetup").GetComponent<UIPanel>().alpha);	// seen again, not left faded out
 	}
 
-	// M2: camera-type label toggles, suggestions open a mail, the social button opens the login screen
+	// Camera-type label toggles, suggestions open a mail, the social button opens the login screen
 	// signed out and the friends once signed in, Escape goes back, and Escape on the main menu quits.
 	[Fact]
 	public void MainMenuCameraSuggestionsSocialAndQuit()
@@ -84,7 +84,7 @@ public class MenuTests
 		}
 	}
 
-	// M3: the battle setup's Start saves the chosen players, modality and level and opens that level.
+	// The battle setup's Start saves the chosen players, modality and level and opens that level.
 	[Fact]
 	public void BattleSetupStartOpensTheChosenLevel()
 	{

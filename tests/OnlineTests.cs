@@ -19,7 +19,7 @@ public class OnlineTests
 
 	static string Text(string name) { return Program.Find(name).GetComponent<UILabel>().text; }
 
-	// M8: without the user file the sign-in fails and the login screen stays; with it the friends screen
+	// Without the user file the sign-in fails and the login screen stays; with it the friends screen
 	// lists the service's friend accounts by challenge score, and "invite friends" sends an app request.
 	[Fact]
 	public void SignInShowsFriendsRankedAndInvites()
@@ -51,7 +51,7 @@ public class OnlineTests
 		finally { server.Stop(); }
 	}
 
-	// M8: the graph request keeps failing: the sign-in fails and the processing screen closes; failing once
+	// The graph request keeps failing: the sign-in fails and the processing screen closes; failing once
 	// (web build too), it is asked again; a user without email and friends (declined) still signs in.
 	[Fact]
 	public void SignInWhenTheGraphFailsOrLacksFields()
@@ -81,7 +81,7 @@ public class OnlineTests
 		Assert.False(Any("Login").activeSelf);
 	}
 
-	// G2: once signed in, saving sends the account to the service; a later run signed in as a friend sees it.
+	// Once signed in, saving sends the account to the service; a later run signed in as a friend sees it.
 	[Fact]
 	public void SavedAccountReachesTheServiceForAnotherRun()
 	{
@@ -108,7 +108,7 @@ public class OnlineTests
 		finally { server.Stop(); File.Delete(ana); File.Delete(tom); }
 	}
 
-	// M9: the friends screen's challenge starts the four-player challenge battle on the notebook.
+	// The friends screen's challenge starts the four-player challenge battle on the notebook.
 	[Fact]
 	public void ChallengeStartsTheFourPlayerBattle()
 	{
@@ -122,7 +122,7 @@ public class OnlineTests
 		Assert.Equal("CHALLENGE", cSettings.LevelName);
 	}
 
-	// M10: the map asks the service for its mobs and shows the running one's progress and time left (an ended one disabled);
+	// The map asks the service for its mobs and shows the running one's progress and time left (an ended one disabled);
 	// its screen shows the mob; Play takes its battle to the versus screen and Start opens it.
 	[Fact]
 	public void MapShowsRunningMobAndStartsItsBattle()
@@ -158,7 +158,7 @@ public class OnlineTests
 		}
 	}
 
-	// M11: ended mobs that were played become messages at the menu's start: the completed one gives
+	// Ended mobs that were played become messages at the menu's start: the completed one gives
 	// its reward, the failed one shows next time; after two battles the rate message opens the store page.
 	[Fact]
 	public void EndedMobsBecomeMessagesAndRateAfterTwoBattles()

@@ -19,7 +19,7 @@ public class SettingsFlowTests
 		Program.Start();
 	}
 
-	// M12: volume, music on/off and language are kept across runs of the host.
+	// Volume, music on/off and language are kept across runs of the host.
 	[Fact]
 	public void SettingsAreKeptAcrossRuns()
 	{
@@ -52,7 +52,7 @@ public class SettingsFlowTests
 		finally { NewRun(TestGame.FreshPrefs()); }
 	}
 
-	// M13: screens change by transitions with their presets (cross-fade, fade to black, none); the
+	// Screens change by transitions with their presets (cross-fade, fade to black, none); the
 	// presentation's delayed message moves on once; the banners never show UnlockGame; the web
 	// button opens its address; dialog box.
 	[Fact]
@@ -112,7 +112,7 @@ public class SettingsFlowTests
 		Assert.False(Active("DialogBox/Dialog"));
 	}
 
-	// M14: the cursor trail follows the mouse and hides when idle; in a battle the brush's direction
+	// The cursor trail follows the mouse and hides when idle; in a battle the brush's direction
 	// arrow takes its player's colour (humans only); billboards face the camera, shadows fade with
 	// height, spins turn, floors hold, fill tweens fill, all without faults in the log.
 	[Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 public class SettingsTests
 {
-	// G1: the battle settings text keeps players, modality, level, power-ups, star scores and obstacles.
+	// The battle settings text keeps players, modality, level, power-ups, star scores and obstacles.
 	[Fact]
 	public void SerializeThenDeSerializeKeepsTheBattle()
 	{

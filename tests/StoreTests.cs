@@ -8,7 +8,7 @@ public class StoreTests
 	static bool On(string path) { return Program.Find("UI Root").transform.Find(path).gameObject.activeInHierarchy; }
 	static string Coins() { return Program.Find("Store/Coins").GetComponent<UILabel>().text; }
 
-	// M6: buy a combo with coins (too few opens the buy-coins page), buy another and equip the first,
+	// Buy a combo with coins (too few opens the buy-coins page), buy another and equip the first,
 	// unlock the CH pack with coins; in-app purchases answered unpaid and restore change nothing.
 	[Fact]
 	public void StoreBuysEquipsUnlocksAndIapStaysUnpaid()
@@ -56,7 +56,7 @@ public class StoreTests
 
 	static string Text(string path) { return Program.Find(path).GetComponent<UILabel>().text; }
 
-	// M7: level 5's pay wall shows stars, coins and levels; too few coins opens the store, coins
+	// Level 5's pay wall shows stars, coins and levels; too few coins opens the store, coins
 	// earned in the game unlock it; the full-game wall's in-app purchase, answered unpaid, unlocks nothing.
 	[Fact]
 	public void PayWallUnlocksWithEarnedCoinsOnly()

@@ -1,10 +1,10 @@
-// B2-B12: the battle jobs, each played through the battle scene's objects as the host builds them.
+// The battle's features, each played through the battle scene's objects as the host builds them.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
 
-public class BattleJobsTests
+public class BattleFeatureTests
 {
 	static int PowerUp(string name) { return System.Array.IndexOf(Kit.PowerUps, name); }
 
