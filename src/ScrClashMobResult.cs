@@ -139,6 +139,5 @@ public class ScrClashMobResult : MonoBehaviour
 		}
 
 		ShowProgress(New);
-		ScrClashMob.CurrentClashMob.ScoreCurrent = New;
     }
 }
